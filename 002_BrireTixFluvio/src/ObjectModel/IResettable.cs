@@ -1,0 +1,13 @@
+namespace BrireTix.Fluvio.ObjectModel
+{
+    /// <summary>
+    /// A simple interface that all objects that can reset themselves derive from.
+    /// </summary>
+    public interface IResettable
+    {
+        /// <summary>
+        /// Resets this object.
+        /// </summary>
+        void Reset();
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Level asset made of ordered layers, each holding groups of placeable items.
+/// </summary>
+public class Map : ScriptableObject
+{
+	public MapType type;
+
+	public string name;
+
+	public List<MapLayer> MapLayers = new List<MapLayer>();
+}

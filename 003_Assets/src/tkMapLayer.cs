@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class tkMapLayer : MonoBehaviour {
+
+	[HideInInspector]
+	public MapLayer mapLayer = new MapLayer();
+}
