@@ -1,11 +1,6 @@
 using System;
 using UnityEngine;
-using Data;
 using Spine.Unity;
-using MarsLib;
-using DarkTonic.MasterAudio;
-using Game;
-using Utils;
 
 public class CMainController : CUIController
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mars.UI.GameTab;
 
 public class CTabGuns : CTab
 {

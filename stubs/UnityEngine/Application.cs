@@ -3,6 +3,13 @@ using System.IO;
 
 namespace UnityEngine
 {
+    public enum RuntimePlatform
+    {
+        WindowsPlayer = 2,
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
     public static class Application
     {
         public static bool isPlaying { get { return true; } }
