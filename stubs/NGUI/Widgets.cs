@@ -1,0 +1,52 @@
+// Stand-in for the UI plug-in's widgets (sprite, label, texture, button, toggle, input): they hold their values; nothing is drawn.
+using UnityEngine;
+
+/// <summary>What the widgets share: color (alpha is its a) and size in pixels.</summary>
+public class UIWidget : MonoBehaviour
+{
+    public Color color = Color.white;
+    public int width = 100;
+    public int height = 100;
+
+    public float alpha
+    {
+        get { return color.a; }
+        set { color.a = value; }
+    }
+}
+
+public class UISprite : UIWidget
+{
+    public string spriteName;
+    public float fillAmount = 1f;
+}
+
+public class UILabel : UIWidget
+{
+    public string text = "";
+}
+
+public class UITexture : UIWidget
+{
+    Material mat;
+    public Rect uvRect;
+
+    /// <summary>As the art that no file holds, a blank material until one is set.</summary>
+    public Material material
+    {
+        get { return mat ?? (mat = new Material()); }
+        set { mat = value; }
+    }
+}
+
+public class UIButton : MonoBehaviour { }
+
+public class UIToggle : MonoBehaviour
+{
+    public bool value;
+}
+
+public class UIInput : MonoBehaviour
+{
+    public string value = "";
+}
