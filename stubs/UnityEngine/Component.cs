@@ -22,6 +22,12 @@ namespace UnityEngine
             set { go.tag = value; }
         }
 
+        /// <summary>The engine's older shortcuts to a sibling component.</summary>
+        public Renderer renderer { get { return go.renderer; } }
+        public Collider collider { get { return go.collider; } }
+        public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+
         public bool CompareTag(string value) { return go.CompareTag(value); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }

@@ -79,6 +79,9 @@ namespace UnityEngine
             return list;
         }
 
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+
         public bool CompareTag(string value) { return tag == value; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -95,6 +98,20 @@ namespace UnityEngine
             Attach(c);
             if (c is MonoBehaviour && activeInHierarchy) Engine.Activate((MonoBehaviour)c);
             return c;
+        }
+
+        /// <summary>The engine's older form: the component type by its class name.</summary>
+        public Component AddComponent(string className)
+        {
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (Type t in a.GetTypes())
+                {
+                    if (t.Name == className && typeof(Component).IsAssignableFrom(t)) return AddComponent(t);
+                }
+            }
+            Debug.LogError("AddComponent asking for invalid class name '" + className + "'");
+            return null;
         }
 
         internal void Attach(Component c)

@@ -16,7 +16,17 @@ namespace UnityEngine
 
     public class Collision { }
 
-    public struct Ray { }
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 origin { get; private set; }
+        public Vector3 direction { get; private set; }
+    }
 
     public struct RaycastHit { }
 

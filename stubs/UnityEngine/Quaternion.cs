@@ -30,7 +30,7 @@ namespace UnityEngine
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
         /// <summary>The old radian form.</summary>
-        public static Quaternion EulerAngles(Vector3 euler) { return Euler(euler * Mathf.Rad2Deg); }
+        public static Quaternion EulerAngles(float x, float y, float z) { return Euler(new Vector3(x, y, z) * Mathf.Rad2Deg); }
 
         public Vector3 eulerAngles
         {
@@ -61,6 +61,40 @@ namespace UnityEngine
             degrees %= 360f;
             return degrees < 0f ? degrees + 360f : degrees;
         }
+
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            forward = forward.normalized;
+            if (forward == Vector3.zero) return identity;
+            Vector3 right = Vector3.Cross(upwards, forward).normalized;
+            if (right == Vector3.zero) right = Vector3.Cross(Vector3.forward, forward).normalized;
+            Vector3 up = Vector3.Cross(forward, right);
+            float trace = right.x + up.y + forward.z;
+            Quaternion q;
+            if (trace > 0f)
+            {
+                float s = Mathf.Sqrt(trace + 1f) * 2f;
+                q = new Quaternion((up.z - forward.y) / s, (forward.x - right.z) / s, (right.y - up.x) / s, 0.25f * s);
+            }
+            else if (right.x > up.y && right.x > forward.z)
+            {
+                float s = Mathf.Sqrt(1f + right.x - up.y - forward.z) * 2f;
+                q = new Quaternion(0.25f * s, (up.x + right.y) / s, (forward.x + right.z) / s, (up.z - forward.y) / s);
+            }
+            else if (up.y > forward.z)
+            {
+                float s = Mathf.Sqrt(1f + up.y - right.x - forward.z) * 2f;
+                q = new Quaternion((up.x + right.y) / s, 0.25f * s, (forward.y + up.z) / s, (forward.x - right.z) / s);
+            }
+            else
+            {
+                float s = Mathf.Sqrt(1f + forward.z - right.x - up.y) * 2f;
+                q = new Quaternion((forward.x + right.z) / s, (forward.y + up.z) / s, 0.25f * s, (right.y - up.x) / s);
+            }
+            return q;
+        }
+
+        public void SetLookRotation(Vector3 view) { this = LookRotation(view, Vector3.up); }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
