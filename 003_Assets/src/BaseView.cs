@@ -7,7 +7,7 @@ public class BaseView: MarsBehaviour {
     /// Reuses the button's CUIEventListen or adds one. Click handlers pile up, but only the args
     /// from the latest call are kept for all of them.
     /// </summary>
-    public void AddCBtnClickEvent(GameObject btnGo, CUIEventListen.VoidDelegate _event, System.EventArgs e) {
+    public void AddCBtnClickEvent(GameObject btnGo, CUIEventListen.VoidDelegate _event, System.EventArgs e = null) {
         CUIEventListen listen = btnGo.GetComponent<CUIEventListen>();
         if (listen == null) {
             listen = btnGo.AddComponent<CUIEventListen>();
@@ -18,7 +18,7 @@ public class BaseView: MarsBehaviour {
     /// <summary>
     /// A press registration replaces any earlier press handler and its args.
     /// </summary>
-    public void AddCbtnPressEvent(GameObject btnGo, CUIEventListen.BoolDelegate _event, System.EventArgs e) {
+    public void AddCbtnPressEvent(GameObject btnGo, CUIEventListen.BoolDelegate _event, System.EventArgs e = null) {
         CUIEventListen listen = btnGo.GetComponent<CUIEventListen>();
         if (listen == null) {
             listen = btnGo.AddComponent<CUIEventListen>();

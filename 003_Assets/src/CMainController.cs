@@ -744,7 +744,7 @@ public class CMainController : CUIController
         void GuideClickStore()
         {
             scaleStore.onFinished.Clear();
-            MarsSingelton<GUIDEManager>.Instance.SwitchToGuide(btnStore.transform, GUIDEInfo.GUIDE_MESSAGE[0], (Vector2)btnStore.transform.position + new Vector2(0.0f, 0.5f), true);
+            MarsSingelton<GUIDEManager>.Instance.SwitchToGuide(btnStore.transform, GUIDEInfo.GUIDE_MESSAGE[0], (Vector2)btnStore.transform.position + new Vector2(0.0f, 0.5f), true, false);
             GUIDEInfo.CurrentGuideStep++;
         }
 

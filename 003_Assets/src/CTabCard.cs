@@ -202,15 +202,15 @@ public class CTabCard : CTab
         thePackageGreen.parent = panelOver;
         // Reparenting keeps the world scale, so the local scale is set back to 1 under panelOver.
         thePackageGreen.localScale = new Vector3(1, 1, 1);
-        iTween.MoveTo(thePackageGreen.gameObject, iTween.Hash(new object[4] { "position", positionPackageLeft, "easeType", "easeInQuad", "time", 0.5f }));
+        iTween.MoveTo(thePackageGreen.gameObject, iTween.Hash(new object[6] { "position", positionPackageLeft, "easeType", "easeInQuad", "time", 0.5f }));
         thePackagePink = Instantiate(packagePink, (Vector3)positionPackageMiddle.position + Vector3.left * 3f, Quaternion.identity) as Transform;
         thePackagePink.parent = panelOver;
         thePackagePink.localScale = new Vector3(1, 1, 1);
-        iTween.MoveTo(thePackagePink.gameObject, iTween.Hash(new object[6] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.2f, "time", 0.5f }));
+        iTween.MoveTo(thePackagePink.gameObject, iTween.Hash(new object[8] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.2f, "time", 0.5f }));
         thePackageBlack = Instantiate(packageBlack, (Vector3)positionPackageRight.position + Vector3.left * 3f, Quaternion.identity) as Transform;
         thePackageBlack.parent = panelOver;
         thePackageBlack.localScale = new Vector3(1, 1, 1);
-        iTween.MoveTo(thePackageBlack.gameObject, iTween.Hash(new object[6] { "position", positionPackageRight, "easeType", "easeInQuad", "delay", 0.4f, "time", 0.5f }));
+        iTween.MoveTo(thePackageBlack.gameObject, iTween.Hash(new object[8] { "position", positionPackageRight, "easeType", "easeInQuad", "delay", 0.4f, "time", 0.5f }));
         MarsSingelton<AudioManager>.Instance.PlayObjSfx(sfx_packagein);
         MarsSingelton<AudioManager>.Instance.PlayObjSfx(sfx_packagein, 0.2f, true);
         MarsSingelton<AudioManager>.Instance.PlayObjSfx(sfx_packagein, 0.4f, true);
@@ -242,21 +242,21 @@ public class CTabCard : CTab
                 thePackageGreen = Instantiate(packageGreen, (Vector3)positionPackageLeft.position + Vector3.left * 3f, Quaternion.identity) as Transform;
                 thePackageGreen.parent = panelOver;
                 thePackageGreen.localScale = new Vector3(1, 1, 1);
-                iTween.MoveTo(thePackageGreen.gameObject, iTween.Hash(new object[4] { "position", positionPackageMiddle, "easeType", "easeInQuad", "time", 0.5f }));
+                iTween.MoveTo(thePackageGreen.gameObject, iTween.Hash(new object[6] { "position", positionPackageMiddle, "easeType", "easeInQuad", "time", 0.5f }));
                 thePackageGreen.collider.enabled = false;
                 break;
             case 1:
                 thePackagePink = Instantiate(packagePink, (Vector3)positionPackageMiddle.position + Vector3.left * 3f, Quaternion.identity) as Transform;
                 thePackagePink.parent = panelOver;
                 thePackagePink.localScale = new Vector3(1, 1, 1);
-                iTween.MoveTo(thePackagePink.gameObject, iTween.Hash(new object[6] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.2f, "time", 0.5f }));
+                iTween.MoveTo(thePackagePink.gameObject, iTween.Hash(new object[8] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.2f, "time", 0.5f }));
                 thePackagePink.collider.enabled = false;
                 break;
             case 2:
                 thePackageBlack = Instantiate(packageBlack, (Vector3)positionPackageRight.position + Vector3.left * 3f, Quaternion.identity) as Transform;
                 thePackageBlack.parent = panelOver;
                 thePackageBlack.localScale = new Vector3(1, 1, 1);
-                iTween.MoveTo(thePackageBlack.gameObject, iTween.Hash(new object[6] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.4f, "time", 0.5f }));
+                iTween.MoveTo(thePackageBlack.gameObject, iTween.Hash(new object[8] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.4f, "time", 0.5f }));
                 thePackageBlack.collider.enabled = false;
                 break;
         }

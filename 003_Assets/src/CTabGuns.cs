@@ -35,7 +35,7 @@ public class CTabGuns : CTab
 
 	private void InitGridEnd()
 	{
-		iTween.MoveTo(gridTran.gameObject, iTween.Hash(new object[4] { "position", gridTargetPos, "easeType", "easeInOutSine", "time", 0.5f }));
+		iTween.MoveTo(gridTran.gameObject, iTween.Hash(new object[6] { "position", gridTargetPos, "easeType", "easeInOutSine", "time", 0.5f }));
 	}
 
 	public override void Reset()

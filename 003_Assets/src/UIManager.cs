@@ -69,7 +69,7 @@ public class UIManager : MarsSingelton<UIManager> {
     //Menu Scripts
     public CUIController startController;
     public CUIController gameController;
-    public CUIController storeController;
+    public CUIStoreController storeController;
     public CUIController pauseController;
     public CUIController taskController;
     public CUIController endController;
@@ -735,7 +735,7 @@ public class UIManager : MarsSingelton<UIManager> {
         if (curTargetPos == Vector3.zero)
             curTargetPos = achievementContainer.transform.position;
 
-        GameObject newItem = Instantiate(achievementItem) as GameObject;
+        GameObject newItem = Instantiate(this.achievementItem) as GameObject;
         newItem.transform.parent = achievementContainer;
 
         if (achievementItems.Count == 0) {
