@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class Map : ScriptableObject
 {
-	public MapType type;
+	public MapController.MapType type;
 
 	public string name;
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// A subject whose state observers read and write.
+/// </summary>
+public interface ISubject
+{
+    object SubjuectState { get; set; }
+}
