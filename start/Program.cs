@@ -8,6 +8,11 @@ static class Program
 {
     static int Main(string[] args)
     {
+        if (args.Length > 0 && args[0] == "fluid")
+        {
+            FluidExample.Run(args.Length > 1 && args[1] == "2d");
+            return 0;
+        }
         Engine.Reset();
         Engine.Run(50);
         string line;

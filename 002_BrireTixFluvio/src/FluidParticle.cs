@@ -192,14 +192,14 @@ namespace BrireTix.Fluvio
             // three dimensions.
             if(mSolver == null)
             {
-                if(mFluid.dimensions == FluidDimensions.TwoDimensions)
+                if(mFluid.dimensions != FluidAxes.XYZ)
                     mSolver = new FluidSolver2D(this);
                 else
                     mSolver = new FluidSolver(this);
             }
             else
             {
-                if(mFluid.dimensions == FluidDimensions.TwoDimensions)
+                if(mFluid.dimensions != FluidAxes.XYZ)
                 {
                     if(mSolver.GetType() != typeof(FluidSolver2D))
                         mSolver = new FluidSolver2D(this);

@@ -239,7 +239,7 @@ namespace BrireTix.Fluvio
                 // The tree indexes every pooled particle, including inactive ones, whose positions
                 // are stale.
                 mParticlePoints = mParticlePool.Select(p => p.position).ToArray();
-                if (mFluid.dimensions == FluidDimensions.ThreeDimensions)
+                if (mFluid.dimensions == FluidAxes.XYZ)
                     mKdTree = KdTree.MakeFromPoints(3, mParticlePoints);
                 else
                     mKdTree = KdTree.MakeFromPoints(2, mParticlePoints);

@@ -3,5 +3,13 @@ namespace UnityEngine
 {
     public class AudioClip : Object { }
 
-    public class AudioSource : Behaviour { }
+    public class AudioSource : Behaviour
+    {
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
 }

@@ -115,6 +115,8 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
+        /// <summary>The engine's older form of FindObjectsOfType.</summary>
+        public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);

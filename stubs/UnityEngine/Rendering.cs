@@ -11,17 +11,40 @@ namespace UnityEngine
 
     public class Renderer : Component { }
 
+    public class MeshFilter : Component { }
+
     public class ParticleRenderer : Renderer { }
 
     public class Camera : Behaviour { }
 
-    public struct Rect { }
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-    public struct Bounds { }
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
+    }
+
+    public struct Bounds
+    {
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; }
+    }
 
     public struct LayerMask { }
 
     public class ParticleSystem : Component { }
 
     public class ScriptableObject : Object { }
+
+    /// <summary>The display: a fixed size, as no window is opened.</summary>
+    public static class Screen
+    {
+        public static int width { get { return 1280; } }
+        public static int height { get { return 720; } }
+    }
 }

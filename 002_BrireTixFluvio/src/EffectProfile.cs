@@ -1,0 +1,13 @@
+using System;
+
+namespace BrireTix.Fluvio
+{
+    /// <summary>
+    /// The effect settings a FluidProfile can carry (used when useEffectProfile is set). No member is
+    /// read yet.
+    /// </summary>
+    [Serializable]
+    public class EffectProfile
+    {
+    }
+}
