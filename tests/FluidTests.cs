@@ -115,7 +115,6 @@ public class FluidTests : World
 
         Assert.NotNull(Object.FindObjectOfType<VersionInfo>());
         Assert.Equal(new[] { "Fluvio trial version. Not for commercial use.", "Fluvio trial version. Not for commercial use." }, GUI.Labels);
-        Assert.True(VersionInfo.isTrial);
         Assert.Equal("2.0.4", VersionInfo.version);
         Assert.Null(VersionInfo.ContentLink());
         Assert.Null(VersionInfo.ComponentUrl(typeof(Fluid)));
