@@ -1,13 +1,7 @@
-// Stand-in for the engine's Camera and Screen: an orthographic camera looking along +z, unrotated; its point
-// conversions are plain math over the screen size, which the host may set.
+// Stand-in for the engine's Camera: an orthographic camera looking along +z, unrotated; its point conversions are
+// plain math over the screen size.
 namespace UnityEngine
 {
-    public static class Screen
-    {
-        public static int width { get; set; } = 1136;
-        public static int height { get; set; } = 640;
-    }
-
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
