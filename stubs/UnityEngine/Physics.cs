@@ -7,6 +7,7 @@ namespace UnityEngine
     public class Collider : Component
     {
         public PhysicMaterial material { get; set; }
+        public bool enabled { get; set; } = true;
     }
 
     public class SphereCollider : Collider
@@ -14,7 +15,10 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
     }
 
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 size { get; set; } = Vector3.one;
+    }
 
     public class CharacterController : Collider { }
 
@@ -100,7 +104,12 @@ namespace UnityEngine
         public Vector3 direction { get; private set; }
     }
 
-    public struct RaycastHit { }
+    public struct RaycastHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
 
     public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
 
@@ -115,6 +124,18 @@ namespace UnityEngine
         static Physics() { Engine.Resetting += Reset; }
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+        /// <summary>No contacts are found, so a ray hits nothing.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = -1)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { Set(ignoredLayers, Pair(layer1, layer2), ignore); }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers.Contains(Pair(layer1, layer2)); }

@@ -1,7 +1,5 @@
 // Stand-in for the engine's 2D physics: bodies integrate velocity and gravity each fixed step; colliders hold
 // their data; no contacts are found (the host or a test delivers OnTriggerEnter2D and the rest); queries hit nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public enum ForceMode2D
@@ -63,24 +61,12 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static readonly HashSet<int> ignored = new HashSet<int>();
-
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
-        static Physics2D() { Engine.Resetting += () => { ignored.Clear(); gravity = new Vector2(0f, -9.81f); }; }
+        static Physics2D() { Engine.Resetting += () => gravity = new Vector2(0f, -9.81f); }
 
-        /// <summary>Kept as a layer matrix; no contacts are found either way.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
-            if (ignore) ignored.Add(key);
-            else ignored.Remove(key);
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignored.Contains(Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2));
-        }
+        /// <summary>No contacts are found, so there is nothing to ignore.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) { return null; }
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return new Collider2D[0]; }

@@ -9,6 +9,9 @@ namespace UnityEngine
 
         public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 
+        /// <summary>An int from min up to, not including, max.</summary>
+        public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
+
         public static Vector3 insideUnitSphere
         {
             get

@@ -1,7 +1,16 @@
 // Stand-in for the engine's rendering types: data holders (no rendering).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
-    public class Material : Object { }
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public void SetFloat(string name, float value) { properties[name] = value; }
+        public void SetTexture(string name, Texture value) { properties[name] = value; }
+        public void SetTextureOffset(string name, Vector2 value) { properties[name + "_Offset"] = value; }
+    }
 
     public class MeshFilter : Component { }
 
@@ -13,7 +22,11 @@ namespace UnityEngine
         public Vector3 size { get; }
     }
 
-    public class ParticleSystem : Component { }
+    public class ParticleSystem : Component
+    {
+        public float duration { get; set; } = 5f;
+        public float startLifetime { get; set; } = 5f;
+    }
 
     public class ScriptableObject : Object { }
 
