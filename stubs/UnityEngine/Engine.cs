@@ -222,21 +222,21 @@ namespace UnityEngine
             {
                 List<GameObject> subtree = go.Subtree();
                 subtree.Reverse();
+                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 foreach (GameObject g in subtree)
                 {
                     foreach (Component c in g.components.ToArray()) DestroyComponent(c);
-                    g.destroyed = true;
                     objects.Remove(g);
+                    g.destroyed = true;
                 }
-                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 return;
             }
             Component component = obj as Component;
             if (component is Transform) return;
             if (component != null)
             {
-                DestroyComponent(component);
                 component.gameObject.components.Remove(component);
+                DestroyComponent(component);
                 return;
             }
             obj.destroyed = true;
