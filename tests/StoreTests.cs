@@ -488,9 +488,10 @@ public class StoreTests : World
         s.dm.HasGuideStore = true;
         s.dm.RoleHolyCount = 1000;
         s.dm.RoleGemCount = 100;
-        s.dm.SetGunLevel(3, 0);
+        s.dm.SetGunLevel(3, 0); // owned, its lease run out
         s.OpenStore();
 
+        // guns: a week's lease of gun 1, then gun 3 tried on the hero
         CItemGunPurchase gun = s.Item(s.guns, 1);
         UICamera.Click(gun.btnBuy.gameObject);
         UICamera.Click(s.lease.btnSelects[1].btnSelected);
@@ -506,6 +507,7 @@ public class StoreTests : World
         UICamera.Click(s.Item(s.guns, 3).btnTry.gameObject);
         Assert.Equal(425f, s.store.displayController.transform.localPosition.x);
 
+        // heads: one bought for holy and gems
         UICamera.Click(s.store.tabButtons[3]);
         Engine.RunSeconds(0.2f);
         UICamera.Click(s.Item(s.heads, 0).btnBuy.gameObject);
@@ -514,6 +516,7 @@ public class StoreTests : World
         Assert.Equal(880, s.dm.RoleHolyCount);
         Assert.Equal(95, s.dm.RoleGemCount);
 
+        // cards: the green pack is bought, opened and its three cards scratched one after another
         UICamera.Click(s.store.tabButtons[2]);
         Engine.RunSeconds(1f);
         UICamera.Click(s.card.panelOver.GetChild(0).gameObject);
@@ -532,6 +535,7 @@ public class StoreTests : World
         Assert.Equal(245, s.store.roleGemNumber.m_Number);
         Assert.Equal(3, s.card.panelOver.childCount);
 
+        // bag: gun 1 equipped, gun 3 renewed for a day
         UICamera.Click(s.store.tabButtons[4]);
         Engine.RunSeconds(1f);
         UICamera.Click(s.Cell(1));
@@ -542,6 +546,260 @@ public class StoreTests : World
         Assert.Equal(1, s.dm.GetRoleGunLeaseDays(3));
         Assert.Equal(272, s.dm.RoleHolyCount);
         Assert.Equal("1", s.bag.dateDisplay.lbDate.text);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void LeasePricesFollowThePeriodAndAShortBalanceOpensThePurchaseMenu()
+    {
+        Shop s = new Shop();
+        s.dm.HasGuideStore = true;
+        s.dm.RoleHolyCount = 300;
+        s.OpenStore();
+
+        UICamera.Click(s.Item(s.guns, 2).btnBuy.gameObject);
+        // a day at the first rate, a week at 7 times the second, a month at 30 times the third, for good at the
+        // month's price times a factor falling with the gun's index (1.5 for gun 2); only guns 2, 4, 6 and 9 sell for good
+        Assert.Equal(new[] { 20, 70, 150, 225 }, s.lease.btnSelects.Select(b => b.lbHoly.m_Number));
+        Assert.True(s.lease.btnSelects[3].btnSelected.activeSelf);
+        UICamera.Click(s.lease.btnSelects[3].btnSelected);
+        UICamera.Click(s.lease.btnYes);
+        Assert.Equal(-1, s.dm.GetRoleGunLeaseDays(2));
+        Assert.Equal(75, s.dm.RoleHolyCount);
+        Assert.False(s.tip.dateDisplay.gameObject.activeSelf);
+
+        UICamera.Click(s.Item(s.guns, 1).btnBuy.gameObject);
+        Assert.False(s.lease.btnSelects[3].btnSelected.activeSelf);
+        UICamera.Click(s.lease.btnSelects[2].btnSelected);
+        UICamera.Click(s.lease.btnYes);
+        Assert.True(s.ui.menuPurchase.gameObject.activeSelf);
+        Assert.Equal(75, s.dm.RoleHolyCount);
+        Assert.Equal(-1, s.dm.GetRoleGunLevel(1));
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void GemPacksGoThroughBillingAndGemsBuyHoly()
+    {
+        Shop s = new Shop();
+        s.dm.RoleGemCount = 5;
+        s.ui.OpenPurchaseMenu(); // as the shop does when the balance is short
+
+        UICamera.Click(s.purchase.btnAddGems[0]); // billing answers unpaid
+        Assert.Equal(5, s.dm.RoleGemCount);
+        Assert.False(s.purchase.coverGO.activeSelf);
+        PlatformActivity.AnswerNextPayAsPaid();
+        UICamera.Click(s.purchase.btnAddGems[0]);
+        Assert.Equal(15, s.dm.RoleGemCount);
+        Assert.Equal(15, s.Saved("gemcount"));
+        Assert.Equal(10, s.tip.numCount.m_Number);
+
+        UICamera.Click(s.purchase.btnAddHolys[0]);
+        UICamera.Click(s.purchase.reconfirmView.btnYes);
+        Assert.Equal(5, s.dm.RoleGemCount);
+        Assert.Equal(120, s.dm.RoleHolyCount);
+        Assert.Equal(100, s.tip.numCount.m_Number);
+        UICamera.Click(s.purchase.btnAddHolys[0]);
+        UICamera.Click(s.purchase.reconfirmView.btnYes);
+        Assert.Equal(5, s.dm.RoleGemCount);
+        Assert.True(s.tip.textGos[(int)TipType.T_LessGem].activeSelf);
+
+        UICamera.Click(s.purchase.btnClose);
+        Engine.RunSeconds(1.1f);
+        Assert.False(s.ui.menuPurchase.gameObject.activeSelf);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void QuittingWithoutTheGiftOffersItThroughBillingAndEscapeAsksThePlatform()
+    {
+        Shop s = new Shop();
+        s.gm.isDataInited = true;
+        s.exit.OpenView();
+        UICamera.Click(s.exit.btnYes);
+        Assert.True(s.quitGift.gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        UICamera.Click(s.quitGift.btnBuy);
+        Engine.RunSeconds(0.2f);
+        Assert.False(s.quitGift.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(s.dm.HasBoughtGift);
+
+        s.gift.parentGO.SetActive(true);
+        s.gift.Show(null);
+        PlatformActivity.AnswerNextPayAsPaid();
+        UICamera.Click(s.gift.btnBuy);
+        Assert.Equal(200, s.Saved("holycount"));
+        Assert.Equal(220, s.Saved("gemcount"));
+        Assert.Equal(1, s.Saved("key_hasboughtgift"));
+        Assert.Equal(10, s.dm.GetRoleGunLeaseDays(5));
+        Engine.RunSeconds(0.2f);
+        Assert.False(s.gift.parentGO.activeSelf);
+
+        // Escape on the start screen: the platform's exit dialog answers quit; a cancel answer lets time run and
+        // Escape ask again
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.True(Engine.QuitRequested);
+        Assert.Equal(0f, Time.timeScale);
+        s.pay.SendMessage("OnCancelExitGame");
+        Assert.Equal(1f, Time.timeScale);
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal(0f, Time.timeScale);
+
+        // once the gift is bought, quitting offers it no more
+        s.exit.OpenView();
+        UICamera.Click(s.exit.btnYes);
+        Assert.False(s.quitGift.gameObject.activeSelf);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void StoreGuideLeadsThroughAnUpgradeAndSavesItsFlagOnceDone()
+    {
+        Shop s = new Shop();
+        s.dm.RoleHolyCount = 1000;
+        s.OpenStore();
+        Assert.True(s.guide.isGuiding);
+        Assert.Equal(GUIDEInfo.GUIDE_MESSAGE[1], s.guide.guideLabel.mLabel.text);
+
+        UICamera.Click(s.guide.btnGuideUpgrade1.gameObject);
+        Assert.False(s.guide.isGuiding);
+        Engine.RunSeconds(1f);
+        Assert.Equal(GUIDEInfo.GUIDE_MESSAGE[2], s.guide.guideLabel.mLabel.text);
+        UICamera.Click(s.guide.guideParent.GetComponentInChildren<CItemUpgrade>().gameObject);
+        Engine.RunSeconds(0.3f);
+        Assert.Equal(GUIDEInfo.GUIDE_MESSAGE[3], s.guide.guideLabel.mLabel.text);
+        Assert.False(s.confirm.spriteNo.collider.enabled);
+        UICamera.Click(s.confirm.btnYes);
+        Assert.Equal(1, s.dm.GetRoleGunLevel(0));
+        Assert.Equal(900, s.dm.RoleHolyCount);
+        Assert.Equal(1, s.Saved("hasguidestore"));
+
+        UICamera.Click(s.guide.btnGuideEquip1.gameObject);
+        Engine.RunSeconds(0.1f);
+        Assert.Equal(GUIDEInfo.GUIDE_MESSAGE[5], s.guide.guideLabel.mLabel.text);
+
+        // the next launch reads the flag and starts no guide
+        Engine.Reset();
+        s = new Shop();
+        s.OpenStore();
+        Assert.False(s.guide.isGuiding);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void AGuideFlagIsSavedWhenSetWhileAGuideStepWaitsForTheNextSave()
+    {
+        new Shop();
+        GUIDEInfo.HasCardGuide = true;
+        GUIDEInfo.CurrentGuideStep = 3;
+
+        Engine.Reset();
+        new Shop();
+        Assert.True(GUIDEInfo.HasCardGuide);
+        Assert.Equal(0, GUIDEInfo.CurrentGuideStep);
+    }
+
+    [Fact]
+    public void AdRewardAddsFiveGemsAndShowsThePopupWhileAFailedAdOnlyResumesMusic()
+    {
+        Shop s = new Shop();
+        s.gm.SetGameState(GameState.Menu);
+        AudioSource music = s.audio.musicSource;
+        Engine.RunSeconds(0.5f);
+        s.audio.PauseMusicOnAD(); // what MarsToSDK.PopViedo does once the native ad opens
+        Engine.RunSeconds(1f);
+        Assert.False(music.isPlaying);
+
+        s.sdk.SendMessage("ShowSucceed");
+        Assert.Equal(5, s.Saved("gemcount"));
+        Engine.RunSeconds(0.4f);
+        Assert.Equal(1, s.ui.pointGemAD.childCount);
+        Assert.True(music.isPlaying);
+        Engine.RunSeconds(1.2f);
+        Assert.Equal(0, s.ui.pointGemAD.childCount);
+
+        s.audio.PauseMusicOnAD();
+        Engine.RunSeconds(1f);
+        s.sdk.SendMessage("ShowFail");
+        Engine.RunSeconds(1f);
+        Assert.True(music.isPlaying);
+        Assert.Equal(0.6f, music.volume);
+        Assert.Equal(5, s.dm.RoleGemCount);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void AudioFadesMusicInOutAndOverAndPlaysOneShotAndLoopedEffectsWhileSwitchedOn()
+    {
+        AudioManager a = new Shop().audio;
+        AudioSource music = a.musicSource;
+        Engine.RunSeconds(0.5f);
+        Assert.Equal("BG_UI_Start", music.clip.name);
+        Assert.True(music.loop && music.isPlaying);
+        Assert.Equal(0.6f, music.volume);
+        a.TranslateMusic("BGMusic/BG_UI_Main");
+        Engine.RunSeconds(0.1f);
+        Assert.Equal("BG_UI_Start", music.clip.name);
+        Assert.True(music.volume < 0.6f);
+        Engine.RunSeconds(0.6f);
+        Assert.Equal("BG_UI_Main", music.clip.name);
+        Assert.Equal(0.6f, music.volume);
+
+        AudioClip click = a.LoadMusic("Sfx/SfxUI/UI_ClickBtn");
+        GameObject once = a.PlayObjSfx(click);
+        Assert.True(once.GetComponent<AudioSource>().isPlaying);
+        LoopClip loop = a.PlayLoopSfx(click);
+        a.PauseLoopClip();
+        Assert.False(loop.source.isPlaying);
+        a.ResumeLoopClip();
+        Assert.True(loop.source.isPlaying);
+        a.ResetLoopClips();
+        Engine.Frame();
+        Assert.False(once);
+        Assert.False(loop.clipGO);
+
+        a.SwitchSfx();
+        Assert.Null(a.PlayObjSfx(click));
+        Assert.Null(a.PlayLoopSfx(click));
+        a.SwitchMusic();
+        Engine.RunSeconds(1f);
+        Assert.False(music.isPlaying);
+        a.SwitchMusic();
+        Engine.RunSeconds(1f);
+        Assert.True(music.isPlaying);
+        Assert.Equal(0.6f, music.volume);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void CameraFollowsTheHerosHeightWithinItsBandShakesAStepAndEnds()
+    {
+        Shop s = new Shop();
+        CameraController cam = s.cam;
+        Transform hero = new GameObject("hero").transform;
+        hero.position = new Vector3(0f, 8f, 0f);
+        s.gm.characterTransform = hero;
+        cam.myStart();
+        Engine.RunSeconds(5f);
+        // 3.2 plus a fifth of the hero's height above 3
+        Assert.Equal(4.2f, cam.transform.position.y, 2);
+        Assert.Equal(cam.GetScreenAspect() * 4.2f, cam.transform.position.x, 2);
+
+        Engine.Press(KeyCode.T);
+        Engine.Frame();
+        Assert.Equal(4.2f + Mathf.Abs(Mathf.Sin(Time.time)), cam.transform.position.y, 2);
+        Engine.RunSeconds(3f);
+        Assert.Equal(4.2f, cam.transform.position.y, 2);
+        hero.position = new Vector3(0f, 30f, 0f);
+        Engine.RunSeconds(5f);
+        Assert.Equal(4.8f, cam.transform.position.y, 2);
+
+        cam.EndCamera();
+        Engine.RunSeconds(0.1f);
+        Assert.Equal(5.68f / cam.GetScreenAspect(), cam.transform.position.y, 2);
         Assert.DoesNotContain("Exception", output.ToString());
     }
 }
