@@ -46,11 +46,8 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public override bool Equals(object other)
-        {
-            Object o = other as Object;
-            return o == this && (o != null || other == null);
-        }
+        /// <summary>The same object, or null compared with a destroyed one.</summary>
+        public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
