@@ -296,11 +296,11 @@ public class TipOthers : BaseView
                 QuickAddCBtnPressEvent(btnGet);
                 AddCBtnClickEvent(btnGet, Hide);
 
-                // The reward is granted on press, not click: rank award 0 plus 10 gems.
+                // The reward is granted on press down (release sends OnPress too), not click: rank award 0 plus 10 gems.
                 AddCbtnPressEvent(btnGet, (a, b, c) =>
                 {
                     MarsSingelton<DataManager>.Instance.GetRankAward(0);
-                    MarsSingelton<GameRecord>.Instance.GemCount += 10;
+                    if (c) MarsSingelton<GameRecord>.Instance.GemCount += 10;
                 });
 
                 break;
@@ -313,7 +313,7 @@ public class TipOthers : BaseView
                 AddCbtnPressEvent(btnGet, (a, b, c) =>
                 {
                     MarsSingelton<DataManager>.Instance.GetRankAward(1);
-                    MarsSingelton<GameRecord>.Instance.GemCount += 5;
+                    if (c) MarsSingelton<GameRecord>.Instance.GemCount += 5;
                 });
 
                 break;
@@ -325,7 +325,7 @@ public class TipOthers : BaseView
                 AddCbtnPressEvent(btnGet, (a, b, c) =>
                 {
                     MarsSingelton<DataManager>.Instance.GetRankAward(2);
-                    MarsSingelton<GameRecord>.Instance.HolyCount += 20;
+                    if (c) MarsSingelton<GameRecord>.Instance.HolyCount += 20;
                 });
                 break;
             default:
