@@ -1,6 +1,7 @@
-// The start program: it does the host's part. It builds the root objects that a scene would hold (through the
-// scene table), runs the engine stand-in's loop, and passes typed input to it: one key name a line, pressed for
-// one frame, after which the loop runs one second. It ends at the end of input or on Application.Quit.
+// The start program: it does the host's part. It fills the scene table with the game's scenes, loads "logo", runs
+// the engine stand-in's loop, and passes typed input to it: one key name a line, pressed for one frame, or
+// "click <path>", a click on the object GameObject.Find(path) finds; after each line the loop runs one second.
+// It ends at the end of input or on Application.Quit.
 using System;
 using UnityEngine;
 
@@ -14,20 +15,25 @@ static class Program
             return 0;
         }
         Engine.Reset();
+        GameScenes.Fill();
+        Application.LoadLevel("logo");
         Engine.Run(50);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             KeyCode key;
-            if (line.Length > 0)
+            if (line.StartsWith("click "))
+            {
+                if (!UICamera.Click(GameObject.Find(line.Substring(6).Trim()))) Console.WriteLine("unknown line: " + line);
+            }
+            else if (line.Length > 0)
             {
                 if (Enum.TryParse(line, true, out key)) Engine.Press(key);
-                else Console.WriteLine("unknown key: " + line);
+                else Console.WriteLine("unknown line: " + line);
             }
             Engine.RunSeconds(1f);
         }
-        Console.WriteLine("ended after " + Time.frameCount + " frames");
         return 0;
     }
 }

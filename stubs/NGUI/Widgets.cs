@@ -1,4 +1,6 @@
-// Stand-in for the UI plug-in's widgets (sprite, label, texture, button, toggle, input): they hold their values; nothing is drawn.
+// Stand-in for the UI plug-in's widgets (sprite, label, texture, button, toggle, input): they hold their values, a button runs
+// its click list; nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>What the widgets share: color (alpha is its a) and size in pixels.</summary>
@@ -39,7 +41,13 @@ public class UITexture : UIWidget
     }
 }
 
-public class UIButton : MonoBehaviour { }
+public class UIButton : MonoBehaviour
+{
+    /// <summary>Set in the scene: what a click on the button runs, while the button is on.</summary>
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
+}
 
 public class UIToggle : MonoBehaviour
 {

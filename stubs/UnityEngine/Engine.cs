@@ -225,10 +225,10 @@ namespace UnityEngine
                 foreach (GameObject g in subtree)
                 {
                     foreach (Component c in g.components.ToArray()) DestroyComponent(c);
+                    objects.Remove(g); // before it counts as destroyed, which makes it equal to nothing
                     g.destroyed = true;
-                    objects.Remove(g);
                 }
-                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+                if (go.transform.parent != null) go.transform.parent.children.RemoveAll(t => ReferenceEquals(t, go.transform));
                 return;
             }
             Component component = obj as Component;

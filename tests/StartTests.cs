@@ -1,0 +1,164 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : World
+{
+    /// <summary>Loads a scene through the start program's scene table; it is built at the end of the frame.</summary>
+    static void Load(string scene)
+    {
+        GameScenes.Fill();
+        Application.LoadLevel(scene);
+        Engine.Frame();
+    }
+
+    /// <summary>The host's click on the object at the path, then the time its tweens and invokes take.</summary>
+    static void Click(string path)
+    {
+        Assert.True(UICamera.Click(GameObject.Find(path)));
+        Engine.RunSeconds(1.5f);
+    }
+
+    /// <summary>From the start screen: a new slot, the name typed in, continue; the game goes on to its configs.</summary>
+    static void NewSlot(string name)
+    {
+        Click("BtnStart");
+        Click("SlotNew(Clone)");
+        Object.FindObjectOfType<CUserInput>().lbInput.text = name;
+        Click("Continue");
+        Engine.RunSeconds(1f);
+    }
+
+    /// <summary>The main menu's back button: back to the start screen and its slot.</summary>
+    static void Back()
+    {
+        MarsSingelton<UIManager>.Instance.BackToStartMenu();
+        Engine.RunSeconds(2.5f);
+    }
+
+    [Fact]
+    public void LogoPlaysItsStepsThenLoadsTheGameScene()
+    {
+        Load("logo");
+        CartoonController cartoon = Object.FindObjectOfType<CartoonController>();
+        Engine.RunSeconds(3f);
+        Assert.False(cartoon.channelLogoGo.activeSelf);
+        Assert.True(cartoon.logoGo.activeSelf);
+        Engine.RunSeconds(3f);
+        Assert.False(cartoon.logoGo.activeSelf || cartoon.logo.gameObject.activeSelf);
+        Assert.Equal("catoon-1", cartoon.cartoon.playing);
+        Assert.True(cartoon.skip.btnCollider.enabled);
+
+        cartoon.SendMessage("OnCartoonEnd"); // the clip's end event, as the engine delivers it
+        Engine.RunSeconds(1.1f);
+        Assert.Equal("GameScene", Application.loadedLevelName);
+        Assert.Null(GameObject.Find("Logo"));
+        Assert.NotNull(Object.FindObjectOfType<GameManager>());
+    }
+
+    [Fact]
+    public void SkipLeavesTheLogoOnlyOnceArmed()
+    {
+        Load("logo");
+        Click("Skip");
+        Assert.Equal("logo", Application.loadedLevelName);
+        Engine.RunSeconds(5f);
+        Click("Skip");
+        Assert.Equal("GameScene", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void StartScreenCreatesPicksAndDeletesASaveSlot()
+    {
+        Load("GameScene");
+        Engine.RunSeconds(3f);
+        Assert.NotNull(GameObject.Find("Items/Word")); // the intro steps ran, one after another, up to the start button
+        NewSlot("Mars");
+        GlobalData data = MarsSingelton<GameManager>.Instance.globalData;
+        Assert.Equal("Mars", data.CurID);
+        Assert.False(data.IsDataTwoEmpty);
+        // the config load comes next and stops at the encrypted configs, which are not here
+        Assert.Contains("Exception: NullReferenceException: Object reference not set to an instance of an object. at XMLParser.LoadXMLEncryptFromResources", output.ToString());
+
+        Back();
+        Assert.Equal("Mars", GameObject.Find("Slot(Clone)/Name").GetComponent<UILabel>().text);
+        Click("Slot(Clone)"); // a named slot starts at once: no name entry, on to the main menu
+        Assert.Null(GameObject.Find("UserInput"));
+        Assert.NotNull(GameObject.Find("UI Root/Main"));
+        Assert.Null(GameObject.Find("UI Root/Start"));
+
+        Back();
+        string record = Path.Combine(Contant.RecordPath, XMLPath.ACHIEVEMENT_RECORDS[1]);
+        File.WriteAllText(record, "");
+        Click("Slot(Clone)/Delete");
+        Click("Reconfirm/No");
+        Assert.NotNull(GameObject.Find("Slot(Clone)"));
+        Click("Slot(Clone)/Delete");
+        Click("Reconfirm/Yes");
+        Assert.False(File.Exists(record));
+        Assert.True(data.IsDataTwoEmpty);
+        Assert.Null(GameObject.Find("Slot(Clone)"));
+        Assert.NotNull(GameObject.Find("Two/SlotNew(Clone)"));
+        Assert.Null(GameObject.Find("Reconfirm"));
+    }
+
+    [Fact]
+    public void DebugToolsAndKeys()
+    {
+        GameObject tools = new GameObject("Tools");
+        tools.SetActive(false);
+        tools.AddComponent<EncrypData>().xmlFile = Resources.Load<TextAsset>("Configs/error_string");
+        tools.AddComponent<FPSDispaley>();
+        tools.AddComponent<BeginButton>();
+        tools.SetActive(true);
+        Engine.RunSeconds(0.6f);
+        Assert.Contains("Exception: NotSupportedException: DataEncryption.Encrypt", output.ToString());
+        Assert.False(File.Exists(Contant.ConfigPath + "/Configs/GunSetting_encrypt_Encrypt.txt"));
+        Assert.Equal(new[] { "50.00" }, GUI.Labels);
+
+        GameScenes.Fill();
+        GUI.Click("Start Game");
+        Engine.Frame();
+        Assert.Equal("GameScene", Application.loadedLevelName);
+        Assert.False(tools);
+
+        // E upgrades a pet of the role, which only the config load, stopped by rule, would have read
+        Engine.Press(KeyCode.E);
+        Engine.Frame();
+        Assert.Contains("Exception: NullReferenceException: Object reference not set to an instance of an object. at DataCharacter.GetPetLevel", output.ToString());
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.True(Engine.QuitRequested); // the platform's exit dialog, answered as a player who confirms
+    }
+
+    [Fact]
+    public void EscapeInARunPausesOnceAndExitsAtTheEnd()
+    {
+        Load("GameScene");
+        GameObject hero = new GameObject("Hero");
+        hero.SetActive(false);
+        hero.AddComponent<CharacterSystem>();
+        MarsSingelton<GameInfo>.Instance.RegisterRole(hero.transform, null, 0f, null);
+        UIManager ui = MarsSingelton<UIManager>.Instance;
+        ui.menuPause = new GameObject("Pause").transform;
+        ui.pauseController = ui.menuPause.gameObject.AddComponent<CUIController>();
+        ui.menuPause.gameObject.SetActive(false);
+        GameManager game = MarsSingelton<GameManager>.Instance;
+        game.BeginGame();
+
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal(GameState.Pause, game.GetGameState());
+        Assert.True(ui.menuPause.gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal(GameState.Pause, game.GetGameState());
+        Assert.False(Engine.QuitRequested);
+
+        game.SetGameState(GameState.End);
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.True(Engine.QuitRequested);
+    }
+}
