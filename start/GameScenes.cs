@@ -23,21 +23,18 @@ public static class GameScenes
         cartoon.cartoon = root.AddComponent<Animator>();
         cartoon.blackPos = Tween<TweenPosition>(Child(t, "Black"));
         cartoon.logo = Add<SkeletonAnimation>(t, "LogoSpine");
-        cartoon.whitemask = Add<Animator>(t, "WhiteMask");
         cartoon.logoGo = Child(t, "LogoBg");
         cartoon.channelLogoGo = Child(t, "ChannelLogo");
         CUISkip skip = cartoon.skip = Add<CUISkip>(t, "Skip");
         skip.skipGo = skip.gameObject;
-        skip.gameObject.AddComponent<UISprite>();
         skip.skipBorn = Tween<TweenAlpha>(skip.gameObject);
-        skip.skipIdle = Tween<TweenAlpha>(skip.gameObject);
         skip.skipTs = Tween<TweenScale>(skip.gameObject);
         skip.btnCollider = skip.gameObject.AddComponent<BoxCollider>();
         skip.btnCollider.enabled = false;
         root.SetActive(true);
     }
 
-    /// <summary>The game scene: managers, the platform's receiver, the camera and the UI with the start and main menus.</summary>
+    /// <summary>The game scene: managers, the platform's receiver and the UI with the start and main menus.</summary>
     public static void GameScene()
     {
         GameObject audio = Root("AudioManager");
@@ -48,10 +45,7 @@ public static class GameScenes
         data.AddComponent<DataManager>();
         GameObject pay = Root("EgamePay");
         pay.AddComponent<EgamePay>();
-        GameObject camera = Root("Main Camera");
-        camera.tag = "MainCamera";
         GameManager game = Root("GameManager").AddComponent<GameManager>();
-        game.m_camera = camera.AddComponent<Camera>();
         game.isDebug = true;
         GameObject prefabs = Root("Prefabs");
         GameObject scene = Root("MainScene");
@@ -62,7 +56,6 @@ public static class GameScenes
         sceneController.moonAnim = Add<Animator>(scene.transform, "Moon");
         GameObject ui = Root("UI Root");
         UIManager uiManager = ui.AddComponent<UIManager>();
-        uiManager.theUICamera = ui.AddComponent<Camera>();
         uiManager.BlackIn = Tween<TweenPosition>(Child(ui.transform, "BlackIn"));
         uiManager.BlackOut = Tween<TweenPosition>(Child(ui.transform, "BlackOut"));
         uiManager.LoadingAnim = Add<Animator>(ui.transform, "Loading");
@@ -70,7 +63,8 @@ public static class GameScenes
         uiManager.menuStart = uiManager.startController.transform;
         uiManager.mainController = MainMenu(ui.transform, scene);
         uiManager.menuMain = uiManager.mainController.transform;
-        foreach (GameObject go in new[] { audio, data, pay, camera, game.gameObject, ui }) go.SetActive(true);
+        // the AudioManager first: GameManager's OnEnable asks for it, and would make a blank one if none were on
+        foreach (GameObject go in new[] { audio, data, pay, game.gameObject, ui }) go.SetActive(true);
     }
 
     static CStartController StartMenu(Transform ui, Transform prefabs)
