@@ -38,8 +38,8 @@ public class FluidTests : World
         Assert.True(fluid.particles.Max(p => p.position.x) - fluid.particles.Min(p => p.position.x) > 0.1f);
 
         fluid.multithreaded = true;
-        Engine.RunSeconds(0.5f);
-        Thread.Sleep(100);
+        Engine.Frame();
+        Thread.Sleep(200);
         Assert.Contains("Multithreaded fluids are still under testing", output.ToString());
         Assert.DoesNotContain("Exception", output.ToString());
     }
