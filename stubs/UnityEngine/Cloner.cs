@@ -66,7 +66,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(flags))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) continue;
                     if (!engineType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     object value;
                     if (TryCopy(f.GetValue(from), map, engineType, 0, out value)) f.SetValue(to, value);
@@ -111,7 +111,7 @@ namespace UnityEngine
                 copy = list;
                 return true;
             }
-            if (type.IsSerializable && type.Namespace != "System" && type.GetConstructor(Type.EmptyTypes) != null)
+            if (type.IsDefined(typeof(SerializableAttribute), false) && type.Namespace != "System" && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 object c = Activator.CreateInstance(type);
                 CopyNested(value, c, map, engineType, depth + 1);
@@ -127,7 +127,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     if (!engineType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     object value;
                     if (TryCopy(f.GetValue(from), map, engineType, depth, out value)) f.SetValue(to, value);
