@@ -75,6 +75,8 @@ public abstract class BossSystem : MarsBehaviour
 
         myGo = gameObject;
 
+        MarsSingelton<GameInfo>.Instance.RegisterBoss(myTransform, this);
+
         targetTrans = MarsSingelton<GameInfo>.Instance.role.m_Character;
 
         targetSystem = MarsSingelton<GameInfo>.Instance.role.m_System;

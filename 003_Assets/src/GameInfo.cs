@@ -376,6 +376,16 @@ public class GameInfo : MarsSingelton<GameInfo>
     #endregion
 
     #region Boss
+    /// <summary>
+    /// A boss registers itself where it starts, so shots find its status.
+    /// </summary>
+    public void RegisterBoss(Transform _boss, BossSystem _system)
+    {
+        BossInfo info = new BossInfo();
+        info.system = _system;
+        currentBosses[_boss] = info;
+    }
+
     public void RemoveBoss(Transform _boss)
     {
         currentBosses.Remove(_boss);
@@ -387,8 +397,7 @@ public class GameInfo : MarsSingelton<GameInfo>
     }
 
     /// <summary>
-    /// No file of the project registers a boss or a boss spawn point, so there is nothing to
-    /// remove here.
+    /// No file of the project registers a boss spawn point, so there is nothing to remove here.
     /// </summary>
     public void RemoveBossSpawnPoints()
     {
