@@ -1,4 +1,5 @@
 // Stand-in for the UI plug-in's tweens: run over their duration on the loop, set their value, then call onFinished.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -128,6 +129,6 @@ public class TweenWidth : UITweener
     protected override void Set(float t)
     {
         UIWidget w = GetComponent<UIWidget>();
-        if (w != null) w.width = Mathf.RoundToInt(Mathf.Lerp(from, to, t));
+        if (w != null) w.width = (int)Math.Round(Mathf.Lerp(from, to, t));
     }
 }

@@ -84,9 +84,6 @@ namespace UnityEngine
             Input.held.Add(key);
         }
 
-        /// <summary>Moves the mouse to a screen point.</summary>
-        public static void MouseAt(Vector3 position) { Input.mousePosition = position; }
-
         /// <summary>Sets the touches of the next frame.</summary>
         public static void Touches(params Touch[] touches) { Input.touches.AddRange(touches); }
 
@@ -321,11 +318,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && i.method == method);
         }
 
         static void RunInvokes()
