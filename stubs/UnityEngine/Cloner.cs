@@ -111,9 +111,11 @@ namespace UnityEngine
                 copy = list;
                 return true;
             }
-            if (type.IsSerializable && type.Namespace != "System" && type.GetConstructor(Type.EmptyTypes) != null)
+            if (type.IsSerializable && type.Namespace != "System")
             {
-                object c = Activator.CreateInstance(type);
+                // as the engine's serializer: a class without a parameterless constructor is made without one
+                object c = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type)
+                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 CopyNested(value, c, map, engineType, depth + 1);
                 copy = c;
                 return true;

@@ -1,0 +1,317 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets._Scripts.GameBase.Data;
+using PathologicalGames;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class RunTests : World
+{
+    /// <summary>What the game scene holds for a run, and the prefabs it spawns, set as the inspector would.</summary>
+    class Run
+    {
+        public Transform scene, prefabs;
+        public GameManager game;
+        public MainSceneController intro;
+        public UIManager ui;
+        public CUIGameController hud;
+        public CUINumber score;
+        public Transform[] digits = new Transform[10];
+
+        public Run(string maps = "1+4")
+        {
+            scene = Go("Scene", null).transform;
+            scene.gameObject.SetActive(false);
+            prefabs = Go("Prefabs", null).transform;
+            prefabs.gameObject.SetActive(false);
+            for (int i = 0; i < 10; i++) digits[i] = Go(i.ToString(), prefabs).transform;
+
+            AudioManager audio = Add<AudioManager>(scene, "Audio");
+            audio.musicSource = audio.gameObject.AddComponent<AudioSource>();
+            audio.sfxSource = audio.gameObject.AddComponent<AudioSource>();
+            SpawnPool pool = Go("RoadPool", scene).AddComponent<SpawnPool>();
+            Go("Ground", scene).AddComponent<Ground>();
+            Camera camera = Add<Camera>(scene, "Camera");
+            camera.gameObject.AddComponent<CameraController>();
+            camera.gameObject.AddComponent<tk2dCamera>();
+
+            game = Add<GameManager>(scene, "GameManager");
+            game.m_camera = camera;
+            game.characterOriPoint = Point(scene, -3f, 0f);
+            game.characterParkourPoint = Point(scene, 3f, 0f);
+            game.characterFightPoint = Point(scene, 3f, 0f);
+            game.partnerStartPoint = Point(scene, -3f, 0f);
+            game.mirrorMask = Go("Mirror", scene);
+            game.characterTemp = HeroPrefab();
+            game.mapManagerObj = MapManager();
+            pool.CreatePrefabPool(new PrefabPool(Go("GameMap", prefabs).transform));
+            pool.CreatePrefabPool(new PrefabPool(Go("GameMapLayer", prefabs).transform));
+
+            ui = Add<UIManager>(scene, "UI");
+            ui.BlackIn = Tween<TweenPosition>(scene);
+            ui.BlackOut = Tween<TweenPosition>(scene);
+            ui.LoadingAnim = Add<Animator>(scene, "Loading");
+            ui.skip = Add<CUISkip>(scene, "Skip");
+            ui.skipGo = ui.skip.skipGo = ui.skip.gameObject;
+            ui.skip.skipBorn = Tween<TweenAlpha>(ui.skip.transform);
+            ui.skip.skipTs = Tween<TweenScale>(ui.skip.transform);
+            ui.skip.btnCollider = ui.skip.gameObject.AddComponent<BoxCollider>();
+            ui.gameController = hud = Hud();
+            ui.menuGame = hud.transform;
+            ui.menuGame.gameObject.SetActive(false);
+            ui.mainController = Menu();
+
+            DataMapSet mapSet = new DataMapSet();
+            mapSet.InitMapSetInfo(new List<DataModel> { new DataModel { datas = new[] { "0", maps, "1", "1", "1" } } });
+            Table("dataMapSet", mapSet);
+            DataCharacter role = new DataCharacter();
+            role.InitRole(XMLPath.ROLE_RECORDS[0]);
+            Table("dataRole", role);
+
+            Defaults(prefabs);
+            Defaults(scene);
+            scene.gameObject.SetActive(true);
+            GUIDEInfo.HasParkourGuide = GUIDEInfo.HasRebornGuide = true;
+            Engine.Frame();
+        }
+
+        /// <summary>The config tables and role record the game reads through DataManager; its loader stops at the cipher.</summary>
+        static void Table(string field, object table)
+        {
+            typeof(DataManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DataManager.Instance, table);
+        }
+
+        Transform HeroPrefab()
+        {
+            GameObject hero = Go("Hero", prefabs);
+            GameObject player = Go("Player", hero.transform);
+            player.AddComponent<SkeletonAnimation>();
+            player.AddComponent<Renderer>();
+            player.AddComponent<SpineAnimationManager>();
+            Go("ColliderCenter", hero.transform);
+            hero.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            hero.AddComponent<CircleCollider2D>();
+            CharacterSystem system = hero.AddComponent<CharacterSystem>();
+            system.player = player;
+            hero.AddComponent<CharacterStatus>();
+            CharacterMotor motor = hero.AddComponent<CharacterMotor>();
+            motor.movement = new CharacterMotor.MotorMovement { Grivaty = -25f, Mass = 1f, maxFallDownSpeed = -20f, jumpOriSpeed = 10f, doubleJumpSpeed = 10f, deadUpSpeed = 5f };
+            hero.AddComponent<CharacterGround>().CheckPoint = hero.transform;
+            CharacterCollider collider = hero.AddComponent<CharacterCollider>();
+            collider.radius = 0.5f;
+            collider.adjust = new Vector3(0f, 0.8f, 0f);
+            CharacterEffect effect = hero.AddComponent<CharacterEffect>();
+            effect.goldStarEffect = effect.groundEffect = effect.outGroundEffect = Go("Effect", prefabs).transform;
+            hero.AddComponent<CharacterAttack>();
+            hero.AddComponent<CharacterSound>();
+            hero.AddComponent<InputController>();
+            return hero.transform;
+        }
+
+        Transform MapManager()
+        {
+            MapSpawnManager manager = Add<MapSpawnManager>(prefabs, "MapManager");
+            Transform piece = Piece("Piece");
+            Map plain = Segment(1, piece), twice = Segment(2, piece);
+            foreach (CMapType type in Enum.GetValues(typeof(CMapType)))
+            {
+                bool parkour = type == CMapType.Map_IN || type == CMapType.Map_IN02 || type == CMapType.Map_OUT || type == CMapType.Map_NightOutSide;
+                bool steered = type == CMapType.Map_STORE || type == CMapType.Map_FIGHT || type >= CMapType.Map_Boss_Duyan && type <= CMapType.Map_Boss_Degula;
+                manager.L_Maps.Add(new MapSpawnManager.CTypeToMap { m_Type = type, m_Map = parkour || steered ? twice : plain, m_Features = new CMapFeatures(parkour, !steered, true) });
+            }
+            return manager.transform;
+        }
+
+        public Transform Piece(string name)
+        {
+            Transform piece = Go(name, prefabs).transform;
+            Point(piece, 12f, 0f).name = Contant.MapEnd;
+            return piece;
+        }
+
+        /// <summary>A map asset of eight layers; the hero's layer (1) plays the given pieces in each of its groups.</summary>
+        public static Map Segment(int groups, params Transform[] pieces)
+        {
+            Map map = new Map();
+            for (int i = 0; i < 8; i++) map.MapLayers.Add(new MapLayer());
+            for (int g = 0; g < groups; g++)
+            {
+                MapGroup group = new MapGroup();
+                foreach (Transform piece in pieces) group.items.Add(new MapItem { itemPrefab = piece.gameObject });
+                map.MapLayers[1].groups.Add(group);
+            }
+            return map;
+        }
+
+        CUIGameController Hud()
+        {
+            CUIGameController hud = Add<CUIGameController>(scene, "Hud");
+            Transform t = hud.transform;
+            hud.ready2Fight = Add<SkeletonAnimation>(t, "Ready");
+            hud.finishAnim = Add<SkeletonAnimation>(t, "Finish");
+            hud.fightAnim = Add<SkeletonAnimation>(t, "Fight");
+            hud.ItemParkourPoses = new[] { Tween<TweenPosition>(t) };
+            hud.ItemParkourPoses[0].to = Vector3.up;
+            hud.btnPauseCollider = hud.gameObject.AddComponent<BoxCollider>();
+            hud.EnemyCountPos = Tween<TweenPosition>(t);
+            hud.EnemyCountNum = Number(t, CUINumber.NumberType.Display);
+            hud.rebornGemGo = Go("RebornGem", t);
+            hud.rebornGemController = Reborn(hud.rebornGemGo.transform);
+            hud.rebornHolyController = Reborn(t);
+            hud.numHoly = Number(t, CUINumber.NumberType.Display);
+            hud.progressHoly = Add<CProgressLiquid>(t, "Bottle");
+            hud.progressHoly.holySprite = hud.progressHoly.gameObject.AddComponent<UISprite>();
+            hud.progressHoly.bottleTweenScale = Tween<TweenScale>(t);
+            hud.btnRide = Add<CBtnRide>(t, "Ride");
+            score = Number(t, CUINumber.NumberType.Score);
+            return hud;
+        }
+
+        CUIReborn Reborn(Transform parent)
+        {
+            CUIReborn reborn = Add<CUIReborn>(parent, "Reborn");
+            reborn.btnScale = Tween<TweenScale>(parent);
+            reborn.btnReborn = Add<CUIBtnReborn>(parent, "Button");
+            reborn.numCostY = Number(parent, CUINumber.NumberType.Display);
+            reborn.numCostN = Number(parent, CUINumber.NumberType.Display);
+            return reborn;
+        }
+
+        public CUINumber Number(Transform parent, CUINumber.NumberType type)
+        {
+            CUINumber number = Add<CUINumber>(parent, "Number");
+            number.m_numberType = type;
+            number.m_Numbers = digits;
+            number.theParent = number.transform;
+            return number;
+        }
+
+        CMainController Menu()
+        {
+            CMainController menu = Add<CMainController>(scene, "Main");
+            Transform t = menu.transform;
+            menu.levelGo = Go("Level", t);
+            menu.pointChooseRight = Point(t, 5f, 0f);
+            menu.posNext = Tween<TweenPosition>(t);
+            menu.posPrevious = Tween<TweenPosition>(t);
+            menu.posLeftBottom = Tween<TweenPosition>(t);
+            menu.posRightBottom = Tween<TweenPosition>(t);
+            menu.scaleStore = Tween<TweenScale>(t);
+            menu.MainScene = Go("MainScene", scene);
+            intro = menu.mainSceneController = menu.MainScene.AddComponent<MainSceneController>();
+            Transform s = menu.MainScene.transform;
+            intro.moonAnim = Add<Animator>(s, "Moon");
+            intro.buildingAnim = Add<Animator>(s, "Building");
+            intro.paths = new Transform[6];
+            for (int i = 0; i < 6; i++) intro.paths[i] = Point(scene, i + 1f, 0f);
+            intro.mainCharacter = Add<MainCharacterController>(s, "Walker");
+            intro.mainCharacter.gameObject.AddComponent<SkeletonAnimation>();
+            intro.mainCharacter.points = intro.mainCharacter.targetPoints = new[] { s, s, s, s, s, s, s };
+            intro.mainBoss = Add<MainBossController>(s, "Boss");
+            intro.mainBoss.skeletonAnim = intro.mainBoss.gameObject.AddComponent<SkeletonAnimation>();
+            intro.mainBossTrans = intro.mainBoss.transform;
+            intro.point_boss = Point(s, 8f, 0f);
+            intro.dialogs = new TweenScale[7];
+            for (int i = 0; i < 7; i++) (intro.dialogs[i] = Tween<TweenScale>(s)).from = new Vector3(1f, 0f, 1f);
+            intro.doorSwitch = Tween<TweenPosition>(s);
+            return menu;
+        }
+
+        /// <summary>Hands the run to GameManager as the intro's fade does, and plays until the hero has run in.</summary>
+        public CharacterSystem Start()
+        {
+            game.BeginStartGame();
+            Engine.RunSeconds(6f);
+            return Hero;
+        }
+
+        public CharacterSystem Hero { get { return GameInfo.Instance.role.m_System; } }
+    }
+
+    /// <summary>The ground at y = 0: the contact that the engine would find and the stand-in does not.</summary>
+    class Ground : MonoBehaviour
+    {
+        void LateUpdate()
+        {
+            Transform hero = GameInfo.Instance.role == null ? null : GameInfo.Instance.role.m_Character;
+            if (!hero || hero.parent || hero.position.y > 0f) return;
+            hero.position = new Vector3(hero.position.x, 0f, hero.position.z);
+            hero.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            hero.SendMessage("OnCollisionEnter2D", new Collision2D(gameObject));
+        }
+    }
+
+    static GameObject Go(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static T Add<T>(Transform parent, string name) where T : Component { return Go(name, parent).AddComponent<T>(); }
+
+    static Transform Point(Transform parent, float x, float y)
+    {
+        Transform point = Go("Point", parent).transform;
+        point.localPosition = new Vector3(x, y, 0f);
+        return point;
+    }
+
+    /// <summary>A tween at rest, as the scenes keep them until played.</summary>
+    static T Tween<T>(Transform parent) where T : UITweener
+    {
+        T tween = Add<T>(parent, typeof(T).Name);
+        tween.enabled = false;
+        return tween;
+    }
+
+    /// <summary>What the engine's serializer gives the fields a scene leaves unset: empty arrays, lists and strings,
+    /// new instances of serializable classes.</summary>
+    static void Defaults(Transform root)
+    {
+        foreach (MonoBehaviour b in root.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type type = f.FieldType;
+                    if (f.GetValue(b) != null || f.IsDefined(typeof(NonSerializedAttribute)) || !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                    if (type.IsArray) f.SetValue(b, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (type == typeof(string)) f.SetValue(b, "");
+                    else if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(b, Activator.CreateInstance(type));
+                }
+            }
+        }
+    }
+
+    [Fact]
+    public void IntroLegsDialogsAndSkipStartARun()
+    {
+        Run run = new Run();
+        run.intro.Init();
+        run.intro.BeginPlay();
+        Engine.RunSeconds(5.5f);
+
+        Assert.True(run.ui.skipGo.activeSelf);
+        Assert.Equal("MoonIn", run.intro.moonAnim.playing);
+        Assert.Equal(run.intro.paths[5].position, run.intro.transform.position);
+        Assert.Equal(Vector3.one, run.intro.dialogs[0].transform.localScale);
+
+        UICamera.Click(run.ui.skipGo);
+        Engine.RunSeconds(10f);
+
+        Assert.Equal(GameState.Parkour, run.game.GetGameState());
+        Assert.Equal(run.game.characterTransform, GameInfo.Instance.role.m_Character);
+        Assert.False(run.intro.gameObject.activeSelf);
+        Assert.True(run.intro.dialogs[0].transform.localScale.y < 0.1f);
+        Assert.True(run.ui.menuGame.gameObject.activeSelf);
+        Assert.Equal(Vector3.up, run.hud.ItemParkourPoses[0].transform.localPosition);
+        Assert.Equal("BG_Map_1", AudioManager.Instance.musicSource.clip.name);
+        Assert.Equal(Vector3.zero, run.game.theMapManager.m_Maps[0].m_MapObject.position);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+}
