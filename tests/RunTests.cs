@@ -9,6 +9,8 @@ using Object = UnityEngine.Object;
 
 public class RunTests : World
 {
+    public override void Dispose() { System.IO.File.WriteAllText("/tmp/out.txt", output.ToString()); base.Dispose(); }
+
     /// <summary>What the game scene holds for a run, and the prefabs it spawns, set as the inspector would.</summary>
     class Run
     {
@@ -17,7 +19,7 @@ public class RunTests : World
         public MainSceneController intro;
         public UIManager ui;
         public CUIGameController hud;
-        public CUINumber score;
+        public CUINumber score, holy;
         public Transform[] digits = new Transform[10];
 
         public Run(string maps = "1+4")
@@ -48,6 +50,17 @@ public class RunTests : World
             game.mapManagerObj = MapManager();
             pool.CreatePrefabPool(new PrefabPool(Go("GameMap", prefabs).transform));
             pool.CreatePrefabPool(new PrefabPool(Go("GameMapLayer", prefabs).transform));
+
+            GameObjList list = Add<GameObjList>(scene, "Templates");
+            tkTrap trap = Add<tkTrap>(prefabs, "Thorns");
+            trap.gameObject.AddComponent<SkeletonAnimation>();
+            trap.gameObject.AddComponent<Renderer>();
+            trap.ColliderCenter = Point(trap.transform, 0f, 0.5f);
+            trap.colliderType = tkTrap.ColliderType.Circle;
+            trap.circleRadius = 0.3f;
+            trap.trapType = TrapBehaviour.TrapType.Throns;
+            list.TrapTemps = new[] { new GameObjList.TrapTemp { trapType = TrapSpawnManager.Type.Throns, tempTrap = trap.transform } };
+            list.TempTrapDeath = Go("TrapDeath", prefabs).transform;
 
             ui = Add<UIManager>(scene, "UI");
             ui.BlackIn = Tween<TweenPosition>(scene);
@@ -114,12 +127,13 @@ public class RunTests : World
         {
             MapSpawnManager manager = Add<MapSpawnManager>(prefabs, "MapManager");
             Transform piece = Piece("Piece");
-            Map plain = Segment(1, piece), twice = Segment(2, piece);
+            Map plain = Segment(1, piece), steered = Segment(2, piece), coins = Segment(2, GoldPiece()), traps = Segment(2, TrapPiece());
             foreach (CMapType type in Enum.GetValues(typeof(CMapType)))
             {
-                bool parkour = type == CMapType.Map_IN || type == CMapType.Map_IN02 || type == CMapType.Map_OUT || type == CMapType.Map_NightOutSide;
-                bool steered = type == CMapType.Map_STORE || type == CMapType.Map_FIGHT || type >= CMapType.Map_Boss_Duyan && type <= CMapType.Map_Boss_Degula;
-                manager.L_Maps.Add(new MapSpawnManager.CTypeToMap { m_Type = type, m_Map = parkour || steered ? twice : plain, m_Features = new CMapFeatures(parkour, !steered, true) });
+                bool parkour = type == CMapType.Map_IN || type == CMapType.Map_OUT;
+                bool steer = type == CMapType.Map_STORE || type == CMapType.Map_FIGHT || type >= CMapType.Map_Boss_Duyan && type <= CMapType.Map_Boss_Degula;
+                Map map = type == CMapType.Map_IN ? coins : type == CMapType.Map_OUT ? traps : steer ? steered : plain;
+                manager.L_Maps.Add(new MapSpawnManager.CTypeToMap { m_Type = type, m_Map = map, m_Features = new CMapFeatures(parkour, !steer, true) });
             }
             return manager.transform;
         }
@@ -128,6 +142,36 @@ public class RunTests : World
         {
             Transform piece = Go(name, prefabs).transform;
             Point(piece, 12f, 0f).name = Contant.MapEnd;
+            return piece;
+        }
+
+        /// <summary>A ground piece with three coins at the hero's height.</summary>
+        Transform GoldPiece()
+        {
+            Transform piece = Piece("GoldPiece");
+            tkGold gold = Add<tkGold>(prefabs, "Gold");
+            gold.gameObject.AddComponent<SkeletonAnimation>();
+            gold.gameObject.AddComponent<Renderer>();
+            gold.ColliderCenter = gold.transform;
+            gold.radius = 0.3f;
+            GoldSpawnPoint point = Add<GoldSpawnPoint>(piece, "Coins");
+            point.transform.localPosition = new Vector3(4f, 0.8f, 0f);
+            point.GoldObj = gold.transform;
+            point.count = 3;
+            GoldGroup group = point.gameObject.AddComponent<GoldGroup>();
+            group.goldPoints.Add(point);
+            point.gameObject.AddComponent<GoldSpawnManager>().goldGroups.Add(group);
+            return piece;
+        }
+
+        /// <summary>A ground piece with a thorn trap, its manager as the map editor leaves it.</summary>
+        Transform TrapPiece()
+        {
+            Transform piece = Piece("TrapPiece");
+            TrapSpawnManager manager = Add<TrapSpawnManager>(piece, "Trap");
+            manager.transform.localPosition = new Vector3(6f, 0f, 0f);
+            manager.isEdited = true;
+            manager.traps.Add(new TrapSpawnManager.TrapInfo { type = TrapSpawnManager.Type.Throns });
             return piece;
         }
 
@@ -166,6 +210,7 @@ public class RunTests : World
             hud.progressHoly.bottleTweenScale = Tween<TweenScale>(t);
             hud.btnRide = Add<CBtnRide>(t, "Ride");
             score = Number(t, CUINumber.NumberType.Score);
+            holy = Number(t, CUINumber.NumberType.Holy);
             return hud;
         }
 
@@ -223,11 +268,19 @@ public class RunTests : World
         public CharacterSystem Start()
         {
             game.BeginStartGame();
-            Engine.RunSeconds(6f);
+            Engine.RunSeconds(9f);
             return Hero;
         }
 
         public CharacterSystem Hero { get { return GameInfo.Instance.role.m_System; } }
+
+        /// <summary>The number a HUD number shows, read from its digits.</summary>
+        public static string Shown(CUINumber number)
+        {
+            string shown = "";
+            foreach (Transform digit in number.theParent) shown += digit.name[0];
+            return shown;
+        }
     }
 
     /// <summary>The ground at y = 0: the contact that the engine would find and the stand-in does not.</summary>
@@ -236,7 +289,7 @@ public class RunTests : World
         void LateUpdate()
         {
             Transform hero = GameInfo.Instance.role == null ? null : GameInfo.Instance.role.m_Character;
-            if (!hero || hero.parent || hero.position.y > 0f) return;
+            if (!hero || hero.parent || hero.position.y > 0f || hero.GetComponent<Rigidbody2D>().velocity.y > 0f) return;
             hero.position = new Vector3(hero.position.x, 0f, hero.position.z);
             hero.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             hero.SendMessage("OnCollisionEnter2D", new Collision2D(gameObject));
@@ -312,6 +365,47 @@ public class RunTests : World
         Assert.Equal(Vector3.up, run.hud.ItemParkourPoses[0].transform.localPosition);
         Assert.Equal("BG_Map_1", AudioManager.Instance.musicSource.clip.name);
         Assert.Equal(Vector3.zero, run.game.theMapManager.m_Maps[0].m_MapObject.position);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    static void Touch(TouchPhase phase)
+    {
+        Engine.Touches(new Touch { phase = phase });
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void ParkourHeroJumpsPicksCoinsChangesSegmentAndDiesOnATrap()
+    {
+        Run run = new Run("1+4");
+        CharacterSystem hero = run.Start();
+        Touch(TouchPhase.Began);
+        Touch(TouchPhase.Ended);
+        Engine.RunSeconds(0.2f);
+        float first = hero.transform.position.y;
+        Touch(TouchPhase.Began);
+        Engine.RunSeconds(0.3f);
+
+        Assert.Equal(ControlCharacterState.DoubleJump, hero.ctrlCharacterState);
+        Assert.True(hero.transform.position.y > first && first > 1f);
+        Engine.RunSeconds(1.5f);
+        Assert.Equal(ControlCharacterState.Run, hero.ctrlCharacterState);
+        Assert.Equal(0f, hero.transform.position.y);
+
+        Engine.RunSeconds(10f);
+        MapSpawnManager map = run.game.theMapManager;
+        Assert.Equal(CMapType.Map_IN, map.GetCurrentMaptype());
+        Assert.True(map.m_Maps[0].m_GameLayers[1].LayerObject.position.x < -30f);
+        Assert.True(GameInfo.Instance.GetCurrentGold() > 5);
+        int shown = int.Parse(Run.Shown(run.score));
+        Assert.True(shown > 1000 && shown <= GameInfo.Instance.GetCurrentScore());
+
+        Engine.RunSeconds(25f);
+        Assert.Equal(CMapType.Map_OUT, map.m_Maps[0].GetMapType());
+        Assert.Equal(ControlCharacterState.Dead, hero.ctrlCharacterState);
+        Assert.Equal(0f, map.GetMapSpeed());
+        Assert.True(run.hud.rebornGemGo.activeSelf);
+        Assert.Equal("1", Run.Shown(run.holy));
         Assert.DoesNotContain("Exception", output.ToString());
     }
 }

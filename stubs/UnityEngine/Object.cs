@@ -49,7 +49,8 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object o = other as Object;
-            return o == this && (o != null || other == null);
+            // as in the engine, a destroyed object still equals itself (so lists can remove it)
+            return ReferenceEquals(this, other) || o == this && (o != null || other == null);
         }
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
