@@ -20,6 +20,7 @@ public class RunTests : World
         public UIManager ui;
         public CUIGameController hud;
         public CUINumber score, holy;
+        public TipOthers tips;
         public Transform[] digits = new Transform[10];
 
         public Run(string maps = "1+4")
@@ -75,10 +76,16 @@ public class RunTests : World
             ui.menuGame = hud.transform;
             ui.menuGame.gameObject.SetActive(false);
             ui.mainController = Menu();
+            tips = Tips();
 
             DataMapSet mapSet = new DataMapSet();
             mapSet.InitMapSetInfo(new List<DataModel> { new DataModel { datas = new[] { "0", maps, "1", "1", "1" } } });
             Table("dataMapSet", mapSet);
+            DataGun guns = new DataGun();
+            string[] gun = { "10", "10", "10", "10", "10", "10", "10", "1+1", "1+1", "1+1", "1+1", "1+1", "1+1", "1+1", "1", "1+1", "1+1", "1+1" };
+            guns.InitGunInfo(new List<DataModel> { new DataModel { datas = gun }, new DataModel { datas = gun }, new DataModel { datas = gun },
+                new DataModel { datas = gun }, new DataModel { datas = gun }, new DataModel { datas = gun }, new DataModel { datas = gun } });
+            Table("dataGun", guns);
             DataCharacter role = new DataCharacter();
             role.InitRole(XMLPath.ROLE_RECORDS[0]);
             Table("dataRole", role);
@@ -108,6 +115,12 @@ public class RunTests : World
             hero.AddComponent<CircleCollider2D>();
             CharacterSystem system = hero.AddComponent<CharacterSystem>();
             system.player = player;
+            system.gunPosition = Go("Gun", hero.transform).transform;
+            GunBehaviour gun = Add<GunBehaviour>(prefabs, "Gun");
+            gun.skeletonAnimation = gun.gameObject.AddComponent<SkeletonAnimation>();
+            gun.gameObject.AddComponent<Renderer>();
+            system.skeleton_guns = new Transform[7];
+            for (int i = 0; i < 7; i++) system.skeleton_guns[i] = gun.transform;
             hero.AddComponent<CharacterStatus>();
             CharacterMotor motor = hero.AddComponent<CharacterMotor>();
             motor.movement = new CharacterMotor.MotorMovement { Grivaty = -25f, Mass = 1f, maxFallDownSpeed = -20f, jumpOriSpeed = 10f, doubleJumpSpeed = 10f, deadUpSpeed = 5f };
@@ -127,12 +140,12 @@ public class RunTests : World
         {
             MapSpawnManager manager = Add<MapSpawnManager>(prefabs, "MapManager");
             Transform piece = Piece("Piece");
-            Map plain = Segment(1, piece), steered = Segment(2, piece), coins = Segment(2, GoldPiece()), traps = Segment(2, TrapPiece());
+            Map plain = Segment(1, piece), steered = Segment(2, piece), coins = Segment(2, GoldPiece()), traps = Segment(2, TrapPiece()), store = Segment(1, StorePiece());
             foreach (CMapType type in Enum.GetValues(typeof(CMapType)))
             {
                 bool parkour = type == CMapType.Map_IN || type == CMapType.Map_OUT;
                 bool steer = type == CMapType.Map_STORE || type == CMapType.Map_FIGHT || type >= CMapType.Map_Boss_Duyan && type <= CMapType.Map_Boss_Degula;
-                Map map = type == CMapType.Map_IN ? coins : type == CMapType.Map_OUT ? traps : steer ? steered : plain;
+                Map map = type == CMapType.Map_IN ? coins : type == CMapType.Map_OUT ? traps : type == CMapType.Map_STORE ? store : steer ? steered : plain;
                 manager.L_Maps.Add(new MapSpawnManager.CTypeToMap { m_Type = type, m_Map = map, m_Features = new CMapFeatures(parkour, !steer, true) });
             }
             return manager.transform;
@@ -175,6 +188,47 @@ public class RunTests : World
             return piece;
         }
 
+        /// <summary>The store's ground piece with its door to the fight.</summary>
+        Transform StorePiece()
+        {
+            Transform piece = Piece("StorePiece");
+            MapStoreBtnBehaviour door = Add<MapStoreBtnBehaviour>(piece, "Door");
+            door.btnType = MapStoreBtnBehaviour.BtnType.Door;
+            door.myButton = door.gameObject.AddComponent<MUIButton>();
+            door.doorGo = Go("Closed", door.transform);
+            door.guideGo = Go("Guide", door.transform);
+            return piece;
+        }
+
+        /// <summary>The tip panel (hidden until shown) with its buttons, texts, icons and the reconfirm dialog it wires.</summary>
+        TipOthers Tips()
+        {
+            TipOthers tips = Add<TipOthers>(scene, "Tips");
+            Transform t = tips.transform;
+            tips.gameObject.SetActive(false);
+            tips.btnClose = Go("Close", t);
+            tips.btnEquipt = Go("Equip", t);
+            tips.btnGet = Go("Get", t);
+            tips.btnTry = Go("Try", t);
+            tips.btnBuy = Go("Buy", t);
+            tips.textGos = new[] { Go("Text", t), Go("Text", t), Go("Text", t), Go("Text", t) };
+            Transform[] icons = new Transform[7];
+            for (int i = 0; i < 7; i++) icons[i] = Go("Icon" + i, prefabs).transform;
+            tips.ICONS = new[] { new TipOthers.ICONUnit(), new TipOthers.ICONUnit(), new TipOthers.ICONUnit { ICONTrans = icons } };
+            tips.iconParent = t;
+            tips.dateDisplay = Add<CBagDateDisplay>(t, "Date");
+            tips.dateDisplay.lbDate = tips.dateDisplay.gameObject.AddComponent<UILabel>();
+            tips.numCount = Number(t, CUINumber.NumberType.Display);
+            tips.reconfirmController = Add<CPayReconfirm>(scene, "Reconfirm");
+            tips.reconfirmController.gameObject.SetActive(false);
+            tips.reconfirmController.btnYes = Go("Yes", t);
+            tips.reconfirmController.btnNo = Go("No", t);
+            tips.reconfirmController.btnSelects = new CPayReconfirm.BtnSelect[4];
+            for (int i = 0; i < 4; i++) tips.reconfirmController.btnSelects[i] = new CPayReconfirm.BtnSelect { btnSelected = Go("Select", t) };
+            Add<CUITipController>(scene, "TipController").tipOthers = tips;
+            return tips;
+        }
+
         /// <summary>A map asset of eight layers; the hero's layer (1) plays the given pieces in each of its groups.</summary>
         public static Map Segment(int groups, params Transform[] pieces)
         {
@@ -204,7 +258,7 @@ public class RunTests : World
             hud.rebornGemGo = Go("RebornGem", t);
             hud.rebornGemController = Reborn(hud.rebornGemGo.transform);
             hud.rebornHolyController = Reborn(t);
-            hud.numHoly = Number(t, CUINumber.NumberType.Display);
+            hud.numHoly = hud.numHP = Number(t, CUINumber.NumberType.Display);
             hud.progressHoly = Add<CProgressLiquid>(t, "Bottle");
             hud.progressHoly.holySprite = hud.progressHoly.gameObject.AddComponent<UISprite>();
             hud.progressHoly.bottleTweenScale = Tween<TweenScale>(t);
@@ -273,6 +327,31 @@ public class RunTests : World
         }
 
         public CharacterSystem Hero { get { return GameInfo.Instance.role.m_System; } }
+
+        /// <summary>A thorn trap put down at the hero by a trap spawner, as a map piece would, and the frames until it struck.</summary>
+        public Transform Trap()
+        {
+            TrapSpawnManager spawner = Add<TrapSpawnManager>(scene, "Trap");
+            spawner.transform.position = Hero.transform.position;
+            spawner.isEdited = true;
+            spawner.traps.Add(new TrapSpawnManager.TrapInfo { type = TrapSpawnManager.Type.Throns });
+            Engine.Frame();
+            Transform trap = GameInfo.Instance.currentTraps[GameInfo.Instance.currentTraps.Count - 1].trapTrans;
+            Engine.Run(2);
+            return trap;
+        }
+
+        /// <summary>A pet to ride, as PetManager spawns it.</summary>
+        public Transform Mount()
+        {
+            GameObject pet = Go("Pet", scene);
+            pet.SetActive(false);
+            pet.AddComponent<SkeletonAnimation>();
+            pet.AddComponent<SpineAnimationManager>();
+            Defaults(pet.transform);
+            pet.SetActive(true);
+            return pet.transform;
+        }
 
         /// <summary>The number a HUD number shows, read from its digits.</summary>
         public static string Shown(CUINumber number)
@@ -406,6 +485,79 @@ public class RunTests : World
         Assert.Equal(0f, map.GetMapSpeed());
         Assert.True(run.hud.rebornGemGo.activeSelf);
         Assert.Equal("1", Run.Shown(run.holy));
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void StoreDoorOffersATrialGunAndEntersTheFight()
+    {
+        Run run = new Run("1+5");
+        run.Start();
+        Engine.RunSeconds(45f);
+        MapSpawnManager map = run.game.theMapManager;
+        Assert.Equal(CMapType.Map_STORE, map.m_Maps[0].GetMapType());
+        Assert.Equal(GameState.Fight, run.game.GetGameState());
+        Assert.True(run.game.Controllable);
+
+        MapStoreBtnBehaviour door = Object.FindObjectOfType<MapStoreBtnBehaviour>();
+        door.myButton.OnMClick();
+        Assert.True(run.tips.gameObject.activeSelf && run.tips.btnTry.activeSelf);
+        UICamera.Click(run.tips.btnTry);
+        Engine.RunSeconds(10f);
+
+        Assert.False(run.tips.gameObject.activeSelf);
+        Assert.False(door.doorGo.activeSelf);
+        Assert.True(GameInfo.Instance.IsTryGun);
+        Assert.Equal(6, GameInfo.Instance.GetCurrentGunIndex());
+        Assert.Equal(0, DataManager.Instance.RoleCurrentGunIndex);
+        Assert.Equal(0, GameRecord.Instance.FightCount);
+        Assert.True(GUIDEInfo.HasFightGuide);
+        Assert.Equal(CMapType.Map_FIGHT, map.m_Maps[0].GetMapType());
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void EveryTwentiethCoinTurnsIntoOneHolyAndAScoreBonus()
+    {
+        Run run = new Run();
+        CharacterSystem hero = run.Start();
+        int holy = GameInfo.Instance.GetCurrentHoly();
+        while (GameInfo.Instance.GetCurrentGold() < 19) hero.GetGold(hero.transform.position, null);
+        int score = GameInfo.Instance.GetCurrentScore();
+        Assert.Equal(holy, GameInfo.Instance.GetCurrentHoly());
+
+        hero.GetGold(hero.transform.position, null);
+        Assert.Equal(0, GameInfo.Instance.GetCurrentGold());
+        Assert.Equal(holy + 1, GameInfo.Instance.GetCurrentHoly());
+        Assert.Equal(score + Contant.Score2Holy, GameInfo.Instance.GetCurrentScore());
+        Assert.Equal((holy + 1).ToString(), Run.Shown(run.holy));
+    }
+
+    [Fact]
+    public void ATrapKillsTheHeroUnlessHeIsHeldMountedOrUndead()
+    {
+        Run run = new Run();
+        CharacterSystem hero = run.Start();
+        hero.SetUndeadAbleTime(1f);
+        Assert.False(run.Trap().gameObject.activeSelf);
+        Engine.RunSeconds(1f);
+
+        hero.BeGetByDijing();
+        Assert.False(run.Trap().gameObject.activeSelf);
+        hero.DropByDijing();
+
+        Transform pet = run.Mount();
+        GameCenter.Instance.RideOnMounting(pet, pet.GetComponent<SpineAnimationManager>(), 0);
+        Assert.False(run.Trap().gameObject.activeSelf);
+        Assert.Equal(ControlCharacterState.Run, hero.ctrlCharacterState);
+        GameCenter.Instance.OffMounting();
+        Engine.RunSeconds(2f);
+
+        Transform trap = run.Trap();
+        Assert.True(trap.gameObject.activeSelf);
+        Assert.Equal(ControlCharacterState.Dead, hero.ctrlCharacterState);
+        Assert.Equal(0f, run.game.theMapManager.GetMapSpeed());
+        Assert.True(run.hud.rebornGemGo.activeSelf);
         Assert.DoesNotContain("Exception", output.ToString());
     }
 }
