@@ -9,19 +9,17 @@ using Object = UnityEngine.Object;
 
 public class RunTests : World
 {
-    public override void Dispose() { System.IO.File.WriteAllText("/tmp/out.txt", output.ToString()); base.Dispose(); }
-
     /// <summary>What the game scene holds for a run, and the prefabs it spawns, set as the inspector would.</summary>
     class Run
     {
-        public Transform scene, prefabs;
+        Transform scene, prefabs;
         public GameManager game;
         public MainSceneController intro;
         public UIManager ui;
         public CUIGameController hud;
         public CUINumber score, holy;
         public TipOthers tips;
-        public Transform[] digits = new Transform[10];
+        Transform[] digits = new Transform[10];
 
         public Run(string maps = "1+4")
         {
@@ -45,8 +43,6 @@ public class RunTests : World
             game.characterOriPoint = Point(scene, -3f, 0f);
             game.characterParkourPoint = Point(scene, 3f, 0f);
             game.characterFightPoint = Point(scene, 3f, 0f);
-            game.partnerStartPoint = Point(scene, -3f, 0f);
-            game.mirrorMask = Go("Mirror", scene);
             game.characterTemp = HeroPrefab();
             game.mapManagerObj = MapManager();
             pool.CreatePrefabPool(new PrefabPool(Go("GameMap", prefabs).transform));
@@ -81,10 +77,11 @@ public class RunTests : World
             DataMapSet mapSet = new DataMapSet();
             mapSet.InitMapSetInfo(new List<DataModel> { new DataModel { datas = new[] { "0", maps, "1", "1", "1" } } });
             Table("dataMapSet", mapSet);
-            DataGun guns = new DataGun();
+            List<DataModel> rows = new List<DataModel>();
             string[] gun = { "10", "10", "10", "10", "10", "10", "10", "1+1", "1+1", "1+1", "1+1", "1+1", "1+1", "1+1", "1", "1+1", "1+1", "1+1" };
-            guns.InitGunInfo(new List<DataModel> { new DataModel { datas = gun }, new DataModel { datas = gun }, new DataModel { datas = gun },
-                new DataModel { datas = gun }, new DataModel { datas = gun }, new DataModel { datas = gun }, new DataModel { datas = gun } });
+            for (int i = 0; i < 7; i++) rows.Add(new DataModel { datas = gun });
+            DataGun guns = new DataGun();
+            guns.InitGunInfo(rows);
             Table("dataGun", guns);
             DataCharacter role = new DataCharacter();
             role.InitRole(XMLPath.ROLE_RECORDS[0]);
@@ -112,7 +109,6 @@ public class RunTests : World
             player.AddComponent<SpineAnimationManager>();
             Go("ColliderCenter", hero.transform);
             hero.AddComponent<Rigidbody2D>().gravityScale = 0f;
-            hero.AddComponent<CircleCollider2D>();
             CharacterSystem system = hero.AddComponent<CharacterSystem>();
             system.player = player;
             system.gunPosition = Go("Gun", hero.transform).transform;
@@ -129,7 +125,7 @@ public class RunTests : World
             collider.radius = 0.5f;
             collider.adjust = new Vector3(0f, 0.8f, 0f);
             CharacterEffect effect = hero.AddComponent<CharacterEffect>();
-            effect.goldStarEffect = effect.groundEffect = effect.outGroundEffect = Go("Effect", prefabs).transform;
+            effect.goldStarEffect = effect.groundEffect = Go("Effect", prefabs).transform;
             hero.AddComponent<CharacterAttack>();
             hero.AddComponent<CharacterSound>();
             hero.AddComponent<InputController>();
@@ -140,18 +136,17 @@ public class RunTests : World
         {
             MapSpawnManager manager = Add<MapSpawnManager>(prefabs, "MapManager");
             Transform piece = Piece("Piece");
-            Map plain = Segment(1, piece), steered = Segment(2, piece), coins = Segment(2, GoldPiece()), traps = Segment(2, TrapPiece()), store = Segment(1, StorePiece());
+            Map plain = Segment(1, piece), fight = Segment(2, piece), coins = Segment(2, GoldPiece()), traps = Segment(2, TrapPiece()), store = Segment(1, StorePiece());
             foreach (CMapType type in Enum.GetValues(typeof(CMapType)))
             {
-                bool parkour = type == CMapType.Map_IN || type == CMapType.Map_OUT;
-                bool steer = type == CMapType.Map_STORE || type == CMapType.Map_FIGHT || type >= CMapType.Map_Boss_Duyan && type <= CMapType.Map_Boss_Degula;
-                Map map = type == CMapType.Map_IN ? coins : type == CMapType.Map_OUT ? traps : type == CMapType.Map_STORE ? store : steer ? steered : plain;
-                manager.L_Maps.Add(new MapSpawnManager.CTypeToMap { m_Type = type, m_Map = map, m_Features = new CMapFeatures(parkour, !steer, true) });
+                bool steer = type == CMapType.Map_STORE || type == CMapType.Map_FIGHT;
+                Map map = type == CMapType.Map_IN ? coins : type == CMapType.Map_OUT ? traps : type == CMapType.Map_STORE ? store : steer ? fight : plain;
+                manager.L_Maps.Add(new MapSpawnManager.CTypeToMap { m_Type = type, m_Map = map, m_Features = new CMapFeatures(map == coins || map == traps, !steer, true) });
             }
             return manager.transform;
         }
 
-        public Transform Piece(string name)
+        Transform Piece(string name)
         {
             Transform piece = Go(name, prefabs).transform;
             Point(piece, 12f, 0f).name = Contant.MapEnd;
@@ -230,7 +225,7 @@ public class RunTests : World
         }
 
         /// <summary>A map asset of eight layers; the hero's layer (1) plays the given pieces in each of its groups.</summary>
-        public static Map Segment(int groups, params Transform[] pieces)
+        static Map Segment(int groups, params Transform[] pieces)
         {
             Map map = new Map();
             for (int i = 0; i < 8; i++) map.MapLayers.Add(new MapLayer());
@@ -254,7 +249,6 @@ public class RunTests : World
             hud.ItemParkourPoses[0].to = Vector3.up;
             hud.btnPauseCollider = hud.gameObject.AddComponent<BoxCollider>();
             hud.EnemyCountPos = Tween<TweenPosition>(t);
-            hud.EnemyCountNum = Number(t, CUINumber.NumberType.Display);
             hud.rebornGemGo = Go("RebornGem", t);
             hud.rebornGemController = Reborn(hud.rebornGemGo.transform);
             hud.rebornHolyController = Reborn(t);
@@ -278,7 +272,7 @@ public class RunTests : World
             return reborn;
         }
 
-        public CUINumber Number(Transform parent, CUINumber.NumberType type)
+        CUINumber Number(Transform parent, CUINumber.NumberType type)
         {
             CUINumber number = Add<CUINumber>(parent, "Number");
             number.m_numberType = type;
@@ -314,7 +308,6 @@ public class RunTests : World
             intro.point_boss = Point(s, 8f, 0f);
             intro.dialogs = new TweenScale[7];
             for (int i = 0; i < 7; i++) (intro.dialogs[i] = Tween<TweenScale>(s)).from = new Vector3(1f, 0f, 1f);
-            intro.doorSwitch = Tween<TweenPosition>(s);
             return menu;
         }
 
@@ -360,61 +353,61 @@ public class RunTests : World
             foreach (Transform digit in number.theParent) shown += digit.name[0];
             return shown;
         }
-    }
 
-    /// <summary>The ground at y = 0: the contact that the engine would find and the stand-in does not.</summary>
-    class Ground : MonoBehaviour
-    {
-        void LateUpdate()
+        /// <summary>The ground at y = 0: the contact that the engine would find and the stand-in does not.</summary>
+        class Ground : MonoBehaviour
         {
-            Transform hero = GameInfo.Instance.role == null ? null : GameInfo.Instance.role.m_Character;
-            if (!hero || hero.parent || hero.position.y > 0f || hero.GetComponent<Rigidbody2D>().velocity.y > 0f) return;
-            hero.position = new Vector3(hero.position.x, 0f, hero.position.z);
-            hero.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-            hero.SendMessage("OnCollisionEnter2D", new Collision2D(gameObject));
-        }
-    }
-
-    static GameObject Go(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    static T Add<T>(Transform parent, string name) where T : Component { return Go(name, parent).AddComponent<T>(); }
-
-    static Transform Point(Transform parent, float x, float y)
-    {
-        Transform point = Go("Point", parent).transform;
-        point.localPosition = new Vector3(x, y, 0f);
-        return point;
-    }
-
-    /// <summary>A tween at rest, as the scenes keep them until played.</summary>
-    static T Tween<T>(Transform parent) where T : UITweener
-    {
-        T tween = Add<T>(parent, typeof(T).Name);
-        tween.enabled = false;
-        return tween;
-    }
-
-    /// <summary>What the engine's serializer gives the fields a scene leaves unset: empty arrays, lists and strings,
-    /// new instances of serializable classes.</summary>
-    static void Defaults(Transform root)
-    {
-        foreach (MonoBehaviour b in root.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            void LateUpdate()
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                Transform hero = GameInfo.Instance.role == null ? null : GameInfo.Instance.role.m_Character;
+                if (!hero || hero.parent || hero.position.y > 0f || hero.GetComponent<Rigidbody2D>().velocity.y > 0f) return;
+                hero.position = new Vector3(hero.position.x, 0f, hero.position.z);
+                hero.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+                hero.SendMessage("OnCollisionEnter2D", new Collision2D(gameObject));
+            }
+        }
+
+        static GameObject Go(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        static T Add<T>(Transform parent, string name) where T : Component { return Go(name, parent).AddComponent<T>(); }
+
+        static Transform Point(Transform parent, float x, float y)
+        {
+            Transform point = Go("Point", parent).transform;
+            point.localPosition = new Vector3(x, y, 0f);
+            return point;
+        }
+
+        /// <summary>A tween at rest, as the scenes keep them until played.</summary>
+        static T Tween<T>(Transform parent) where T : UITweener
+        {
+            T tween = Add<T>(parent, typeof(T).Name);
+            tween.enabled = false;
+            return tween;
+        }
+
+        /// <summary>What the engine's serializer gives the fields a scene leaves unset: empty arrays, lists and strings,
+        /// new instances of serializable classes.</summary>
+        static void Defaults(Transform root)
+        {
+            foreach (MonoBehaviour b in root.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 {
-                    Type type = f.FieldType;
-                    if (f.GetValue(b) != null || f.IsDefined(typeof(NonSerializedAttribute)) || !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-                    if (type.IsArray) f.SetValue(b, Array.CreateInstance(type.GetElementType(), 0));
-                    else if (type == typeof(string)) f.SetValue(b, "");
-                    else if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(b, Activator.CreateInstance(type));
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        Type type = f.FieldType;
+                        if (f.GetValue(b) != null || f.IsDefined(typeof(NonSerializedAttribute)) || !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                        if (type.IsArray) f.SetValue(b, Array.CreateInstance(type.GetElementType(), 0));
+                        else if (type == typeof(string)) f.SetValue(b, "");
+                        else if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                            f.SetValue(b, Activator.CreateInstance(type));
+                    }
                 }
             }
         }
@@ -438,6 +431,8 @@ public class RunTests : World
 
         Assert.Equal(GameState.Parkour, run.game.GetGameState());
         Assert.Equal(run.game.characterTransform, GameInfo.Instance.role.m_Character);
+        Assert.Equal(run.game.characterTransform, CameraController.Instance.target);
+        Assert.Equal(-1, GameRecord.Instance.FightCount);
         Assert.False(run.intro.gameObject.activeSelf);
         Assert.True(run.intro.dialogs[0].transform.localScale.y < 0.1f);
         Assert.True(run.ui.menuGame.gameObject.activeSelf);
@@ -447,7 +442,7 @@ public class RunTests : World
         Assert.DoesNotContain("Exception", output.ToString());
     }
 
-    static void Touch(TouchPhase phase)
+    static void Tap(TouchPhase phase)
     {
         Engine.Touches(new Touch { phase = phase });
         Engine.Frame();
@@ -458,11 +453,11 @@ public class RunTests : World
     {
         Run run = new Run("1+4");
         CharacterSystem hero = run.Start();
-        Touch(TouchPhase.Began);
-        Touch(TouchPhase.Ended);
+        Tap(TouchPhase.Began);
+        Tap(TouchPhase.Ended);
         Engine.RunSeconds(0.2f);
         float first = hero.transform.position.y;
-        Touch(TouchPhase.Began);
+        Tap(TouchPhase.Began);
         Engine.RunSeconds(0.3f);
 
         Assert.Equal(ControlCharacterState.DoubleJump, hero.ctrlCharacterState);
