@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -122,10 +123,14 @@ public class StartTests : World
         Assert.Equal("GameScene", Application.loadedLevelName);
         Assert.False(tools);
 
-        // E upgrades a pet of the role, which only the config load, stopped by rule, would have read
+        // E upgrades pet 4 of the role that the slot's pick loads (set in directly: the config load stops by rule)
+        DataCharacter role = new DataCharacter();
+        role.InitRole(XMLPath.ROLE_RECORDS[0]);
+        typeof(DataManager).GetField("dataRole", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(MarsSingelton<DataManager>.Instance, role);
+        int level = role.GetPetLevel(4);
         Engine.Press(KeyCode.E);
         Engine.Frame();
-        Assert.Contains("Exception: NullReferenceException: Object reference not set to an instance of an object. at DataCharacter.GetPetLevel", output.ToString());
+        Assert.Equal(level + 1, role.GetPetLevel(4));
         Engine.Press(KeyCode.Escape);
         Engine.Frame();
         Assert.True(Engine.QuitRequested); // the platform's exit dialog, answered as a player who confirms
