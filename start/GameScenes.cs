@@ -1,7 +1,8 @@
-// The game's two scenes for the scene table: each builder makes the root objects that the scene holds, with the
-// inspector fields that the logo, the start screen, the save slots and the way into the main menu use. No art:
-// widgets, animators and skeletons are blank; prefabs are templates under an inactive holder.
-using System.Collections.Generic;
+// The game's two scenes for the scene table, as the host builds them. "logo" holds the cartoon with the objects its
+// sequence reads (without them the sequence stops at its first step and the game scene is never loaded).
+// "GameScene" holds the root objects whose components nothing else creates and no more: their inspector fields are
+// scene data, not written here, so a manager that reads one logs the exception as the engine does and the loop goes
+// on. What the code reaches through MarsSingelton comes by itself. No art: widgets, animators and skeletons are blank.
 using UnityEngine;
 
 public static class GameScenes
@@ -34,122 +35,21 @@ public static class GameScenes
         root.SetActive(true);
     }
 
-    /// <summary>The game scene: managers, the platform's receiver and the UI with the start and main menus.</summary>
+    /// <summary>The game scene: the managers, the start and main menus, the platform's receiver and the camera.</summary>
     public static void GameScene()
     {
-        GameObject audio = Root("AudioManager");
-        AudioManager audioManager = audio.AddComponent<AudioManager>();
-        audioManager.musicSource = audio.AddComponent<AudioSource>();
-        audioManager.sfxSource = audio.AddComponent<AudioSource>();
-        GameObject data = Root("DataManager");
-        data.AddComponent<DataManager>();
-        GameObject pay = Root("EgamePay");
-        pay.AddComponent<EgamePay>();
-        GameManager game = Root("GameManager").AddComponent<GameManager>();
-        game.isDebug = true;
-        GameObject prefabs = Root("Prefabs");
-        GameObject scene = Root("MainScene");
-        MainSceneController sceneController = scene.AddComponent<MainSceneController>();
-        sceneController.dialogs = new TweenScale[0];
-        sceneController.doorSwitch = Tween<TweenPosition>(scene);
-        sceneController.buildingAnim = Add<Animator>(scene.transform, "Building");
-        sceneController.moonAnim = Add<Animator>(scene.transform, "Moon");
-        GameObject ui = Root("UI Root");
-        UIManager uiManager = ui.AddComponent<UIManager>();
-        uiManager.BlackIn = Tween<TweenPosition>(Child(ui.transform, "BlackIn"));
-        uiManager.BlackOut = Tween<TweenPosition>(Child(ui.transform, "BlackOut"));
-        uiManager.LoadingAnim = Add<Animator>(ui.transform, "Loading");
-        uiManager.startController = StartMenu(ui.transform, prefabs.transform);
-        uiManager.menuStart = uiManager.startController.transform;
-        uiManager.mainController = MainMenu(ui.transform, scene);
-        uiManager.menuMain = uiManager.mainController.transform;
-        // the AudioManager first: GameManager's OnEnable asks for it, and would make a blank one if none were on
-        foreach (GameObject go in new[] { audio, data, pay, game.gameObject, ui }) go.SetActive(true);
-    }
-
-    static CStartController StartMenu(Transform ui, Transform prefabs)
-    {
-        CStartController start = Add<CStartController>(ui, "Start");
-        Transform s = start.transform;
-        start.batEffect = Child(prefabs, "Bat").transform;
-        start.batPos = Child(s, "BatPoint").transform;
-        start.pointContainer = Child(s, "Points");
-        start.pointDataTwo = Child(start.pointContainer.transform, "Two").transform;
-        start.pointDataOri = Child(s, "PointsOri").transform;
-        start.pointTarget = Child(s, "PointsTarget");
-        start.tmpDataNew = Slot(prefabs, "SlotNew").gameObject;
-        CBtnData slot = Slot(prefabs, "Slot");
-        start.tmpDataOne = slot.gameObject;
-        slot.lbUserName = Add<UILabel>(slot.transform, "Name");
-        slot.btnDelete = Add<CBtnDeleteData>(slot.transform, "Delete");
-        slot.btnDelete.tScale = Tween<TweenScale>(slot.btnDelete.gameObject);
-
-        // the intro: the building slides in beside the circle, then the word, then the start button
-        GameObject items = Child(s, "Items");
-        start.tPosMain = Tween<TweenPosition>(items);
-        CPositionByStart building = Add<CPositionByStart>(items.transform, "Building");
-        building.buildPos = Tween<TweenPosition>(building.gameObject);
-        building.buildPos.onFinished.Add(new EventDelegate(building.End));
-        CCircleByStart circle = Add<CCircleByStart>(items.transform, "Circle");
-        circle.isDontWait = true;
-        circle.tweenScale = Tween<TweenScale>(circle.gameObject);
-        circle.tweenRot = Tween<TweenRotation>(circle.gameObject);
-        CWordByStart word = Add<CWordByStart>(items.transform, "Word", false);
-        word.isDontWait = true;
-        word.tweenScale = Tween<TweenScale>(word.gameObject);
-        CBtnByStart button = Add<CBtnByStart>(items.transform, "BtnStart", false);
-        button.btnIdle = "Idle";
-        button.gameObject.AddComponent<Animator>();
-        button.gameObject.AddComponent<BoxCollider>();
-        start.btnStart = button.gameObject.AddComponent<CBtnClickStart>();
-        start.startObjs = new List<CStartController.StartStep> { Step(building, circle), Step(word), Step(button) };
-
-        CUserInput input = start.userInput = Add<CUserInput>(s, "UserInput", false);
-        input.twScale = Tween<TweenScale>(input.gameObject);
-        input.lbInput = Add<UILabel>(input.transform, "Input");
-        input.uiInput = input.lbInput.gameObject.AddComponent<UIInput>();
-        input.btnContinue = Tween<TweenScale>(Child(input.transform, "Continue")).gameObject;
-        input.btnExit = Tween<TweenScale>(Child(input.transform, "Exit")).gameObject;
-        input.errorGo = Child(input.transform, "Error", false);
-        input.lbError = input.errorGo.AddComponent<UILabel>();
-
-        start.panelReconfirm = Child(s, "Reconfirm", false);
-        start.scaleReconfirm = Tween<TweenScale>(start.panelReconfirm);
-        Button(start.panelReconfirm.transform, "Yes", start.ReconfirmsYes);
-        Button(start.panelReconfirm.transform, "No", start.ReconfirmsNo);
-        return start;
-    }
-
-    static CMainController MainMenu(Transform ui, GameObject scene)
-    {
-        CMainController main = Add<CMainController>(ui, "Main", false);
-        Transform m = main.transform;
-        main.MainScene = scene;
-        main.mainSceneController = scene.GetComponent<MainSceneController>();
-        main.btnPlay = MainButton(m, "Play");
-        main.btnStore = MainButton(m, "Store");
-        main.btnTask = MainButton(m, "Task");
-        main.btnSoundEffect = MainButton(m, "SoundEffect");
-        main.btnMusic = MainButton(m, "Music");
-        main.btnBack = MainButton(m, "Back");
-        main.btnPrevious = MainButton(m, "Previous");
-        main.btnNext = MainButton(m, "Next");
-        main.btnGift = MainButton(m, "Gift");
-        main.btnWujing = MainButton(m, "Wujing");
-        main.btnMoreGame = MainButton(m, "MoreGame");
-        main.btnAbout = MainButton(m, "About");
-        main.btnHelp = MainButton(m, "Help");
-        main.btnRank = MainButton(m, "Rank");
-        main.btnAD = Add<OnClickPingcoo>(m, "AD");
-        main.btnAD.gameObject.AddComponent<BoxCollider>();
-        main.levelGo = Child(m, "Level");
-        main.pointChooseRight = Child(m, "ChooseRight").transform;
-        main.posLeftBottom = Tween<TweenPosition>(Child(m, "LeftBottom"));
-        main.posRightBottom = Tween<TweenPosition>(Child(m, "RightBottom"));
-        main.posNext = Tween<TweenPosition>(main.btnNext.gameObject);
-        main.posPrevious = Tween<TweenPosition>(main.btnPrevious.gameObject);
-        main.scaleStore = Tween<TweenScale>(main.btnStore.gameObject);
-        return main;
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        new GameObject("EgamePay").AddComponent<EgamePay>();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        new GameObject("UI Root").AddComponent<UIManager>();
+        new GameObject("Start").AddComponent<CStartController>();
+        new GameObject("Main").AddComponent<CMainController>();
+        new GameObject("MainScene").AddComponent<MainSceneController>();
+        new GameObject("CameraController").AddComponent<CameraController>();
+        new GameObject("InputController").AddComponent<InputController>();
     }
 
     /// <summary>A root object built inactive, so that, as in a loaded scene, Awake sees the fields set.</summary>
@@ -160,17 +60,16 @@ public static class GameScenes
         return go;
     }
 
-    static GameObject Child(Transform parent, string name, bool active = true)
+    static GameObject Child(Transform parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
-        go.SetActive(active);
         return go;
     }
 
-    static T Add<T>(Transform parent, string name, bool active = true) where T : Component
+    static T Add<T>(Transform parent, string name) where T : Component
     {
-        return Child(parent, name, active).AddComponent<T>();
+        return Child(parent, name).AddComponent<T>();
     }
 
     /// <summary>A tween that waits in the scene until the code plays it.</summary>
@@ -179,32 +78,5 @@ public static class GameScenes
         T tween = go.AddComponent<T>();
         tween.enabled = false;
         return tween;
-    }
-
-    static CStartController.StartStep Step(params CStartInterface[] items)
-    {
-        return new CStartController.StartStep { oneStepList = new List<CStartInterface>(items) };
-    }
-
-    static CBtnData Slot(Transform prefabs, string name)
-    {
-        CBtnData slot = Add<CBtnData>(prefabs, name);
-        slot.tScale = Tween<TweenScale>(slot.gameObject);
-        slot.gameObject.AddComponent<BoxCollider>();
-        return slot;
-    }
-
-    static void Button(Transform parent, string name, EventDelegate.Callback click)
-    {
-        CBtnStartReconfirm button = Add<CBtnStartReconfirm>(parent, name);
-        button.tScale = Tween<TweenScale>(button.gameObject);
-        button.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
-    }
-
-    static CBtnInMain MainButton(Transform menu, string name)
-    {
-        CBtnInMain button = Add<CBtnInMain>(menu, name);
-        button.gameObject.AddComponent(name == "Store" ? typeof(SphereCollider) : typeof(BoxCollider));
-        return button;
     }
 }

@@ -54,7 +54,12 @@ public class StartTests : World
         Engine.RunSeconds(1.1f);
         Assert.Equal("GameScene", Application.loadedLevelName);
         Assert.Null(GameObject.Find("Logo"));
-        Assert.NotNull(Object.FindObjectOfType<GameManager>());
+        // the managers start; one that reads an unassigned field logs it, and the loop goes on
+        Assert.NotNull(Object.FindObjectOfType<GameManager>().globalData);
+        Assert.Equal(5.67f, Object.FindObjectOfType<CameraController>().transform.position.x);
+        Engine.RunSeconds(1f);
+        Assert.Contains("at GameManager.Start()", output.ToString());
+        Assert.Contains("at CStartController.BeginInit()", output.ToString());
     }
 
     [Fact]
@@ -69,9 +74,28 @@ public class StartTests : World
     }
 
     [Fact]
-    public void StartScreenCreatesPicksAndDeletesASaveSlot()
+    public void EscapeAtTheStartScreenAsksThePlatformWhichQuits()
     {
         Load("GameScene");
+        Engine.RunSeconds(1f);
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.True(Engine.QuitRequested); // the platform's exit dialog, answered as a player who confirms
+        Assert.Equal(0f, Time.timeScale);
+        // a player who cancels: time runs again and Escape asks again
+        GameObject.Find("EgamePay").SendMessage("OnCancelExitGame");
+        Assert.Equal(1f, Time.timeScale);
+        Engine.Press(KeyCode.Escape);
+        Engine.Frame();
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void StartScreenCreatesPicksAndDeletesASaveSlot()
+    {
+        Engine.Scenes["GameScene"] = StartScene.GameScene;
+        Application.LoadLevel("GameScene");
+        Engine.Frame();
         Engine.RunSeconds(3f);
         Assert.NotNull(GameObject.Find("Items/Word")); // the intro steps ran, one after another, up to the start button
         NewSlot("Mars");
@@ -131,9 +155,6 @@ public class StartTests : World
         Engine.Press(KeyCode.E);
         Engine.Frame();
         Assert.Equal(level + 1, role.GetPetLevel(4));
-        Engine.Press(KeyCode.Escape);
-        Engine.Frame();
-        Assert.True(Engine.QuitRequested); // the platform's exit dialog, answered as a player who confirms
     }
 
     [Fact]

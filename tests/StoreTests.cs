@@ -32,7 +32,6 @@ class Shop
     public readonly CUIQuitGiftController quitGift;
     public readonly CUIExitController exit;
     public readonly CUIGiftContainer gift;
-    public readonly EgamePay pay;
     public readonly MarsToSDK sdk;
     public readonly CameraController cam;
     readonly Transform prefabs = Go("prefabs", null, false).transform;
@@ -67,7 +66,7 @@ class Shop
         audio.sfxSource = audio.gameObject.AddComponent<AudioSource>();
         gm = Add<GameManager>("GameManager", root);
         Add<SpawnPool>("RoadPool", root);
-        pay = Add<EgamePay>("EgamePay", root);
+        Add<EgamePay>("EgamePay", root);
         sdk = Add<MarsToSDK>("MarsToSDK", root);
         cam = Add<CameraController>("Main Camera", root);
         cam.gameObject.AddComponent<Camera>();
@@ -585,11 +584,15 @@ public class StoreTests : World
         s.dm.RoleGemCount = 5;
         s.ui.OpenPurchaseMenu(); // as the shop does when the balance is short
 
-        UICamera.Click(s.purchase.btnAddGems[0]); // billing answers unpaid
+        UICamera.Click(s.purchase.btnAddGems[0]);
+        Assert.True(s.purchase.coverGO.activeSelf); // waiting for billing, which answers unpaid on the next frame
+        Engine.Frame();
         Assert.Equal(5, s.dm.RoleGemCount);
         Assert.False(s.purchase.coverGO.activeSelf);
         PlatformActivity.AnswerNextPayAsPaid();
         UICamera.Click(s.purchase.btnAddGems[0]);
+        Assert.Equal(5, s.dm.RoleGemCount);
+        Engine.Frame();
         Assert.Equal(15, s.dm.RoleGemCount);
         Assert.Equal(15, s.Saved("gemcount"));
         Assert.Equal(10, s.tip.numCount.m_Number);
@@ -611,7 +614,7 @@ public class StoreTests : World
     }
 
     [Fact]
-    public void QuittingWithoutTheGiftOffersItThroughBillingAndEscapeAsksThePlatform()
+    public void QuittingWithoutTheGiftOffersItThroughBilling()
     {
         Shop s = new Shop();
         s.gm.isDataInited = true;
@@ -629,24 +632,13 @@ public class StoreTests : World
         s.gift.Show(null);
         PlatformActivity.AnswerNextPayAsPaid();
         UICamera.Click(s.gift.btnBuy);
+        Engine.Frame();
         Assert.Equal(200, s.Saved("holycount"));
         Assert.Equal(220, s.Saved("gemcount"));
         Assert.Equal(1, s.Saved("key_hasboughtgift"));
         Assert.Equal(10, s.dm.GetRoleGunLeaseDays(5));
         Engine.RunSeconds(0.2f);
         Assert.False(s.gift.parentGO.activeSelf);
-
-        // Escape on the start screen: the platform's exit dialog answers quit; a cancel answer lets time run and
-        // Escape ask again
-        Engine.Press(KeyCode.Escape);
-        Engine.Frame();
-        Assert.True(Engine.QuitRequested);
-        Assert.Equal(0f, Time.timeScale);
-        s.pay.SendMessage("OnCancelExitGame");
-        Assert.Equal(1f, Time.timeScale);
-        Engine.Press(KeyCode.Escape);
-        Engine.Frame();
-        Assert.Equal(0f, Time.timeScale);
 
         // once the gift is bought, quitting offers it no more
         s.exit.OpenView();

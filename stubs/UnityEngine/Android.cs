@@ -1,6 +1,6 @@
 // Stand-in for the engine's Android bridge (AndroidJavaClass/AndroidJavaObject) and, behind it, the platform's
-// activity that the game calls: billing ("PayGem_*") answers unpaid by sending OnFailed to the EgamePay object, as
-// the platform does; only a test's own call to PlatformActivity.AnswerNextPayAsPaid makes it answer paid.
+// activity that the game calls: billing ("PayGem_*") answers unpaid by sending OnFailed to the EgamePay object on the
+// next frame, as the platform does; only a test's own call to PlatformActivity.AnswerNextPayAsPaid makes it answer paid.
 // "ExitGame" answers as a player who confirms (OnExitGame); "MoreGame" logs.
 namespace UnityEngine
 {
@@ -30,15 +30,19 @@ namespace UnityEngine
 
         internal static void Call(string method)
         {
-            GameObject receiver = GameObject.Find(Receiver);
             if (method.StartsWith("PayGem_"))
             {
                 string answer = answerPaid ? "OnSuccessed" : "OnFailed";
                 answerPaid = false;
-                if (receiver != null) receiver.SendMessage(answer, method);
+                Engine.NextFrame(() =>
+                {
+                    GameObject receiver = GameObject.Find(Receiver);
+                    if (receiver != null) receiver.SendMessage(answer, method);
+                });
             }
             else if (method == "ExitGame")
             {
+                GameObject receiver = GameObject.Find(Receiver);
                 if (receiver != null) receiver.SendMessage("OnExitGame");
             }
             else

@@ -13,14 +13,22 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception)
         {
-            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " " + FirstFrame(exception));
+            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " " + Trace(exception));
         }
 
-        static string FirstFrame(Exception e)
+        /// <summary>The frames of the project's code, innermost first, on one line; files by name.</summary>
+        static string Trace(Exception e)
         {
-            string trace = e.StackTrace ?? "";
-            int end = trace.IndexOf('\n');
-            return (end < 0 ? trace : trace.Substring(0, end)).Trim();
+            var frames = new System.Collections.Generic.List<string>();
+            foreach (string line in (e.StackTrace ?? "").Split('\n'))
+            {
+                string frame = line.Trim();
+                if (frame.StartsWith("at System.")) continue;
+                int file = frame.IndexOf(" in ");
+                if (file >= 0) frame = frame.Substring(0, file + 4) + System.IO.Path.GetFileName(frame.Substring(file + 4));
+                frames.Add(frame);
+            }
+            return string.Join(" ", frames);
         }
     }
 }

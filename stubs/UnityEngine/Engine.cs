@@ -35,6 +35,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+        static readonly List<Action> nextFrame = new List<Action>();
         static string levelToLoad;
         static float fixedAccumulator;
 
@@ -66,6 +67,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             toDestroy.Clear();
+            nextFrame.Clear();
             Scenes.Clear();
             levelToLoad = null;
             fixedAccumulator = 0f;
@@ -106,6 +108,9 @@ namespace UnityEngine
             Time.time += dt;
             Time.frameDelta = dt;
 
+            Action[] arrived = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (Action message in arrived) message();
             RunStarts();
             fixedAccumulator += dt;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
@@ -176,6 +181,9 @@ namespace UnityEngine
         }
 
         internal static void LoadLevel(string name) { levelToLoad = name; }
+
+        /// <summary>Runs the action at the start of the next frame, as a message from outside the engine arrives.</summary>
+        internal static void NextFrame(Action message) { nextFrame.Add(message); }
 
         internal static IEnumerable<GameObject> Objects() { return objects.ToArray(); }
 
