@@ -53,27 +53,28 @@ public static class GameScenes
     }
 
     /// <summary>A root object built inactive, so that, as in a loaded scene, Awake sees the fields set.</summary>
-    static GameObject Root(string name)
+    public static GameObject Root(string name)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
         return go;
     }
 
-    static GameObject Child(Transform parent, string name)
+    public static GameObject Child(Transform parent, string name, bool active = true)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent;
+        go.SetActive(active);
         return go;
     }
 
-    static T Add<T>(Transform parent, string name) where T : Component
+    public static T Add<T>(Transform parent, string name, bool active = true) where T : Component
     {
-        return Child(parent, name).AddComponent<T>();
+        return Child(parent, name, active).AddComponent<T>();
     }
 
     /// <summary>A tween that waits in the scene until the code plays it.</summary>
-    static T Tween<T>(GameObject go) where T : UITweener
+    public static T Tween<T>(GameObject go) where T : UITweener
     {
         T tween = go.AddComponent<T>();
         tween.enabled = false;

@@ -3,6 +3,7 @@
 // widgets and animators are blank; prefabs are templates under an inactive holder.
 using System.Collections.Generic;
 using UnityEngine;
+using static GameScenes;
 
 static class StartScene
 {
@@ -121,35 +122,6 @@ static class StartScene
         main.posPrevious = Tween<TweenPosition>(main.btnPrevious.gameObject);
         main.scaleStore = Tween<TweenScale>(main.btnStore.gameObject);
         return main;
-    }
-
-    /// <summary>A root object built inactive, so that, as in a loaded scene, Awake sees the fields set.</summary>
-    static GameObject Root(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject Child(Transform parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Add<T>(Transform parent, string name, bool active = true) where T : Component
-    {
-        return Child(parent, name, active).AddComponent<T>();
-    }
-
-    /// <summary>A tween that waits in the scene until the code plays it.</summary>
-    static T Tween<T>(GameObject go) where T : UITweener
-    {
-        T tween = go.AddComponent<T>();
-        tween.enabled = false;
-        return tween;
     }
 
     static CStartController.StartStep Step(params CStartInterface[] items)

@@ -1,5 +1,7 @@
 // Stand-in for the engine's UnityEngine.Debug: each call prints one line to standard output.
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -19,13 +21,13 @@ namespace UnityEngine
         /// <summary>The frames of the project's code, innermost first, on one line; files by name.</summary>
         static string Trace(Exception e)
         {
-            var frames = new System.Collections.Generic.List<string>();
+            List<string> frames = new List<string>();
             foreach (string line in (e.StackTrace ?? "").Split('\n'))
             {
                 string frame = line.Trim();
                 if (frame.StartsWith("at System.")) continue;
                 int file = frame.IndexOf(" in ");
-                if (file >= 0) frame = frame.Substring(0, file + 4) + System.IO.Path.GetFileName(frame.Substring(file + 4));
+                if (file >= 0) frame = frame.Substring(0, file + 4) + Path.GetFileName(frame.Substring(file + 4));
                 frames.Add(frame);
             }
             return string.Join(" ", frames);
