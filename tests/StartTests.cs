@@ -20,10 +20,17 @@ public class StartTests : World
         Engine.RunSeconds(1.5f);
     }
 
-    /// <summary>From the start screen: a new slot, the name typed in, continue; the game goes on to its configs.</summary>
+    /// <summary>The game scene made again, as at the next start, with its intro run up to the start button.</summary>
+    static void Restart()
+    {
+        Application.LoadLevel("GameScene");
+        Engine.Frame();
+        Engine.RunSeconds(3f);
+    }
+
+    /// <summary>After the start button: a new slot, the name typed in, continue; the game goes on to its configs.</summary>
     static void NewSlot(string name)
     {
-        Click("BtnStart");
         Click("SlotNew(Clone)");
         Object.FindObjectOfType<CUserInput>().lbInput.text = name;
         Click("Continue");
@@ -94,10 +101,12 @@ public class StartTests : World
     public void StartScreenCreatesPicksAndDeletesASaveSlot()
     {
         Engine.Scenes["GameScene"] = StartScene.GameScene;
-        Application.LoadLevel("GameScene");
-        Engine.Frame();
-        Engine.RunSeconds(3f);
+        Restart();
         Assert.NotNull(GameObject.Find("Items/Word")); // the intro steps ran, one after another, up to the start button
+        Click("BtnStart");
+        Click("SlotNew(Clone)");
+        Click("UserInput/Exit"); // name entry left; opened again, a good name continues
+        Assert.Null(GameObject.Find("UserInput"));
         NewSlot("Mars");
         GlobalData data = MarsSingelton<GameManager>.Instance.globalData;
         Assert.Equal("Mars", data.CurID);
@@ -105,7 +114,9 @@ public class StartTests : World
         // the config load comes next and stops at the encrypted configs, which are not here
         Assert.Contains("Exception: NullReferenceException: Object reference not set to an instance of an object. at XMLParser.LoadXMLEncryptFromResources", output.ToString());
 
-        Back();
+        Restart(); // the slot is kept across starts
+        Assert.NotSame(data, data = MarsSingelton<GameManager>.Instance.globalData);
+        Click("BtnStart");
         Assert.Equal("Mars", GameObject.Find("Slot(Clone)/Name").GetComponent<UILabel>().text);
         Click("Slot(Clone)"); // a named slot starts at once: no name entry, on to the main menu
         Assert.Null(GameObject.Find("UserInput"));
@@ -125,6 +136,9 @@ public class StartTests : World
         Assert.Null(GameObject.Find("Slot(Clone)"));
         Assert.NotNull(GameObject.Find("Two/SlotNew(Clone)"));
         Assert.Null(GameObject.Find("Reconfirm"));
+        Restart();
+        Click("BtnStart");
+        Assert.NotNull(GameObject.Find("Two/SlotNew(Clone)"));
     }
 
     [Fact]

@@ -157,7 +157,7 @@ public class CUserInput : BaseView
         twScale.PlayForward();
         lbInput.text = "输入用户名";
         uiInput.value = "输入用户名";
-        ClearCBtnEvent(btnContinue);
+        RemoveCBtnEvent(btnContinue);
         QuickAddCBtnPressEvent(btnContinue);
         AddCBtnClickEvent(btnContinue, Continue, null);
     }

@@ -1,7 +1,7 @@
 /// <summary>
-/// Session data: the level played, the save slots' names and empty flags, and the current player's
-/// name. Plain values: GameManager makes a new one on each enable, so every session starts from
-/// these defaults.
+/// The level played and the current player's name, values of the session; the save slots' names
+/// and empty flags, kept in the Record named by GameSettings.GlobalRecord_Key: read when GlobalData
+/// is made, written when one of them is set.
 /// </summary>
 public class GlobalData
 {
@@ -9,16 +9,35 @@ public class GlobalData
 
     public string CurID = string.Empty;
 
-    public string UsernameOne = string.Empty;
+    Record record = new Record();
 
-    public string UsernameTwo = string.Empty;
+    public GlobalData()
+    {
+        record.Load(GameSettings.GlobalRecord_Key);
+    }
 
-    public string UsernameThree = string.Empty;
+    public string UsernameOne { get { return record.GetString("UsernameOne", string.Empty); } set { SetString("UsernameOne", value); } }
 
-    // A slot counts as empty until a name is entered for it this session (chosen default).
-    public bool IsDataOneEmpty = true;
+    public string UsernameTwo { get { return record.GetString("UsernameTwo", string.Empty); } set { SetString("UsernameTwo", value); } }
 
-    public bool IsDataTwoEmpty = true;
+    public string UsernameThree { get { return record.GetString("UsernameThree", string.Empty); } set { SetString("UsernameThree", value); } }
 
-    public bool IsDataThreeEmpty = true;
+    // A slot counts as empty until a name has been entered for it.
+    public bool IsDataOneEmpty { get { return record.GetInt("IsDataOneEmpty", 1) == 1; } set { SetInt("IsDataOneEmpty", value ? 1 : 0); } }
+
+    public bool IsDataTwoEmpty { get { return record.GetInt("IsDataTwoEmpty", 1) == 1; } set { SetInt("IsDataTwoEmpty", value ? 1 : 0); } }
+
+    public bool IsDataThreeEmpty { get { return record.GetInt("IsDataThreeEmpty", 1) == 1; } set { SetInt("IsDataThreeEmpty", value ? 1 : 0); } }
+
+    void SetString(string _key, string _value)
+    {
+        record.SetString(_key, _value);
+        record.Save();
+    }
+
+    void SetInt(string _key, int _value)
+    {
+        record.SetInt(_key, _value);
+        record.Save();
+    }
 }

@@ -179,6 +179,8 @@ public class TipBag : BaseView
                 default:
                     break;
             }
+            // ExcutePurchase charges the store's counts, which are read from the role first.
+            MarsSingelton<UIManager>.Instance.storeController.RefreshDisplay();
             switch (tipStep)
             {
                 case 0:
