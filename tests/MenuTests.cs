@@ -106,9 +106,7 @@ class MenuScene
         rank.loadingAnim = C<Animator>(rank.transform);
         rank.userDetials = new[] { new CRankView.UserDetial { lbID = C<UILabel>(rank.transform), lbScore = C<UILabel>(rank.transform) } };
 
-        CPayReconfirm renew = C<CPayReconfirm>();
-        renew.btnYes = Go(); renew.btnNo = Go(); renew.container = Go(null, false);
-        renew.btnSelects = Enumerable.Range(0, 4).Select(i => new CPayReconfirm.BtnSelect { btnSelected = Go(), selectedGo = Go() }).ToArray();
+        CPayReconfirm renew = Renew(null);
         m = Menu(out ui.menuStore);
         ui.storeController = store = m.gameObject.AddComponent<CUIStoreController>();
         store.reconfirmController = renew;
@@ -152,7 +150,7 @@ class MenuScene
         tipBag.btnClose = Go(t); tipBag.btnBuy = Go(t);
         tipBag.ICONS = new[] { new TipBag.ICONUnit { ICONTrans = new[] { icon, icon } }, new TipBag.ICONUnit { ICONTrans = new[] { icon } } };
         tipBag.iconParent = Go(t).transform;
-        tipBag.reconfirmController = renew;
+        tipBag.reconfirmController = Renew(t); // its own, woken after the tip, so its periods keep their index
         tipTask = tips.tipTask = C<TipTask>(null, false);
         t = tipTask.transform;
         tipTask.twAlpha = Tw<TweenAlpha>(t); tipTask.twPos = Tw<TweenPosition>(t);
@@ -207,6 +205,9 @@ class MenuScene
         for (int i = 0; i < 10; i++) r.rankRecord.ids[i] = i;
         DataRank ranks = new DataRank();
         ranks.InitRankInfo(Enumerable.Range(0, 10).Select(i => Row("p" + i, (900 - 100 * i).ToString())).ToList());
+        DataGun guns = new DataGun();
+        guns.InitGunInfo(Enumerable.Repeat(Row("1 1 1 1 1 1 1 0+0 100+0 200+0 300+0 400+0 500+0 600+0 1 20+0 10+1 5+0".Split(' ')), 2).ToList());
+        Table("dataGun", guns);
         Table("dataRole", role);
         Table("dataRank", ranks);
         Engine.Frame();
@@ -295,6 +296,18 @@ class MenuScene
         return number;
     }
 
+    /// <summary>The renewal dialog: yes, no and four periods with their prices.</summary>
+    CPayReconfirm Renew(Transform parent)
+    {
+        CPayReconfirm renew = C<CPayReconfirm>(parent);
+        renew.btnYes = Go(); renew.btnNo = Go(); renew.container = Go(null, false);
+        renew.btnSelects = Enumerable.Range(0, 4).Select(i => new CPayReconfirm.BtnSelect
+        {
+            btnSelected = Go(), selectedGo = Go(), lbHoly = Num(null), lbHolyR = Num(null), lbGem = Num(null), lbGemR = Num(null)
+        }).ToArray();
+        return renew;
+    }
+
     CBtnInMain Btn(Transform menu, CBtnInMain.BtnMark mark)
     {
         CBtnInMain button = C<CBtnInMain>(menu);
@@ -354,7 +367,15 @@ public class MenuTests : World
         Assert.True(On(s.main.btnPlay) && On(s.main.btnNext));
         Assert.True(s.tipBag.gameObject.activeSelf);
         Assert.Equal(1, s.tipBag.iconParent.childCount);
-        Click(s.tipBag.btnClose);
+        // renewed for a week from the tip, the store never opened: 7 days at 10 holy and 1 gem
+        s.data.RoleHolyCount = 300;
+        s.data.RoleGemCount = 10;
+        Click(s.tipBag.btnBuy);
+        CPayReconfirm renew = s.tipBag.reconfirmController;
+        Click(renew.btnSelects[1].btnSelected);
+        Click(renew.btnYes);
+        Assert.Equal(230, s.data.RoleHolyCount);
+        Assert.Equal(3, s.data.RoleGemCount);
         Engine.RunSeconds(0.2f);
         Assert.False(s.tipBag.gameObject.activeSelf);
 
