@@ -1,5 +1,6 @@
 // Stand-in for the engine's 3D physics: bodies integrate velocity and gravity each fixed step; colliders hold
-// their data; no contacts are found (the host or a test delivers collision messages); raycasts hit nothing.
+// their data; no contacts are found (the host or a test delivers collision messages); a raycast hits the nearest
+// enabled box collider it crosses.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,6 +18,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
     }
 
@@ -125,16 +127,40 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        /// <summary>No contacts are found, so a ray hits nothing.</summary>
+        /// <summary>The nearest enabled BoxCollider of an active object on a layer in the mask that the ray enters within
+        /// maxDistance; its box is unrotated, from the transform's position and lossyScale with the collider's center and
+        /// size. A ray that starts inside a box does not hit it, as in the engine. The default mask leaves out layer 2
+        /// (Ignore Raycast), as the engine's default raycast layers do.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = -1)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = ~(1 << 2))
         {
             hitInfo = new RaycastHit();
-            return false;
+            Vector3 d = direction.normalized;
+            float nearest = maxDistance;
+            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+            {
+                if (!box.enabled || (layerMask & 1 << box.gameObject.layer) == 0) continue;
+                Vector3 scale = box.transform.lossyScale;
+                Vector3 center = box.transform.position + Vector3.Scale(box.center, scale);
+                Vector3 half = Vector3.Scale(box.size, scale) / 2f;
+                // the distances at which the ray is between each pair of faces (a zero component divides to infinity,
+                // or to NaN for a ray along a face, which is no hit)
+                float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
+                for (int i = 0; i < 3; i++)
+                {
+                    float a = (center[i] - Mathf.Abs(half[i]) - origin[i]) / d[i], b = (center[i] + Mathf.Abs(half[i]) - origin[i]) / d[i];
+                    enter = Mathf.Max(enter, Mathf.Min(a, b));
+                    leave = Mathf.Min(leave, Mathf.Max(a, b));
+                }
+                if (!(enter >= 0f && enter <= leave && enter <= nearest)) continue;
+                nearest = enter;
+                hitInfo.collider = box;
+                hitInfo.point = origin + d * enter;
+            }
+            return hitInfo.collider != null;
         }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { Set(ignoredLayers, Pair(layer1, layer2), ignore); }
