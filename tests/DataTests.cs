@@ -48,6 +48,9 @@ public class DataTests : World
         return go;
     }
 
+    /// <summary>A button: an object with the collider that a tap finds.</summary>
+    static GameObject Button(GameObject parent, string name) { return Child(parent, name).AddComponent<BoxCollider>().gameObject; }
+
     /// <summary>A scene object: fields set before Awake, as the scene holds them.</summary>
     static T Scene<T>(Action<T> fields) where T : Component
     {
@@ -71,8 +74,8 @@ public class DataTests : World
         bool continued = false;
         CUserInput input = Scene<CUserInput>(u =>
         {
-            u.btnContinue = Child(u.gameObject, "Continue");
-            u.btnExit = Child(u.gameObject, "Exit");
+            u.btnContinue = Button(u.gameObject, "Continue");
+            u.btnExit = Button(u.gameObject, "Exit");
             u.errorGo = Child(u.gameObject, "Error");
             u.lbInput = Child(u.gameObject, "Input").AddComponent<UILabel>();
             u.lbError = u.errorGo.AddComponent<UILabel>();
@@ -187,7 +190,7 @@ public class DataTests : World
         item.pointMain = Child(row, "Main").transform;
         item.pointAward = Child(row, "Award").transform;
         item.progressSprite = Child(row, "Progress").AddComponent<UISprite>();
-        item.btnFinish = Child(row, "BtnFinish").AddComponent<CBtnFinishTask>();
+        item.btnFinish = Button(row, "BtnFinish").AddComponent<CBtnFinishTask>();
         item.btnFinish.tweenWidh = item.btnFinish.gameObject.AddComponent<TweenWidth>();
         CUINumber[] numbers = Enumerable.Range(0, 4).Select(i => Child(row, "Number" + i).AddComponent<CUINumber>()).ToArray();
         foreach (CUINumber n in numbers)
@@ -203,7 +206,7 @@ public class DataTests : World
         {
             g.uiGrid = g.gameObject.AddComponent<UIGrid>();
             g.tempItem = row.transform;
-            g.btnClose = Child(g.gameObject, "Close").AddComponent<CBtnClostTask>();
+            g.btnClose = Button(g.gameObject, "Close").AddComponent<CBtnClostTask>();
             g.targetInfos = new[] { new CGridTask.TargetInfo { targetID = 101, targetIcon = new GameObject("Icon101").transform } };
             g.awardIcons = new[] { new GameObject("HolyIcon").transform };
         });
@@ -253,7 +256,7 @@ public class DataTests : World
                 lbScore = Child(v.gameObject, "Score" + i).AddComponent<UILabel>()
             }).ToArray();
             v.twScale = v.gameObject.AddComponent<TweenScale>();
-            v.btnExit = Child(v.gameObject, "Exit");
+            v.btnExit = Button(v.gameObject, "Exit");
             v.loadingGo = Child(v.gameObject, "Loading");
             v.loadingAnim = v.loadingGo.AddComponent<Animator>();
         });

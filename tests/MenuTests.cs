@@ -98,28 +98,28 @@ class MenuScene
         gift.btnClose = C<BoxCollider>(gift.transform).gameObject;
         gift.btnBuy = C<BoxCollider>(gift.transform).gameObject;
         CHelpView help = main.helpView = C<CHelpView>();
-        help.btnClose = Go(); help.container = Go(null, false);
+        help.btnClose = Button(); help.container = Go(null, false);
         help.twContainer = Tw<TweenScale>(help.container.transform);
         CRankView rank = main.rankView = C<CRankView>(null, false);
         rank.twScale = Tw<TweenScale>(rank.transform);
-        rank.btnExit = Go(rank.transform); rank.loadingGo = Go(rank.transform, false);
+        rank.btnExit = Button(rank.transform); rank.loadingGo = Go(rank.transform, false);
         rank.loadingAnim = C<Animator>(rank.transform);
         rank.userDetials = new[] { new CRankView.UserDetial { lbID = C<UILabel>(rank.transform), lbScore = C<UILabel>(rank.transform) } };
 
         CPayReconfirm renew = C<CPayReconfirm>();
-        renew.btnYes = Go(); renew.btnNo = Go(); renew.container = Go(null, false);
-        renew.btnSelects = Enumerable.Range(0, 4).Select(i => new CPayReconfirm.BtnSelect { btnSelected = Go(), selectedGo = Go() }).ToArray();
+        renew.btnYes = Button(); renew.btnNo = Button(); renew.container = Go(null, false);
+        renew.btnSelects = Enumerable.Range(0, 4).Select(i => new CPayReconfirm.BtnSelect { btnSelected = Button(), selectedGo = Go() }).ToArray();
         m = Menu(out ui.menuStore);
         ui.storeController = store = m.gameObject.AddComponent<CUIStoreController>();
         store.reconfirmController = renew;
         CPayReconfirmSingle single = store.reconfirmSingleController = C<CPayReconfirmSingle>(m);
-        single.btnYes = Go(m); single.btnNo = Go(m);
+        single.btnYes = Button(m); single.btnNo = Button(m);
         store.displayCharacter = Go(m);
         CDisplayHeroController display = store.displayController = C<CDisplayHeroController>(m);
         display.displayHero = C<SkeletonAnimation>(m); display.displayGun = C<SkeletonAnimation>(m);
         display.displayHero.gameObject.AddComponent<Renderer>(); display.displayGun.gameObject.AddComponent<Renderer>();
         display.guns = new SkeletonDataAsset[0]; display.headSprites = new Sprite[0];
-        store.tabs = new[] { Go(m) }; store.contents = new[] { Go(m) }; store.tabButtons = new[] { Go(m) };
+        store.tabs = new[] { Go(m) }; store.contents = new[] { Go(m) }; store.tabButtons = new[] { Button(m) };
         store.tabTweens = new[] { Tw<TweenScale>(m) }; store.tabControllers = new CTab[1];
         store.roleHolyNumber = Num(m); store.roleGemNumber = Num(m);
         m = Menu(out ui.menuTask);
@@ -141,7 +141,7 @@ class MenuScene
         tipOthers.dateDisplay = C<CBagDateDisplay>(t);
         tipOthers.dateDisplay.lbDate = C<UILabel>(t);
         tipOthers.numCount = Num(t);
-        tipOthers.btnClose = Go(t); tipOthers.btnEquipt = Go(t); tipOthers.btnGet = Go(t); tipOthers.btnTry = Go(t); tipOthers.btnBuy = Go(t);
+        tipOthers.btnClose = Button(t); tipOthers.btnEquipt = Button(t); tipOthers.btnGet = Button(t); tipOthers.btnTry = Button(t); tipOthers.btnBuy = Button(t);
         tipOthers.textGos = Enumerable.Range(0, 13).Select(i => Go(t, false)).ToArray();
         tipOthers.ICONS = tipOthers.textGos.Select(g => new TipOthers.ICONUnit { ICONTrans = new[] { icon } }).ToArray();
         tipOthers.iconParent = Go(t).transform;
@@ -149,28 +149,28 @@ class MenuScene
         tipBag = tips.tipBag = C<TipBag>(null, false);
         t = tipBag.transform;
         tipBag.twAlpha = Tw<TweenAlpha>(t); tipBag.twPos = Tw<TweenPosition>(t);
-        tipBag.btnClose = Go(t); tipBag.btnBuy = Go(t);
+        tipBag.btnClose = Button(t); tipBag.btnBuy = Button(t);
         tipBag.ICONS = new[] { new TipBag.ICONUnit { ICONTrans = new[] { icon, icon } }, new TipBag.ICONUnit { ICONTrans = new[] { icon } } };
         tipBag.iconParent = Go(t).transform;
         tipBag.reconfirmController = renew;
         tipTask = tips.tipTask = C<TipTask>(null, false);
         t = tipTask.transform;
         tipTask.twAlpha = Tw<TweenAlpha>(t); tipTask.twPos = Tw<TweenPosition>(t);
-        tipTask.btnClose = Go(t); tipTask.btnGet = Go(t);
+        tipTask.btnClose = Button(t); tipTask.btnGet = Button(t);
 
         m = Menu(out ui.menuGame);
         ui.gameController = hud = m.gameObject.AddComponent<CUIGameController>();
         hud.ready2Fight = C<SkeletonAnimation>(m); hud.finishAnim = C<SkeletonAnimation>(m); hud.fightAnim = C<SkeletonAnimation>(m);
         hud.ItemCommonPoses = hud.ItemParkourPoses = hud.ItemFightPoses = new TweenPosition[0];
-        hud.btnRide = C<CBtnRide>(m, false);
+        hud.btnRide = Button(m, false).AddComponent<CBtnRide>();
         hud.rebornGemGo = Go(m, false);
         t = hud.rebornGemGo.transform;
         reborn = hud.rebornGemController = hud.rebornHolyController = C<CUIReborn>(t);
         reborn.btnType = 1;
         reborn.btnScale = Tw<TweenScale>(t);
-        reborn.btnReborn = C<CUIBtnReborn>(t);
+        reborn.btnReborn = Button(t).AddComponent<CUIBtnReborn>();
         reborn.numCostY = Num(t); reborn.numCostN = Num(t);
-        btnPause = C<CBtnPause>(m);
+        btnPause = Button(m).AddComponent<CBtnPause>();
         btnPause.m_BG = Go(m).transform;
         btnPause.m_tweenWidth = Tw<TweenWidth>(m);
         m = Menu(out ui.menuPurchase);
@@ -178,7 +178,7 @@ class MenuScene
         ui.purchaseController = purchase;
         purchase.scaleTween = Tw<TweenScale>(m);
         purchase.svHoly = purchase.svGem = C<UIScrollView>(m);
-        CBtnInPuechase closeBuy = C<CBtnInPuechase>(m);
+        CBtnInPuechase closeBuy = Button(m).AddComponent<CBtnInPuechase>();
         closeBuy.myType = CBtnInPuechase.BtnType.Close;
         closePurchase = closeBuy.gameObject;
         m = Menu(out ui.menuEnd);
@@ -269,6 +269,9 @@ class MenuScene
 
     T C<T>(Transform parent = null, bool active = true) where T : Component { return Go(parent, active).AddComponent<T>(); }
 
+    /// <summary>A button: an object with the collider that a tap finds.</summary>
+    GameObject Button(Transform parent = null, bool active = true) { return C<BoxCollider>(parent, active).gameObject; }
+
     /// <summary>A tween as the scene holds it: off until played.</summary>
     T Tw<T>(Transform parent) where T : UITweener
     {
@@ -308,7 +311,7 @@ class MenuScene
 
     void PauseBtn(GameObject menu, CBtnInPuase.BtnMark mark)
     {
-        CBtnInPuase button = C<CBtnInPuase>(menu.transform);
+        CBtnInPuase button = Button(menu.transform).AddComponent<CBtnInPuase>();
         button.btnMark = mark;
         pauseBtn[mark] = button.gameObject;
     }
@@ -394,6 +397,7 @@ public class MenuTests : World
 
         Click(s.main.btnTask);
         Assert.True(s.ui.menuTask.gameObject.activeSelf && !s.ui.menuMain.gameObject.activeSelf);
+        Engine.RunSeconds(1.1f); // its close button is off while the list slides in
         Click(s.closeTask);
         Assert.True(s.ui.menuMain.gameObject.activeSelf && !s.ui.menuTask.gameObject.activeSelf);
         Click(s.main.btnStore);

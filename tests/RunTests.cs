@@ -187,7 +187,7 @@ public class RunTests : World
         Transform StorePiece()
         {
             Transform piece = Piece("StorePiece");
-            MapStoreBtnBehaviour door = Add<MapStoreBtnBehaviour>(piece, "Door");
+            MapStoreBtnBehaviour door = Button(piece, "Door").AddComponent<MapStoreBtnBehaviour>();
             door.btnType = MapStoreBtnBehaviour.BtnType.Door;
             door.myButton = door.gameObject.AddComponent<MUIButton>();
             door.doorGo = Go("Closed", door.transform);
@@ -201,11 +201,11 @@ public class RunTests : World
             TipOthers tips = Add<TipOthers>(scene, "Tips");
             Transform t = tips.transform;
             tips.gameObject.SetActive(false);
-            tips.btnClose = Go("Close", t);
-            tips.btnEquipt = Go("Equip", t);
-            tips.btnGet = Go("Get", t);
-            tips.btnTry = Go("Try", t);
-            tips.btnBuy = Go("Buy", t);
+            tips.btnClose = Button(t, "Close");
+            tips.btnEquipt = Button(t, "Equip");
+            tips.btnGet = Button(t, "Get");
+            tips.btnTry = Button(t, "Try");
+            tips.btnBuy = Button(t, "Buy");
             tips.textGos = new[] { Go("Text", t), Go("Text", t), Go("Text", t), Go("Text", t) };
             Transform[] icons = new Transform[7];
             for (int i = 0; i < 7; i++) icons[i] = Go("Icon" + i, prefabs).transform;
@@ -216,10 +216,10 @@ public class RunTests : World
             tips.numCount = Number(t, CUINumber.NumberType.Display);
             tips.reconfirmController = Add<CPayReconfirm>(scene, "Reconfirm");
             tips.reconfirmController.gameObject.SetActive(false);
-            tips.reconfirmController.btnYes = Go("Yes", t);
-            tips.reconfirmController.btnNo = Go("No", t);
+            tips.reconfirmController.btnYes = Button(t, "Yes");
+            tips.reconfirmController.btnNo = Button(t, "No");
             tips.reconfirmController.btnSelects = new CPayReconfirm.BtnSelect[4];
-            for (int i = 0; i < 4; i++) tips.reconfirmController.btnSelects[i] = new CPayReconfirm.BtnSelect { btnSelected = Go("Select", t) };
+            for (int i = 0; i < 4; i++) tips.reconfirmController.btnSelects[i] = new CPayReconfirm.BtnSelect { btnSelected = Button(t, "Select") };
             Add<CUITipController>(scene, "TipController").tipOthers = tips;
             return tips;
         }
@@ -256,7 +256,7 @@ public class RunTests : World
             hud.progressHoly = Add<CProgressLiquid>(t, "Bottle");
             hud.progressHoly.holySprite = hud.progressHoly.gameObject.AddComponent<UISprite>();
             hud.progressHoly.bottleTweenScale = Tween<TweenScale>(t);
-            hud.btnRide = Add<CBtnRide>(t, "Ride");
+            hud.btnRide = Button(t, "Ride").AddComponent<CBtnRide>();
             score = Number(t, CUINumber.NumberType.Score);
             holy = Number(t, CUINumber.NumberType.Holy);
             return hud;
@@ -266,7 +266,7 @@ public class RunTests : World
         {
             CUIReborn reborn = Add<CUIReborn>(parent, "Reborn");
             reborn.btnScale = Tween<TweenScale>(parent);
-            reborn.btnReborn = Add<CUIBtnReborn>(parent, "Button");
+            reborn.btnReborn = Button(parent, "Button").AddComponent<CUIBtnReborn>();
             reborn.numCostY = Number(parent, CUINumber.NumberType.Display);
             reborn.numCostN = Number(parent, CUINumber.NumberType.Display);
             return reborn;
@@ -375,6 +375,9 @@ public class RunTests : World
         }
 
         static T Add<T>(Transform parent, string name) where T : Component { return Go(name, parent).AddComponent<T>(); }
+
+        /// <summary>A button: an object with the collider that a tap finds.</summary>
+        static GameObject Button(Transform parent, string name) { return Add<BoxCollider>(parent, name).gameObject; }
 
         static Transform Point(Transform parent, float x, float y)
         {

@@ -53,8 +53,8 @@ static class StartScene
         CBtnData slot = Slot(prefabs, "Slot");
         start.tmpDataOne = slot.gameObject;
         slot.lbUserName = Add<UILabel>(slot.transform, "Name");
-        slot.btnDelete = Add<CBtnDeleteData>(slot.transform, "Delete");
-        slot.btnDelete.tScale = Tween<TweenScale>(slot.btnDelete.gameObject);
+        slot.btnDelete = Button(slot.transform, "Delete").AddComponent<CBtnDeleteData>();
+        slot.btnDelete.tScale = slot.btnDelete.GetComponent<TweenScale>();
 
         // the intro: the building slides in beside the circle, then the word, then the start button
         GameObject items = Child(s, "Items");
@@ -80,8 +80,8 @@ static class StartScene
         input.twScale = Tween<TweenScale>(input.gameObject);
         input.lbInput = Add<UILabel>(input.transform, "Input");
         input.uiInput = input.lbInput.gameObject.AddComponent<UIInput>();
-        input.btnContinue = Tween<TweenScale>(Child(input.transform, "Continue")).gameObject;
-        input.btnExit = Tween<TweenScale>(Child(input.transform, "Exit")).gameObject;
+        input.btnContinue = Button(input.transform, "Continue");
+        input.btnExit = Button(input.transform, "Exit");
         input.errorGo = Child(input.transform, "Error", false);
         input.lbError = input.errorGo.AddComponent<UILabel>();
 
@@ -131,18 +131,20 @@ static class StartScene
 
     static CBtnData Slot(Transform prefabs, string name)
     {
-        CBtnData slot = Add<CBtnData>(prefabs, name);
-        slot.tScale = Tween<TweenScale>(slot.gameObject);
-        slot.gameObject.AddComponent<BoxCollider>();
+        CBtnData slot = Button(prefabs, name).AddComponent<CBtnData>();
+        slot.tScale = slot.GetComponent<TweenScale>();
         return slot;
     }
 
     static void Button(Transform parent, string name, EventDelegate.Callback click)
     {
-        CBtnStartReconfirm button = Add<CBtnStartReconfirm>(parent, name);
-        button.tScale = Tween<TweenScale>(button.gameObject);
+        CBtnStartReconfirm button = Button(parent, name).AddComponent<CBtnStartReconfirm>();
+        button.tScale = button.GetComponent<TweenScale>();
         button.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
     }
+
+    /// <summary>A button as the scene holds it: its press tween, off until pressed, and the collider that a tap finds.</summary>
+    static GameObject Button(Transform parent, string name) { return Tween<TweenScale>(Add<BoxCollider>(parent, name).gameObject).gameObject; }
 
     static CBtnInMain MainButton(Transform menu, string name)
     {

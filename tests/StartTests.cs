@@ -66,9 +66,9 @@ public class StartTests : World
     public void SkipLeavesTheLogoOnlyOnceArmed()
     {
         Load("logo");
-        Click("Skip");
+        Assert.False(UICamera.Click(GameObject.Find("Skip"))); // its collider is off until the skip is armed
+        Engine.RunSeconds(6.5f);
         Assert.Equal("logo", Application.loadedLevelName);
-        Engine.RunSeconds(5f);
         Click("Skip");
         Assert.Equal("GameScene", Application.loadedLevelName);
     }

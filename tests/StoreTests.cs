@@ -91,7 +91,7 @@ class Shop
         for (int i = 0; i < 5; i++)
         {
             store.tabs[i] = Go("tab", menu);
-            CBtnTab button = Add<CBtnTab>("tabButton", menu);
+            CBtnTab button = Touchable("tabButton", menu).AddComponent<CBtnTab>();
             button.labelIndex = i;
             button.storeController = store;
             store.tabButtons[i] = button.gameObject;
@@ -115,7 +115,7 @@ class Shop
         confirm.panelReconfirm = Go("panel", confirm.transform, false);
         Transform panel = confirm.panelReconfirm.transform;
         confirm.reconfirmScale = confirm.panelReconfirm.AddComponent<TweenScale>();
-        confirm.btnYes = Go("yes", panel);
+        confirm.btnYes = Touchable("yes", panel);
         confirm.reconfirmYesTrans = confirm.btnYes.transform;
         confirm.spriteNo = Add<UISprite>("no", panel);
         confirm.btnNo = confirm.spriteNo.gameObject;
@@ -165,7 +165,7 @@ class Shop
         upgrades.holyGo = Go("holy", t);
         upgrades.gemGo = Go("gems", t);
         upgrades.tempItem = Go("upgradeItem", prefabs).transform;
-        CItemUpgrade tile = Add<CItemUpgrade>("tile", upgrades.tempItem);
+        CItemUpgrade tile = Touchable("tile", upgrades.tempItem).AddComponent<CItemUpgrade>();
         tile.gameObject.AddComponent<UISprite>();
         tile.gameObject.AddComponent<TweenScale>();
         tile.levelDisplay = Add<CLevelDisplay>("level", tile.transform);
@@ -224,7 +224,7 @@ class Shop
         bag.levelDisplay.levelScale = bag.levelDisplay.gameObject.AddComponent<TweenScale>();
         bag.dateDisplay = Date(b);
         bag.tempItem = Go("bagItem", prefabs).transform;
-        CBagItem cell = Add<CBagItem>("cell", bag.tempItem);
+        CBagItem cell = Touchable("cell", bag.tempItem).AddComponent<CBagItem>();
         cell.gameObject.AddComponent<UISprite>();
         cell.itemScaleTween = cell.gameObject.AddComponent<TweenScale>();
         cell.itemToggle = cell.gameObject.AddComponent<UIToggle>();
@@ -240,11 +240,11 @@ class Shop
         t = tip.transform;
         tip.dateDisplay = Date(t);
         tip.numCount = Num("count", t);
-        tip.btnClose = Go("close", t);
-        tip.btnEquipt = Go("equip", t);
-        tip.btnGet = Go("get", t);
-        tip.btnTry = Go("try", t);
-        tip.btnBuy = Go("buy", t);
+        tip.btnClose = Touchable("close", t);
+        tip.btnEquipt = Touchable("equip", t);
+        tip.btnGet = Touchable("get", t);
+        tip.btnTry = Touchable("try", t);
+        tip.btnBuy = Touchable("buy", t);
         tip.textGos = Enumerable.Range(0, 13).Select(i => Go("text", tip.transform, false)).ToArray();
         tip.ICONS = Enumerable.Range(0, 13).Select(i => new TipOthers.ICONUnit { ICONTrans = new[] { icon, icon, icon, icon } }).ToArray();
         tip.iconParent = Go("icon", t).transform;
@@ -265,9 +265,9 @@ class Shop
         guide.arrowRight = Go("arrow", t);
         guide.arrowRightAdd = Go("arrow", t);
         guide.upgradeGuideGo = Go("upgradeGuide", t, false);
-        guide.btnGuideUpgrade1 = Add<CGuideButton>("button", guide.upgradeGuideGo.transform);
+        guide.btnGuideUpgrade1 = Touchable("button", guide.upgradeGuideGo.transform).AddComponent<CGuideButton>();
         guide.equipGuideGo = Go("equipGuide", t, false);
-        guide.btnGuideEquip1 = Add<CGuideButton>("button", guide.equipGuideGo.transform);
+        guide.btnGuideEquip1 = Touchable("button", guide.equipGuideGo.transform).AddComponent<CGuideButton>();
 
         t = ui.menuPurchase = Go("purchase", u, false).transform;
         CUIPurchaseController purchaseMenu = t.gameObject.AddComponent<CUIPurchaseController>();
@@ -276,24 +276,24 @@ class Shop
         purchaseMenu.svHoly = purchaseMenu.svGem = Add<UIScrollView>("view", t);
         purchase = t.gameObject.AddComponent<CUIPurchaseView>();
         purchase.coverGO = purchaseMenu.coverGO = Go("cover", t, false);
-        purchase.btnClose = Go("close", t);
-        purchase.btnAddHolys = new[] { Go("holy", t) };
-        purchase.btnAddGems = new[] { Go("gems", t) };
+        purchase.btnClose = Touchable("close", t);
+        purchase.btnAddHolys = new[] { Touchable("holy", t) };
+        purchase.btnAddGems = new[] { Touchable("gems", t) };
         CPurchaseHolyReconfirm exchange = purchase.reconfirmView = Add<CPurchaseHolyReconfirm>("exchange", t);
         exchange.panelGo = Go("panel", exchange.transform, false);
         exchange.twScale = exchange.panelGo.AddComponent<TweenScale>();
-        exchange.btnYes = Go("yes", exchange.panelGo.transform);
-        exchange.btnNo = Go("no", exchange.panelGo.transform);
+        exchange.btnYes = Touchable("yes", exchange.panelGo.transform);
+        exchange.btnNo = Touchable("no", exchange.panelGo.transform);
 
         quitGift = ui.quitGiftController = Add<CUIQuitGiftController>("quitGift", u, false);
         quitGift.twscale = quitGift.gameObject.AddComponent<TweenScale>();
-        quitGift.btnBuy = Go("buy", quitGift.transform);
-        quitGift.btnNextTime = Go("next", quitGift.transform);
-        quitGift.btnClose = Go("close", quitGift.transform);
+        quitGift.btnBuy = Touchable("buy", quitGift.transform);
+        quitGift.btnNextTime = Touchable("next", quitGift.transform);
+        quitGift.btnClose = Touchable("close", quitGift.transform);
         exit = ui.exitController = Add<CUIExitController>("exit", u, false);
         exit.twOpen = exit.gameObject.AddComponent<TweenScale>();
-        exit.btnYes = Go("yes", exit.transform);
-        exit.btnNo = Go("no", exit.transform);
+        exit.btnYes = Touchable("yes", exit.transform);
+        exit.btnNo = Touchable("no", exit.transform);
         gift = Add<CUIGiftContainer>("gift", ui.menuMain, false);
         gift.parentGO = gift.gameObject;
         gift.scaleTW = gift.gameObject.AddComponent<TweenScale>();
@@ -317,6 +317,9 @@ class Shop
     {
         return Go(name, parent, active).AddComponent<T>();
     }
+
+    /// <summary>A button: an object with the collider that a tap finds.</summary>
+    static GameObject Touchable(string name, Transform parent) { return Add<BoxCollider>(name, parent).gameObject; }
 
     static List<DataModel> Rows(params string[] rows)
     {
@@ -352,7 +355,7 @@ class Shop
 
     static CBtnStore Button(string name, Transform parent)
     {
-        CBtnStore button = Add<CBtnStore>(name, parent);
+        CBtnStore button = Touchable(name, parent).AddComponent<CBtnStore>();
         button.btnSprite = button.gameObject.AddComponent<UISprite>();
         button.btnScript = button.gameObject.AddComponent<UIButton>();
         button.scaleTween = button.gameObject.AddComponent<TweenScale>();
@@ -373,11 +376,11 @@ class Shop
         CPayReconfirm dialog = Add<CPayReconfirm>("lease", parent);
         dialog.container = Go("container", dialog.transform, false);
         Transform box = dialog.container.transform;
-        dialog.btnYes = Go("yes", box);
-        dialog.btnNo = Go("no", box);
+        dialog.btnYes = Touchable("yes", box);
+        dialog.btnNo = Touchable("no", box);
         dialog.btnSelects = Enumerable.Range(0, 4).Select(i =>
         {
-            GameObject period = Go("period", box);
+            GameObject period = Touchable("period", box);
             return new CPayReconfirm.BtnSelect
             {
                 btnSelected = period, selectedGo = Go("tick", period.transform),

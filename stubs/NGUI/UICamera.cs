@@ -1,5 +1,6 @@
-// Stand-in for the UI plug-in's event camera and tools: delivers OnPress/OnClick to an object by message, which is how
-// the host clicks; finds no object under a screen point (the engine stand-in draws nothing); layer setting.
+// Stand-in for the UI plug-in's event camera and tools: delivers OnPress/OnClick by message to an object that a tap can
+// reach (active, with an enabled collider), which is how the host clicks; finds no object under a screen point (the
+// engine stand-in draws nothing); layer setting.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -28,10 +29,10 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>The host's click on an active object: OnPress(true), OnPress(false), then OnClick, sent to its scripts.
-    /// False when the object is missing or inactive, as nothing can be touched there.</summary>
+    /// False when the object is missing, inactive or has no enabled collider, as a tap's raycast finds nothing there.</summary>
     public static bool Click(GameObject go)
     {
-        if (go == null || !go.activeInHierarchy) return false;
+        if (go == null || !go.activeInHierarchy || !System.Array.Exists(go.GetComponents<Collider>(), c => c.enabled)) return false;
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         if (go.activeInHierarchy) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
