@@ -35,6 +35,7 @@ public class RunTests : World
             SpawnPool pool = Go("RoadPool", scene).AddComponent<SpawnPool>();
             Go("Ground", scene).AddComponent<Ground>();
             Camera camera = Add<Camera>(scene, "Camera");
+            camera.tag = "MainCamera";
             camera.gameObject.AddComponent<CameraController>();
             camera.gameObject.AddComponent<tk2dCamera>();
 
@@ -445,9 +446,9 @@ public class RunTests : World
         Assert.DoesNotContain("Exception", output.ToString());
     }
 
-    static void Tap(TouchPhase phase)
+    static void Tap(TouchPhase phase, Vector2 position = default(Vector2))
     {
-        Engine.Touches(new Touch { phase = phase });
+        Engine.Touches(new Touch { phase = phase, position = position });
         Engine.Frame();
     }
 
@@ -497,8 +498,11 @@ public class RunTests : World
         Assert.Equal(GameState.Fight, run.game.GetGameState());
         Assert.True(run.game.Controllable);
 
+        // the player taps the door: InputController raycasts from the touch's screen point to its collider
         MapStoreBtnBehaviour door = Object.FindObjectOfType<MapStoreBtnBehaviour>();
-        door.myButton.OnMClick();
+        Vector2 at = Camera.main.WorldToScreenPoint(door.transform.position);
+        Tap(TouchPhase.Began, at);
+        Tap(TouchPhase.Ended, at);
         Assert.True(run.tips.gameObject.activeSelf && run.tips.btnTry.activeSelf);
         UICamera.Click(run.tips.btnTry);
         Engine.RunSeconds(10f);
