@@ -42,6 +42,5 @@ namespace UnityEngine
         public int value { get; set; }
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
     }
 }

@@ -48,7 +48,6 @@ namespace UnityEngine
             get { return materialValue ?? (materialValue = new Material()); }
             set { materialValue = value; }
         }
-        public bool enabled { get; set; } = true;
     }
 
     public class ParticleRenderer : Renderer { }
