@@ -43,9 +43,4 @@ public class EventDelegate
         list.Clear();
         Add(list, del);
     }
-
-    public static bool Remove(List<EventDelegate> list, Callback call)
-    {
-        return list.RemoveAll(d => d.callback == call) > 0;
-    }
 }

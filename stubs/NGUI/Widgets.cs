@@ -8,7 +8,6 @@ public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
     public int width = 100;
-    public int height = 100;
 
     public float alpha
     {
@@ -19,7 +18,6 @@ public class UIWidget : MonoBehaviour
 
 public class UISprite : UIWidget
 {
-    public string spriteName;
     public float fillAmount = 1f;
 }
 

@@ -9,13 +9,11 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object))
+            if (systemTypeInstance == typeof(TextAsset))
             {
                 string file = FindFile(path);
                 if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
@@ -26,8 +24,6 @@ namespace UnityEngine
             blank.name = Path.GetFileName(path);
             return blank;
         }
-
-        public static Object[] LoadAll(string path) { return new Object[0]; }
 
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 
@@ -45,10 +41,8 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset() : this(new byte[0]) { }
         internal TextAsset(byte[] data) { this.data = data; }
 
         public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
     }
 }
