@@ -10,8 +10,7 @@ public class UIGrid : MonoBehaviour
 {
     public enum Arrangement
     {
-        Horizontal,
-        Vertical
+        Horizontal
     }
 
     public Arrangement arrangement = Arrangement.Horizontal;
@@ -20,15 +19,14 @@ public class UIGrid : MonoBehaviour
 
     void Start() { Reposition(); }
 
-    /// <summary>Lays the active children out in order, one cell apart: rightwards, or downwards when vertical.</summary>
+    /// <summary>Lays the active children out in order, one cell apart, rightwards.</summary>
     public void Reposition()
     {
         int i = 0;
         foreach (Transform child in transform)
         {
             if (!child.gameObject.activeSelf) continue;
-            Vector3 p = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * i, 0f) : new Vector3(0f, -cellHeight * i);
-            child.localPosition = new Vector3(p.x, p.y, child.localPosition.z);
+            child.localPosition = new Vector3(cellWidth * i, 0f, child.localPosition.z);
             i++;
         }
     }

@@ -3,12 +3,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        WindowsPlayer = 2,
-        IPhonePlayer = 8,
-        Android = 11
-    }
+    public enum RuntimePlatform { }
 
     public static class Application
     {

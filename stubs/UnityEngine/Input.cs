@@ -6,11 +6,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         A = 97, B = 98, D = 100, E = 101, H = 104, J = 106, K = 107, M = 109, O = 111, P = 112, T = 116, W = 119,
         X = 120, Z = 122,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278,
+        DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278,
         Mouse0 = 323
     }
 
@@ -18,9 +17,7 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Ended = 3
     }
 
     public struct Touch
