@@ -29,7 +29,7 @@ public class AnimationFightMonster01 : IMapAnimation {
 	/// <summary>
 	/// Plays entry 1 once, then queues entry 0 looping behind it.
 	/// </summary>
-	private void SecondAnim(Spine.AnimationState state ,int trackIndex, int loopCount){
+	private void SecondAnim(AnimationState state ,int trackIndex, int loopCount){
 		state.SetAnimation(0,m_animations[1].animationName,false);
 		state.AddAnimation(0,m_animations[0].animationName,true,0);
 	}

@@ -32,19 +32,19 @@ public class AnimationFightMonster02 : IMapAnimation {
 	/// Entries play in the order 0, 1, 2, 0. Each handler starts the next animation and hooks a
 	/// handler onto the track entry current at that point.
 	/// </summary>
-	private void SecondAnim(Spine.AnimationState state,int trackIndex,int loopCount){
+	private void SecondAnim(AnimationState state,int trackIndex,int loopCount){
 		state.SetAnimation(0,m_animations[1].animationName,false);
 		m_anim.state.GetCurrent(0).Complete -= SecondAnim;
 		m_anim.state.GetCurrent(0).Complete += ThirdAnim;
 	}
 
-	private void ThirdAnim(Spine.AnimationState state,int trackIndex ,int loopCount){
+	private void ThirdAnim(AnimationState state,int trackIndex ,int loopCount){
 		state.SetAnimation(0,m_animations[2].animationName,false);
 		m_anim.state.GetCurrent(0).Complete += FirstAnim;
 
 	}
 
-	private void FirstAnim(Spine.AnimationState state,int trackIndex,int loopCount){
+	private void FirstAnim(AnimationState state,int trackIndex,int loopCount){
 		state.SetAnimation(0,m_animations[0].animationName,false);
 		m_anim.state.GetCurrent(0).Complete += SecondAnim;
 	}
