@@ -3,8 +3,7 @@ using System;
 namespace BrireTix.Fluvio
 {
     /// <summary>
-    /// The effect settings a FluidProfile can carry (used when useEffectProfile is set). No member is
-    /// read yet.
+    /// The effect settings a FluidProfile can carry (used when useEffectProfile is set).
     /// </summary>
     [Serializable]
     public class EffectProfile

@@ -3,7 +3,7 @@ using System;
 namespace BrireTix.Fluvio
 {
     /// <summary>
-    /// The emitter settings a FluidProfile carries, one per emitter. No member is read yet.
+    /// The emitter settings a FluidProfile carries, one per emitter.
     /// </summary>
     [Serializable]
     public class EmitterProfile

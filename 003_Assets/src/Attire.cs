@@ -1,5 +1,5 @@
 /// <summary>
-/// Key of CPurchaseInfo.attireDictionary; no code names a value yet.
+/// Key of CPurchaseInfo.attireDictionary.
 /// </summary>
 public enum Attire
 {

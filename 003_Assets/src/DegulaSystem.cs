@@ -22,7 +22,7 @@ public class DegulaSystem : BossSystem {
 
     bool isStartAttack = false;
 
-    // AttackB alternates its spells, the small bullets first (chosen order).
+    // AttackB alternates its spells, the small bullets first.
     bool isMagicB = false;
 
     void OnEnable() {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Boss controller for Duyan: a melee blow (AttackM), a thrown bullet (AttackL) and a ground quake
 /// wound up by PreAttackMagic; animState gates which actions may run and Boss_Dead is terminal.
-/// Each blow lands as its clip ends (chosen), so every attack needs its clip to complete.
+/// Each blow lands as its clip ends, so every attack needs its clip to complete.
 /// </summary>
 public class DuyanSystem : BossSystem {
     public enum controlAnimState {

@@ -15,7 +15,7 @@ public class GlobalData
 
     public string UsernameThree = string.Empty;
 
-    // A slot counts as empty until a name is entered for it this session (chosen default).
+    // A slot counts as empty until a name is entered for it this session.
     public bool IsDataOneEmpty = true;
 
     public bool IsDataTwoEmpty = true;
