@@ -1,5 +1,6 @@
 // The fluid plug-in's example: a host joins a Fluid and its emitter on one GameObject, runs the engine stand-in's
-// loop and prints, every second of simulated time, the live particles and where the fluid is.
+// loop and prints, every second of simulated time, the live particles, where the fluid is and the texts that the
+// frame's OnGUI drew.
 using System;
 using BrireTix.Fluvio;
 using UnityEngine;
@@ -24,7 +25,7 @@ static class FluidExample
         {
             Engine.RunSeconds(1f);
             Bounds bounds = fluid.GetFluidBounds();
-            Console.WriteLine("t=" + second + "s live particles " + fluid.particleCount + ", bounds center " + bounds.center + " size " + bounds.size);
+            Console.WriteLine("t=" + second + "s live particles " + fluid.particleCount + ", bounds center " + bounds.center + " size " + bounds.size + ", labels: " + string.Join(" | ", GUI.Labels));
         }
     }
 }
