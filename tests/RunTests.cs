@@ -35,7 +35,7 @@ public class RunTests : World
             SpawnPool pool = Go("RoadPool", scene).AddComponent<SpawnPool>();
             Go("Ground", scene).AddComponent<Ground>();
             Camera camera = Add<Camera>(scene, "Camera");
-            camera.tag = "MainCamera";
+            camera.gameObject.tag = "MainCamera";
             camera.gameObject.AddComponent<CameraController>();
             camera.gameObject.AddComponent<tk2dCamera>();
 
