@@ -291,6 +291,15 @@ namespace BrireTix.Fluvio
 		}
 
 		/// <summary>
+		/// Stop the tree update coroutine; FixedUpdate starts it again once the fluid is enabled.
+		/// </summary>
+		void OnDisable()
+		{
+			StopAllCoroutines();
+			mInitialized = false;
+		}
+
+		/// <summary>
 		/// Destroy the particles when the fluid is destroyed.
 		/// </summary>
 		void OnDestroy()
@@ -309,12 +318,14 @@ namespace BrireTix.Fluvio
 		/// </summary>
 		void FluidUpdate_MultiThread()
 		{
-			// The task list is built once, on the first multithreaded frame, from the chunks that
-			// exist at that moment. Later frames reuse the same delegates and start one thread per
+			// The task list is rebuilt on the first frame of each multithreaded run, from the chunks
+			// that exist at that moment. Later frames reuse the same delegates and start one thread per
 			// chunk.
 			if (!multi)
 			{
 				Debug.LogWarning("Fluvio: Multithreaded fluids are still under testing and may degrade performance. (" + name + ")");
+
+				tasks.Clear();
 
 				foreach (var tChunk in manager.particleChunks)
 				{
@@ -332,9 +343,32 @@ namespace BrireTix.Fluvio
 				multi = true;
 			}
 
-			// Run child threads.
-			foreach (var task in tasks)
-				ThreadUtility.CreateThread(task);
+			// Run child threads and wait until all of them have finished.
+			int pending = tasks.Count;
+			if (pending > 0)
+			{
+				using (var done = new System.Threading.ManualResetEvent(false))
+				{
+					foreach (var task in tasks)
+					{
+						var work = task;
+						System.Action wrapped = delegate()
+						{
+							try
+							{
+								work();
+							}
+							finally
+							{
+								if (System.Threading.Interlocked.Decrement(ref pending) == 0)
+									done.Set();
+							}
+						};
+						ThreadUtility.CreateThread(wrapped);
+					}
+					done.WaitOne();
+				}
+			}
 		}
 
 		/// <summary>
@@ -357,8 +391,8 @@ namespace BrireTix.Fluvio
 		/// </summary>
 		IEnumerator TreeUpdate()
 		{
-			// The rebuild loop only runs while the component is enabled. Once it exits,
-			// mInitialized stays true, so FixedUpdate does not start it again.
+			// The rebuild loop only runs while the component is enabled. OnDisable stops it and
+			// clears mInitialized, so FixedUpdate starts it again after re-enabling.
 			while (this.enabled)
 			{
 				// Wait a fixed amount of updates before running.
@@ -378,7 +412,7 @@ namespace BrireTix.Fluvio
 					// Waits treeUpdateFrequency fixed steps between rebuilds. With a value of 3
 					// the tree is rebuilt, then three fixed steps pass, so there is one rebuild
 					// every third step.
-					for (int i = 0; i < treeUpdateFrequency; i++)
+					for (int i = 0; i < Mathf.Max(1, treeUpdateFrequency); i++)
 					{
 						yield return new WaitForFixedUpdate();
 					}
