@@ -186,7 +186,10 @@ namespace BrireTix.Fluvio
                 rigidbody.useGravity = false;
             }
             else
+            {
+                rigidbody.isKinematic = false;
                 rigidbody.useGravity = mFluid.useGravity;
+            }
 
             // An existing solver of the right kind is kept. Any non-2D solver counts as valid for
             // three dimensions.
