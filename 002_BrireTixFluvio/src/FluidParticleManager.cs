@@ -84,6 +84,8 @@ namespace BrireTix.Fluvio
                     // The name is built from the fluid's object name, so two fluids with the same
                     // name share one parent object.
                     mParentObject = GameObject.Find("_Fluvio: " + mFluid.gameObject.name + " - Particles");
+                    if (mParentObject && BelongsToOtherFluid(mParentObject))
+                        mParentObject = null;
                     if (mParentObject)
                         Object.DestroyImmediate(mParentObject);
                 }
@@ -148,12 +150,24 @@ namespace BrireTix.Fluvio
             }
             ToggleDebug(false);
             mParticleCount = amount;
+            mParticleChunks = null;
 
             if (rebuild)
                 mFluid.Reset();
 
             foreach (IFluidPlugin plugin in mFluid.GetAllPlugins())
                 plugin.SendMessage("OnAllocatePool", rebuild, SendMessageOptions.DontRequireReceiver);
+        }
+
+        private bool BelongsToOtherFluid(GameObject parent)
+        {
+            foreach (FluidParticle p in parent.GetComponentsInChildren<FluidParticle>(true))
+            {
+                Object owner = p.fluid as Object;
+                if (owner && !ReferenceEquals(p.fluid, mFluid))
+                    return true;
+            }
+            return false;
         }
 
         void HideRecursive(Transform root, bool hide)
