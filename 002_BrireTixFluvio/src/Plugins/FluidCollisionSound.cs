@@ -88,7 +88,7 @@ namespace BrireTix.Fluvio.Plugins
                         }
                     }
                 }
-                else
+                else if (collisionStayCount > 0)
                     collisionStayCount--;
             }     
         }
