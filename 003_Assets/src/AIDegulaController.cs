@@ -32,6 +32,7 @@ public class AIDegulaController : MarsBehaviour
     private float currentDistance;
     private float currentFightTime;
     private float currentMagicTime;
+    private float lastPosX;
 
     private Vector3 currentDirection;
     private bool isBegin;
@@ -156,11 +157,14 @@ public class AIDegulaController : MarsBehaviour
             currentRestTime -= Time.deltaTime;
             degulaSystem.Idle();
             currentMoveDistance = 0;
+            lastPosX = myTransform.localPosition.x;
         }
         else
         {
             if (currentMoveDistance <= maxMoveDistance)
             {
+                currentMoveDistance += Mathf.Abs(myTransform.localPosition.x - lastPosX);
+                lastPosX = myTransform.localPosition.x;
                 // The exact comparisons with 1 and -1 hold because direction is only ever set to
                 // Vector3.left or Vector3.right.
                 if (myTransform.localPosition.x > rightXValue && currentDirection.x == 1)
@@ -192,6 +196,7 @@ public class AIDegulaController : MarsBehaviour
     {
         // Flipping the last fight direction makes pacing start away from the player.
         currentDirection = -currentDirection;
+        lastPosX = myTransform.localPosition.x;
         aiState = AIState.AI_Rest;
     }
 
