@@ -233,7 +233,8 @@ public class AIEnemyController : MarsBehaviour
             {
                 // Chasing stops at the patrol points, so the enemy never leaves its patrol range
                 // to follow the player.
-                if (myTransform.position.x < PatrolPoint2.position.x && myTransform.position.x > PatrolPoint1.position.x)
+                if ((myTransform.position.x < PatrolPoint2.position.x || m_direction == Vector3.left)
+                    && (myTransform.position.x > PatrolPoint1.position.x || m_direction == Vector3.right))
                 {
                     m_enemy.Move();
                     m_enemy.SetDirection(m_direction);
