@@ -30,6 +30,7 @@ namespace Assets._Scripts.GameBase.Data
             this.allWeightGreen = 0;
             this.allWeightPink = 0;
             this.allWeightBlack = 0;
+            this.cardList.Clear();
             for (int i = 0; i < dataList.Count; i++)
             {
                 CardInfo cardInfo = new CardInfo();
@@ -65,7 +66,7 @@ namespace Assets._Scripts.GameBase.Data
                     break;
                 }
             }
-            oneCardInfo.cardColor = CardColor.GREEN;
+            oneCardInfo = this.CopyCard(oneCardInfo, CardColor.GREEN);
             return oneCardInfo;
         }
 
@@ -85,7 +86,7 @@ namespace Assets._Scripts.GameBase.Data
                     break;
                 }
             }
-            oneCardInfo.cardColor = CardColor.PINK;
+            oneCardInfo = this.CopyCard(oneCardInfo, CardColor.PINK);
             return oneCardInfo;
         }
 
@@ -105,8 +106,20 @@ namespace Assets._Scripts.GameBase.Data
                     break;
                 }
             }
-            oneCardInfo.cardColor = CardColor.BLACK;
+            oneCardInfo = this.CopyCard(oneCardInfo, CardColor.BLACK);
             return oneCardInfo;
+        }
+
+        private CardInfo CopyCard(CardInfo source, int color)
+        {
+            CardInfo copy = new CardInfo();
+            copy.cardColor = color;
+            copy.cardType = source.cardType;
+            copy.targetInfo = source.targetInfo;
+            copy.greenWeight = source.greenWeight;
+            copy.pinkWeight = source.pinkWeight;
+            copy.blackWeight = source.blackWeight;
+            return copy;
         }
 
         /// <summary>
