@@ -116,11 +116,15 @@ public class AudioManager : MarsSingelton<AudioManager>
 	
 		/// <summary>
 		/// Fades the current track out, then PlayNextMusic loads nextMusicPath. A second call
-		/// mid-change cancels both fades and the queued callback, so only the latest path plays.
+		/// mid-change to another path cancels both fades and the queued callback, so only the latest
+		/// path plays.
 		/// </summary>
 		public void TranslateMusic (string musicPath)
 		{
 				if (isTranslateMusic) {			// just for situation every fast, and gama map music is not 75s
+						if (OnMusicDownEnd != null && string.Equals (nextMusicPath, musicPath)) {
+								return;
+						}
 						OnMusicDownEnd = null;
 						StopCoroutine ("MakeMusicDown");
 						StopCoroutine ("MakeMusicUp");
