@@ -198,6 +198,7 @@ public class Baobao:MarsBehaviour
 		public void MakeBaobaoOut ()
 		{
 				isConfirmPosition = false;
+				MoveEvent -= MoveForward;
 				MoveEvent += MoveOut;
 				
 				// Stops any pending invoke of BaobaoForward.
