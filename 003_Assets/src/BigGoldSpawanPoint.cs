@@ -32,8 +32,9 @@ public class BigGoldSpawanPoint : MonoBehaviour {
 			}
 		}
 		else{
-			if(myTransform.position.x <= -1 ){
+			if(gemTrans != null && myTransform.position.x <= -1 ){
 				CTransform.Despawn(gemTrans);
+				gemTrans = null;
 				isInit = true;
 			}
 		}
