@@ -143,6 +143,7 @@ public class CDisplayHeroController : MarsBehaviour
             return;
         }
         currentGunIndex = index;
+        tryGunIndex = index;
         EquipOnGun(index);
         MarsSingelton<GunManager>.Instance.SetUpWeapon(index);
     }
@@ -154,6 +155,7 @@ public class CDisplayHeroController : MarsBehaviour
             return;
         }
         currentHeadIndex = index;
+        tryHeadIndex = index;
         MarsSingelton<GameCenter>.Instance.SetHeadTo(index);
         InitHeadAttachment();
     }
