@@ -59,7 +59,7 @@ public class CGameLayer {
 					}
 					UpdateParkour(_position, destroy, layerIndex);
 				}
-			}else {
+			}else if(!m_Layers[0].IsDone) {
 				while(GetGroup() != null){
 					AddItem(m_layerObject, GetGroup(), GetEnd());
 				}
