@@ -90,6 +90,12 @@ public class CItemGunPurchase : MarsBehaviour
         btnTry.ClickEvent += TryItemEvent;
     }
 
+    void OnDisable()
+    {
+        btnBuy.ClickEvent -= BuyItemEvent;
+        btnTry.ClickEvent -= TryItemEvent;
+    }
+
     void BuyItemEvent()
     {
         if (OnBuy != null)
