@@ -84,6 +84,7 @@ public class CLayer
 
 					if (IsLoop == true)
 					{
+						m_groups[m_groups.Count - 1].IsDone = false;
 						temp = m_groups[IndexOfGroup];
 					}
 					else
