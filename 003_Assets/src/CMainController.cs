@@ -269,7 +269,7 @@ public class CMainController : CUIController
                 btnNext.GetComponent<BoxCollider>().enabled = true;
             }
             btnTask.GetComponent<BoxCollider>().enabled = true;
-            btnPlay.GetComponent<BoxCollider>().enabled = true;
+            btnPlay.GetComponent<BoxCollider>().enabled = MarsSingelton<GameManager>.Instance.globalData.GameLevel <= MarsSingelton<DataManager>.Instance.GetRoleMaxLevel();
             btnBack.GetComponent<BoxCollider>().enabled = true;
             btnSoundEffect.GetComponent<BoxCollider>().enabled = true;
             btnMusic.GetComponent<BoxCollider>().enabled = true;
@@ -590,6 +590,8 @@ public class CMainController : CUIController
                     isGuideStore = true;
                     GUIDEInfo.CurrentGuideStep = 0;
 
+                    MarsSingelton<UIManager>.Instance.OnStoreEnd -= MarsSingelton<GUIDEManager>.Instance.ResetGuide;
+                    MarsSingelton<UIManager>.Instance.OnStoreEnd -= ChargeTaskFight;
                     MarsSingelton<UIManager>.Instance.OnStoreEnd += MarsSingelton<GUIDEManager>.Instance.ResetGuide;
                     MarsSingelton<UIManager>.Instance.OnStoreEnd += ChargeTaskFight;
                 }
@@ -737,6 +739,11 @@ public class CMainController : CUIController
 
         void ChargeTaskFight()
         {
+            if (GUIDEInfo.HasStoreGuide)
+            {
+                MarsSingelton<UIManager>.Instance.OnStoreEnd -= MarsSingelton<GUIDEManager>.Instance.ResetGuide;
+                MarsSingelton<UIManager>.Instance.OnStoreEnd -= ChargeTaskFight;
+            }
             if (MarsSingelton<GameManager>.Instance.gameAchievement.IsHasUnEndedTask())
                 GuideClickTask();
         }
