@@ -28,6 +28,7 @@ public class CPayReconfirm : BaseView
     }
     public void Open(int _index, OnSucceed _event, EventArgsDefine.GoodsArgs e,bool _isGun)
     {
+        isYes = true;
         container.SetActive(true);
         if (twAlpha != null)
         {
