@@ -95,8 +95,8 @@ public class CScrollItemScaleColor : MarsBehaviour
 		int count = items.Length;
 		for (int i = 0; i < count; i++)
 		{
-			// Only x is measured, even when the grid is vertical.
-			distance = Mathf.Abs(items[i].localPosition.x - itemCenter.GetPanelCenter().x);
+			// Measured along the scroll axis: x when horizontal, y when vertical.
+			distance = scrollViewIsHorizontal ? Mathf.Abs(items[i].localPosition.x - itemCenter.GetPanelCenter().x) : Mathf.Abs(items[i].localPosition.y - itemCenter.GetPanelCenter().y);
 
 			// For example, a distance of 200 with maxOffset 800 and power 0.5 gives 1 - 0.125 =
 			// 0.875.
