@@ -295,8 +295,8 @@ public class CUIEndController : CUIController
 
             adPos.PlayForward();
 
-            // Compares only GameRecord, so an endless-mode best never triggers this branch.
-            if (MarsSingelton<GameRecord>.Instance.BestScore > currentBestScore)
+            // Compares the best record of the current mode with the best saved before this run.
+            if ((MarsSingelton<GameInfo>.Instance.IsEndLess == true ? MarsSingelton<DataManager>.Instance.BestRankScore : MarsSingelton<GameRecord>.Instance.BestScore) > currentBestScore)
             {
                 StartCoroutine(StartShowBestScore());
                 MarsSingelton<AudioManager>.Instance.PlayObjSfx(sound_bestscore);
