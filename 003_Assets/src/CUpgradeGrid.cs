@@ -205,7 +205,7 @@ public class CUpgradeGrid : MarsBehaviour {
         // one neighbour shows on each side.
         if (items.Count <= 2 && items.Count > 0)
             uiCenter.CenterOn (items [0].itemTrans);
-        else
+        else if (items.Count > 2)
             uiCenter.CenterOn (items [1].itemTrans);
         yield return new WaitForSeconds (0.5f);
         ChargeGuide ();
@@ -236,8 +236,8 @@ public class CUpgradeGrid : MarsBehaviour {
         itemUpgrade.AddOneLevel ();
         switch (gridType) {
         case GridType.GUN:
-            if (itemUpgrade.Level < 6)
-                itemUpgrade.SetCost (MarsSingelton<DataManager>.Instance.GetGunHolyCost (itemUpgrade.ItemID, itemUpgrade.Level + 1), MarsSingelton<DataManager>.Instance.GetGunGemCost (itemUpgrade.ItemID, itemUpgrade.Level + 1));
+            if (itemUpgrade.Level < 5)
+                itemUpgrade.SetCost (MarsSingelton<DataManager>.Instance.GetGunHolyCost (itemUpgrade.GetItemIndex (), itemUpgrade.Level + 1), MarsSingelton<DataManager>.Instance.GetGunGemCost (itemUpgrade.GetItemIndex (), itemUpgrade.Level + 1));
             else
                 itemUpgrade.SetCost (0, 0);
             break;
