@@ -205,10 +205,10 @@ public class CameraController : MarsSingelton<CameraController> {
     }
 
     void StopVerticalShake() {
-        // Stop adds shakeDistance back only when it is positive; when the last step was downward
-        // nothing is added.
+        // Stop removes shakeDistance only when it is positive; when the last step was downward
+        // nothing is removed.
         if (shakeDistance > 0) {
-            myTransform.position += new Vector3(0, shakeDistance, 0);
+            myTransform.position -= new Vector3(0, shakeDistance, 0);
         }
         shakeDistance = 0;
         ShakeEvent -= ShakeVertical;
