@@ -16,9 +16,10 @@ public class CharacterAttach : MarsBehaviour {
     SkeletonRenderer skeletonRenderer;
 
     void Start() {
+        SetupHeads();
     }
 
-    // Unused
+    // Called from Start
     void SetupHeads() {
         skeletonRenderer = GetComponent<SkeletonRenderer>();
         for (int i = 0; i < headSprites.Length; i++) {
