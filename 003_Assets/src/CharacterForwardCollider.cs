@@ -64,9 +64,9 @@ public class CharacterForwardCollider : MonoBehaviour
 		
 		Vector3 finalVector = myTransform.position;
 		finalVector.y = Mathf.Clamp(finalVector.y, Mathf.Min(lastHitY, hitY), float.MaxValue);
-		// This line overwrites the clamp above, so the final y is hitY plus hitColliderOffset
-		// again. Because hitY already includes that offset, the offset ends up counted twice.
-		finalVector.y = hitY +hitColliderOffset;
+		// This line overwrites the clamp above, so the final y is hitY, which already
+		// includes hitColliderOffset.
+		finalVector.y = hitY;
 		myTransform.position = finalVector;
 		lastHitY = hitY;
 	}
