@@ -132,6 +132,8 @@ public class CharacterStatus : MarsBehaviour
 		_anim.skeleton.SetToSetupPose();
 		// The animation plays once on track 0 with no loop. The clip has to be named "animation"
 		// in each skeleton.
+		_anim.state.Complete -= AttackAnimEnd;
+		_anim.state.Complete += AttackAnimEnd;
 		_anim.state.SetAnimation(0, "animation", false);
 	}
 	
