@@ -272,8 +272,8 @@ public class CharacterSystem : ObjectSystem
     {
         if (isMirrored)
         {
-            // Starts another countdown coroutine on the same mirrorTime, so each running copy
-            // subtracts deltaTime and the remaining time drains faster.
+            // Starts the countdown again on the remaining mirrorTime: the callers come here as the
+            // hidden character is shown again, and hiding it stopped the running countdown.
             StartCoroutine(BeginMirror());
         }
     }
@@ -935,14 +935,13 @@ public class CharacterSystem : ObjectSystem
                 MarsSingelton<GameManager>.Instance.AllowHorizontalMove();
                 MarsSingelton<GameManager>.Instance.AllowVerticalMove();
 
-                // If a gun already exists it is destroyed and gunTrans left null, and
-                // gunTrans.gameObject is then used below.
+                // If a gun already exists it is destroyed, and a new gun is then created below.
                 if (gunTrans != null)
                 {
                     Destroy(gunTrans.gameObject);
                     gunTrans = null;
                 }
-                else
+                if (gunTrans == null)
                 {
                     characterSound.SetCharacterSound(status.GetGunIndex());
                     if (skeleton_guns[status.GetGunIndex()] == null)
