@@ -690,6 +690,7 @@ public class DataCharacter
         {
             theRoleData.ResetRankRecord();
             theRoleData.ResetBestRankScore();
+            theRoleData.SaveBestRankScore();
         }
         int[] ids = new int[10];
 
