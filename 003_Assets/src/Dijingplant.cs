@@ -47,6 +47,7 @@ public class Dijingplant : MarsBehaviour {
 
 	bool isGetCharacter;
 	bool isInitAnim;
+	bool isDestroying;
 
 	AudioClip sfx_beginfly;
 	AudioClip sfx_flying;
@@ -64,6 +65,7 @@ public class Dijingplant : MarsBehaviour {
 		planeState = PlaneState.Wait;
 		isGetCharacter = false;
 		isInitAnim = false;
+		isDestroying = false;
 		myGroundTrans = null;
 
 
@@ -133,7 +135,11 @@ public class Dijingplant : MarsBehaviour {
 			myTrans.parent = null;
 			if(myGroundTrans != null) 
 			{
-				StartCoroutine(DestroySelf());
+				if(!isDestroying)
+				{
+					isDestroying = true;
+					StartCoroutine(DestroySelf());
+				}
 			}
 			else
 			{
@@ -378,6 +384,12 @@ public class Dijingplant : MarsBehaviour {
 	IEnumerator Flying()
 	{
 		yield return new WaitForSeconds(endOfBeginFly);
+		if(planeState != PlaneState.BeginFly)
+		{
+			// Fly is skipped, so the map paused at Close is resumed here.
+			MarsSingelton<GameCenter>.Instance.ResumeMap();
+			yield break;
+		}
 		PlayAnim(feixing, true);
 		SetPlaneState(PlaneState.Fly);
 
