@@ -129,8 +129,8 @@ public class EnemyAnimation : MarsBehaviour
 
     public bool AttackEnd()
     {
-        // Exact float equality: only true when Time has been clamped to exactly EndTime.
-        if (GetTime().Equals(GetEndTime()))
+        // True once Time has reached or passed EndTime.
+        if (GetTime() >= GetEndTime())
         {
             return true;
         }
