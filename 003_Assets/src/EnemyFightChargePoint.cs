@@ -50,9 +50,9 @@ public class EnemyFightChargePoint : MarsBehaviour
 				}
 			}
 
-			if(myTransform.position.x <= characterTrans.position.x)
+			if(characterTrans != null && myTransform.position.x <= characterTrans.position.x)
 			{
-				if(MarsSingelton<GameInfo>.Instance.role.m_System.IsFightGrounded)
+				if(MarsSingelton<GameInfo>.Instance.role != null && MarsSingelton<GameInfo>.Instance.role.m_System.IsFightGrounded)
 				{
 					if(MarsSingelton<GameInfo>.Instance.role != null)
 					{
