@@ -30,6 +30,7 @@ public class EnemyGrounded : MarsBehaviour
     {
         m_enemy = GetComponent<EnemySystem>();
         myTransform = transform;
+        lastHitY = myTransform.position.y;
     }
 
     public void myFixedUpdate()
@@ -50,7 +51,7 @@ public class EnemyGrounded : MarsBehaviour
             var hitGround = false;
             // 3D Physics raycast; use2D, useRadius and castRadius do not change it.
             hitGround = Physics.Raycast(rayOrigin, rayDir, out hit,
-                 castDistance + groundOffset);
+                 castDistance + groundOffset, groundMask);
 
             if (hitGround)
             {
