@@ -74,8 +74,8 @@ public class EnemyStatus : MarsBehaviour {
             currentTime = 0;
         }
 
-        // Death is checked only on direct hits; ticks in AppluSecDemage can drop HP to 0 or below
-        // without calling Dead.
+        // Death is checked here on direct hits; ticks in AppluSecDemage call Dead when HP drops
+        // to 0 or below.
         if (m_HP > 0)
         {
             m_enemy.Hurt();
@@ -92,5 +92,11 @@ public class EnemyStatus : MarsBehaviour {
 
         //伤害数字显示在屏幕上
         MarsSingelton<UIManager>.Instance.Hurt(myTransform, _demage);
+
+        if (m_HP <= 0)
+        {
+            isSecondAttacked = false;
+            m_enemy.Dead();
+        }
     }
 }
