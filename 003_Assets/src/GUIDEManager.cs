@@ -72,6 +72,8 @@ public class GUIDEManager : MarsSingelton<GUIDEManager>
     /// </summary>
     private List<ItemCard> cardList = new List<ItemCard>();
 
+    private List<Transform> greyCardList = new List<Transform>();
+
     public GameObject firstGameGo;
 
     public CCardGuideAnim cardLeft;
@@ -595,6 +597,13 @@ public class GUIDEManager : MarsSingelton<GUIDEManager>
 
         cardList.Clear();
 
+        for (int i = 0; i < greyCardList.Count; i++)
+        {
+            if (greyCardList[i] != null)
+                Destroy(greyCardList[i].gameObject);
+        }
+        greyCardList.Clear();
+
         ResetGuide();
 
         // Persists at once because the setter saves character data.
@@ -609,9 +618,10 @@ public class GUIDEManager : MarsSingelton<GUIDEManager>
 
     private void SpawnOneGreyCard(int _cardIndex)
     {
-        // The grey copy stays under guideParent; it is not added to cardList, so EndCardGuide does
-        // not destroy it.
+        // The grey copy stays under guideParent; it is kept in greyCardList so EndCardGuide
+        // destroys it.
         Transform _trans = Instantiate(tmpCardGery, cardPoints[1].position, Quaternion.identity) as Transform;
+        greyCardList.Add(_trans);
         _trans.parent = guideParent;
         _trans.localScale = Vector3.one;
 
