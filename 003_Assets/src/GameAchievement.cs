@@ -63,7 +63,7 @@ public class GameAchievement
     public bool ListenAchievementState(int _targetID, int _targetCount,int _count)
     {
         int aID = GetAchievementByTargetID(_targetID);
-        if(MarsSingelton<DataManager>.Instance.GetAchievementState(aID) == (int)ACHIEVEMENT_STATE.UNCOMPLETE && _count >= _targetCount)
+        if(aID != 0 && MarsSingelton<DataManager>.Instance.GetAchievementState(aID) == (int)ACHIEVEMENT_STATE.UNCOMPLETE && _count >= _targetCount)
         {
             CompleteAchievement(aID);
             MarsSingelton<UIManager>.Instance.ShowAchievement(_targetID);
