@@ -16,6 +16,7 @@ public class MapAnimationBehaviour : MarsBehaviour
 	public List<AnimationType> animations = new List<AnimationType>();
 
 	private IMapAnimation m_anim;
+	private bool m_started;
 
 	private void OnEnable()
 	{
@@ -33,10 +34,15 @@ public class MapAnimationBehaviour : MarsBehaviour
 				m_anim = new AnimationFightMonster02(m_skeletonAnimation, animations, m_step);
 				break;
 		}		
+		if(m_started && m_anim != null)
+		{
+			m_anim.StartAnimation();
+		}
 	}
 	
 	private void Start()
 	{		
+		m_started = true;
 		if(m_anim != null)
 		{
 			m_anim.StartAnimation();
