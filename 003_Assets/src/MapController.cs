@@ -152,6 +152,7 @@ public class MapController : MarsSingelton<MapController>{
 				// Once the current end passes world x 0, the next piece becomes current and a new
 				// one spawns at its end, so two pieces stay chained.
 				if(endOfLayer.position.x <0) {
+					DespawnItem(currentItem);
 					currentItem = nextItem;
 					if(currentItem != null) {
 						endOfLayer = currentItem.FindChild("MapEnd");
