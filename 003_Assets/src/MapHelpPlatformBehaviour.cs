@@ -16,10 +16,11 @@ public class MapHelpPlatformBehaviour : MonoBehaviour {
 	
 	void Update () {
 		if(isUsed == false){
-			// Asks for the static platform whenever this object is at or left of x = 0, and only
+			// Asks once for the static platform when this object is at or left of x = 0, and only
 			// on level 0 outside endless mode.
 			if(myTransform.position.x <= 0 && (MarsSingelton<GameManager>.Instance.globalData.GameLevel == 0 && !MarsSingelton<GameInfo>.Instance.IsEndLess)){
 				MarsSingelton<PlatformController>.Instance.CallStaticPlatform();
+				isUsed = true;
 			}
 		}
 	}
