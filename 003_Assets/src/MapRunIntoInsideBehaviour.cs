@@ -26,7 +26,7 @@ public class MapRunIntoInsideBehaviour : MarsBehaviour {
 				character = MarsSingelton<GameInfo>.Instance.role.m_Character;
 			}
 			// Skipped while the next map is Map_OUT.
-			if(myTransform.position.x <= character.position.x && MarsSingelton<GameManager>.Instance.theMapManager.GetNextMapType() != CMapType.Map_OUT ) {
+			if(character != null && myTransform.position.x <= character.position.x && MarsSingelton<GameManager>.Instance.theMapManager.GetNextMapType() != CMapType.Map_OUT ) {
 				MarsSingelton<GameCenter>.Instance.SetCharacterIn();
 				isUsed = true;
 			}
