@@ -25,7 +25,7 @@ public class MapRunoutInsideBehaviour : MarsBehaviour {
 			if (character == null && MarsSingelton<GameInfo>.Instance.role != null) {
 				character = MarsSingelton<GameInfo>.Instance.role.m_Character;
 			}
-			if(myTrans.position.x <= character.position.x ){
+			if(character != null && myTrans.position.x <= character.position.x ){
 				MarsSingelton<GameCenter>.Instance.SetCharacterOut();
 				isUsed = true;		
 			}			
