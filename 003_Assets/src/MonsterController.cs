@@ -176,8 +176,8 @@ public class MonsterController : MarsBehaviour {
     void DoDuration() {
         if (!isGetCharacter) {
             if (myTranform.position.x < targetPosition.position.x) {
-                // Moves 5 units per frame without deltaTime until it passes the parkour point.
-                myTranform.position += Vector3.right * 5;
+                // Moves 5 units per second until it passes the parkour point.
+                myTranform.position += Vector3.right * 5 * Time.deltaTime;
             }
             if (Vector2.Distance((Vector2)myTranform.position, (Vector2)MarsSingelton<GameInfo>.Instance.role.m_Character.position) <= 1f) {
                 // A dead character is not mounted, but isGetCharacter is still set, so the
@@ -259,9 +259,11 @@ public class MonsterController : MarsBehaviour {
         if (monsterIcon != null) {
             CTransform.Despawn(monsterIcon);
         }
-        // This despawns the mountingGround field itself, not curGround.
-        if (mountingGround != null) {
-            CTransform.Despawn(mountingGround);
+        // This despawns the spawned floor, not the mountingGround prefab.
+        if (curGround != null) {
+            CTransform.Despawn(curGround);
+            curGround = null;
+            OnMonster -= MoveGroundDown;
         }
         
     }
