@@ -29,7 +29,7 @@ public class MonsterSpawnManager : MarsBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Waits until the pool exists, then spawns once as a child at this point.
-		if(!isInit && MarsSingelton<GameManager>.Instance.spawnPool != null){
+		if(!isInit && myTransform != null && MarsSingelton<GameManager>.Instance.spawnPool != null){
 			m_Monster = CTransform.Instantiate(MarsSingelton<GameManager>.Instance.spawnPool,monsters[indexOfMonster],myTransform.position,Quaternion.identity,myTransform);	
 			m_Monster.localScale = Vector3.one;
 			m_Monster.GetChild(0).renderer.sortingOrder = -9;
