@@ -15,6 +15,6 @@ public class NotificationCenter : ISubject{
     /// </summary>
     public void Notify()
     {
-        Update.Invoke();
+        Update?.Invoke();
     }
 }
