@@ -118,6 +118,7 @@ public class PetBase:MarsBehaviour {
 		animState = BaseAnimState.B_Default;
 		myTrans.position = startPoint.position;
 		StopAllCoroutines();
+		isOut = true;
 		MakePetIn();
 	}
 	/// <summary>
