@@ -15,11 +15,11 @@ public class PlatformController : MarsSingelton<PlatformController>
 
     public void Reset()
     {
-        // Despawns any live platform but leaves curPlatformTrans set, so a later Reset despawns
-        // the same reference again.
+        // Despawns any live platform and clears curPlatformTrans.
         if (curPlatformTrans != null)
         {
             CTransform.Despawn(curPlatformTrans);
+            curPlatformTrans = null;
         }
         pState = 0;
         curHideTime = 0;
@@ -39,6 +39,10 @@ public class PlatformController : MarsSingelton<PlatformController>
         if (isStaticPlatform)
         {
             return;
+        }
+        if (curPlatformTrans != null)
+        {
+            CTransform.Despawn(curPlatformTrans);
         }
         // Spawned at y -3 so the rise in Update starts below the ground line at 0.
         curPlatformTrans = CTransform.Instantiate(MarsSingelton<GameManager>.Instance.spawnPool, platformTrans, new Vector3(0, -3, 3.2f), Quaternion.identity);
