@@ -80,6 +80,7 @@ public class PropsJiaziBehaviour : MarsBehaviour
 				{
 					animController.state.SetAnimation(0 , animClose , false );
 					targetSystem.BeGetByJiazi();
+					hasCallPlatform = false;
 					jState = 1;
 				}
 			}
