@@ -333,6 +333,7 @@ public class ScienceMonsterController : MarsBehaviour
             return;
         }
         CTransform.Despawn(m_MountingGround);
+        m_MountingGround = null;
         PartnerEvent -= new PartnerHandler(this.MountingGroundMoveDown);
     }
 
@@ -519,6 +520,7 @@ public class ScienceMonsterController : MarsBehaviour
             {
                 MarsSingelton<GameCenter>.Instance.OffMounting();
                 SetMountingState(ScienceMonsterController.MountingState.Run);
+                PartnerEvent -= new PartnerHandler(this.MoveIn);
                 PartnerEvent += new PartnerHandler(this.MoveOut);
                 isMonsterMoveIn = false;
             }
