@@ -153,14 +153,18 @@ public class SharkController : MarsBehaviour
     {
         // Right sweep runs at 6 units/s here, twice the monster's rate, then back left at the same
         // speed.
-        while (sharkIcon.position.x < 10f)
+        while (sharkIcon != null && sharkIcon.position.x < 10f)
         {
             sharkIcon.position += Vector3.right * Time.deltaTime * 6f;
             CTransform.SetZ(sharkIcon, MarsSingelton<GameInfo>.Instance.role.m_Character.position.z);
             yield return null;
         }
+        if (sharkIcon == null)
+        {
+            yield break;
+        }
         isIconGeted = false;
-        while (sharkIcon.position.x > -2f)
+        while (sharkIcon != null && sharkIcon.position.x > -2f)
         {
             sharkIcon.position -= Vector3.right * Time.deltaTime * 6f;
             CTransform.SetZ(sharkIcon, MarsSingelton<GameInfo>.Instance.role.m_Character.position.z);
@@ -178,7 +182,7 @@ public class SharkController : MarsBehaviour
             }
             yield return null;
         }
-        if (!isIconGeted)
+        if (!isIconGeted && sharkIcon != null)
         {
             CTransform.Despawn(sharkIcon);
             sharkIcon = null;
@@ -253,7 +257,7 @@ public class SharkController : MarsBehaviour
             return;
         }
         // The shark's platform sinks only to y = -2, one unit less than it rose from.
-        if (this.theMountingGround.position.y > -2f)
+        if (this.theMountingGround != null && this.theMountingGround.position.y > -2f)
         {
             this.theMountingGround.position -= Vector3.up * 3f * Time.deltaTime;
             return;
@@ -261,7 +265,11 @@ public class SharkController : MarsBehaviour
         // Unparents here rather than on dismount, so the shark stays under the runner until the
         // platform is gone.
         this.myTransform.parent = null;
-        CTransform.Despawn(this.theMountingGround);
+        if (this.theMountingGround != null)
+        {
+            CTransform.Despawn(this.theMountingGround);
+            this.theMountingGround = null;
+        }
         this.SharkEvent -= new SharkHandler(this.MoveDownGroundPlatform);
     }
 
@@ -367,6 +375,7 @@ public class SharkController : MarsBehaviour
             if (isSharkMoveIn)
             {
                 MarsSingelton<GameCenter>.Instance.OffMounting();
+                this.SharkEvent -= new SharkHandler(this.MoveIn);
                 this.SharkEvent += new SharkHandler(this.MoveOut);
                 isSharkMoveIn = false;
             }
@@ -393,6 +402,8 @@ public class SharkController : MarsBehaviour
         {
             CTransform.Despawn(theMountingGround);
             theMountingGround = null;
+            this.SharkEvent -= new SharkHandler(this.MoveUpGroundPlatform);
+            this.SharkEvent -= new SharkHandler(this.MoveOverGroundPlatform);
         }
         if (sharkIcon != null)
         {
