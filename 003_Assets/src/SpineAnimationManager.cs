@@ -247,7 +247,7 @@ public class SpineAnimationManager : MarsBehaviour
 	{
 		// Both skeletons go back to the setup pose before the new animation starts, so keys left
 		// over from the previous clip do not bleed into one that does not set them.
-		gunSkeletonAnimation.skeleton.SetToSetupPose();
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.skeleton.SetToSetupPose();
 		skeletonAnimation.skeleton.SetBonesToSetupPose();	
 		skeletonAnimation.state.SetAnimation(0, _animName, _isLoop);
 		if (isHasGun)
@@ -261,42 +261,42 @@ public class SpineAnimationManager : MarsBehaviour
 	{
 		// The body and gun share one time scale, so shots and recoil stay in line with the body.
 		skeletonAnimation.timeScale 	= fight_idle.animTimeScale;
-		gunSkeletonAnimation.timeScale 	= fight_idle.animTimeScale;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale 	= fight_idle.animTimeScale;
 		SetFightAnimation(fight_idle.animationName, true);
 	}
 	
 	public void FightRun()
 	{
 		skeletonAnimation.timeScale 	= fight_run.animTimeScale;
-		gunSkeletonAnimation.timeScale	= fight_run.animTimeScale;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale	= fight_run.animTimeScale;
 		SetFightAnimation(fight_run.animationName, true);
 	}
 	
 	public void FightJump()
 	{
 		skeletonAnimation.timeScale 	= fight_jump.animTimeScale;
-		gunSkeletonAnimation.timeScale	= fight_jump.animTimeScale;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale	= fight_jump.animTimeScale;
 		SetFightAnimation(fight_jump.animationName, false);
 	}
 	
 	public void FightDoubleJump()
 	{
 		skeletonAnimation.timeScale 	= fight_doublejump.animTimeScale;
-		gunSkeletonAnimation.timeScale	= fight_doublejump.animTimeScale;;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale	= fight_doublejump.animTimeScale;
 		SetFightAnimation(fight_doublejump.animationName, false);
 	}
 	
 	public void FightGrounded()
 	{
 		skeletonAnimation.timeScale 	= fight_grounded.animTimeScale;
-		gunSkeletonAnimation.timeScale	= fight_grounded.animTimeScale;;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale	= fight_grounded.animTimeScale;
 		SetFightAnimation(fight_grounded.animationName, false);
 	}
 	
 	public void FightHurt()
 	{
 		skeletonAnimation.timeScale 	= fight_hurt.animTimeScale;
-		gunSkeletonAnimation.timeScale	= fight_hurt.animTimeScale;;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale	= fight_hurt.animTimeScale;
 		SetFightAnimation(fight_hurt.animationName, false);
 	}
 	
@@ -307,21 +307,21 @@ public class SpineAnimationManager : MarsBehaviour
 	public void FightShoot(float speed)
 	{
 		skeletonAnimation.timeScale 	= speed;
-		gunSkeletonAnimation.timeScale 	= speed;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale 	= speed;
 		SetFightAnimation(fight_shoot.animationName, false);
 	}
 	
 	public void FightShootJump(float speed)
 	{
 		skeletonAnimation.timeScale 	= speed;
-		gunSkeletonAnimation.timeScale 	= speed;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale 	= speed;
 		SetFightAnimation(fight_shoot3.animationName, false);
 	}
 	
 	public void FightDead()
 	{
 		skeletonAnimation.timeScale 	= fight_dead.animTimeScale;
-		gunSkeletonAnimation.timeScale	= fight_dead.animTimeScale;;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.timeScale	= fight_dead.animTimeScale;
 		SetFightAnimation(fight_dead.animationName, false);
 	}
 	
@@ -339,19 +339,19 @@ public class SpineAnimationManager : MarsBehaviour
 		// Queued after the current entry on both skeletons with no delay, so idle starts when the
 		// current clip ends.
 		skeletonAnimation.state.AddAnimation(0, fight_idle.animationName, true, 0);
-		gunSkeletonAnimation.state.AddAnimation(0, fight_idle.animationName, true, 0);
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.state.AddAnimation(0, fight_idle.animationName, true, 0);
 	}
 	
 	public void FightAddFall()
 	{
 		skeletonAnimation.state.AddAnimation(0, fight_fall.animationName, false, 0);
-		gunSkeletonAnimation.state.AddAnimation(0, fight_fall.animationName, false, 0);
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.state.AddAnimation(0, fight_fall.animationName, false, 0);
 	}
 	
 	public void FightAddRun()
 	{
 		skeletonAnimation.state.AddAnimation(0, fight_run.animationName, false, 0);
-		gunSkeletonAnimation.state.AddAnimation(0, fight_run.animationName, false, 0);
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.state.AddAnimation(0, fight_run.animationName, false, 0);
 	}
 	#endregion
 	
@@ -361,7 +361,7 @@ public class SpineAnimationManager : MarsBehaviour
 	public void ChangeAlpha(float _alpha)
 	{
 		skeletonAnimation.skeleton.A 		= _alpha;
-		gunSkeletonAnimation.skeleton.A 	= _alpha;
+		if (gunSkeletonAnimation != null) gunSkeletonAnimation.skeleton.A 	= _alpha;
 	}
 	
 #region PartnerRun
