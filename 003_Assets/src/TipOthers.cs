@@ -455,6 +455,7 @@ public class TipOthers : BaseView
         }
         // The last flag tells the dialog whether a gun is being leased.
         reconfirmController.Open(count, LeaseGoods, goodsArgs, curTipType == TipType.T_BuyGun);
+        reconfirmController.onClose -= CandelBuy;
         reconfirmController.onClose += CandelBuy;
     }
 
@@ -482,6 +483,7 @@ public class TipOthers : BaseView
             }
         }
         reconfirmController.Open(_index, LeaseGoods, goodsArgs, curTipType == TipType.T_BuyGun);
+        reconfirmController.onClose -= CandelBuy;
         reconfirmController.onClose += CandelBuy;
     }
 
