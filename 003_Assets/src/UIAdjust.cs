@@ -16,9 +16,9 @@ public class UIAdjust : MonoBehaviour {
 
     void SetLocalScale() {
         // Aspect ratio relative to 16:9. For example, 1920x1080 gives 1.0 and 1024x768 gives 0.75.
-        // Scale changes only below 1.775. It is computed once, in Awake.
+        // Scale changes only below 1.0. It is computed once, in Awake.
         float scaleUnit = deviceWidth / deviceHeight / 16 * 9;
-        if (scaleUnit < 1.775f) {
+        if (scaleUnit < 1f) {
             switch (type) {
             case AdjustType.Middle:
                 this.transform.localScale = new Vector3(scaleUnit, scaleUnit, scaleUnit);
