@@ -524,10 +524,10 @@ public class UIManager : MarsSingelton<UIManager> {
 
     void BeginBack() {
         currentController.Exit();
-        // The outgoing menu is made active again after Exit and left on; only menuStart becomes
-        // current.
-        currentMenuTrans.gameObject.SetActive(true);
+        // The outgoing menu is hidden after Exit; menuStart and its controller become current.
+        currentMenuTrans.gameObject.SetActive(false);
         currentMenuTrans = menuStart;
+        currentController = startController;
         menuStart.gameObject.SetActive(true);
         Debug.Log("begin back");
         (startController as CStartController).ResetBtns();
