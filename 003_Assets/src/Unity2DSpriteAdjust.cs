@@ -22,8 +22,8 @@ public class Unity2DSpriteAdjust : MonoBehaviour {
 		Debug.Log ("the aspect is " + aspect + " " + mDefaultScreenPrespect);
 
 		
-		// Local x is multiplied by the screen's width/height ratio. On a 1920x1080 screen x grows
-		// by about 1.78.
-		CTransform.SetLocalScaleX(myTrans, mDefaultScreenPrespect * myTrans.localScale.x);
+		// Local x is multiplied by the screen's width/height ratio relative to the design ratio. On a
+		// 1920x1080 screen x stays at about 1.0.
+		CTransform.SetLocalScaleX(myTrans, aspect * myTrans.localScale.x);
 	}
 }
