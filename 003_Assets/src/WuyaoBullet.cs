@@ -77,10 +77,9 @@ public class WuyaoBullet : MarsBehaviour {
 
     void DoDemageA() {
         // Hit box is centred on the bullet in x, width 1 wide means 0.5 either side; the height
-        // test compares the player's world y with the height value directly, not relative to the
-        // bullet.
+        // test compares the player's y relative to the bullet with the height value.
         if (Mathf.Abs(myTrans.position.x - targetTrans.position.x) <= 0.5f * attackADistance.width) {
-            if (targetTrans.position.y <= attackADistance.height) {
+            if (targetTrans.position.y - myTrans.position.y <= attackADistance.height) {
                 MarsSingelton<GameCenter>.Instance.AttackToCharacter(1, 0);
             }
         }
@@ -101,7 +100,7 @@ public class WuyaoBullet : MarsBehaviour {
 
     void DoDemageB() {
         if (Mathf.Abs(myTrans.position.x - targetTrans.position.x) <= 0.5f * attackBDistance.width) {
-            if (targetTrans.position.y <= attackBDistance.height) {
+            if (targetTrans.position.y - myTrans.position.y <= attackBDistance.height) {
                 MarsSingelton<GameCenter>.Instance.AttackToCharacter(1, 0);
             }
         }
