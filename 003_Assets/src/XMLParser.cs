@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Security;
 using System.Xml;
 using UnityEngine;
 
@@ -174,9 +175,8 @@ public class XMLParser {
         for (var i = 0; i < theData.datas.Length; i++)
         {
             text = text + "<info" + i + ">";
-            // Values are inserted unescaped, so text containing < or & produces XML the loaders
-            // cannot parse.
-            text += theData.datas[i];
+            // Values are escaped so that text containing < or & still loads back as written.
+            text += SecurityElement.Escape(theData.datas[i]);
             text = text + "</info" + i + ">";
         }
         text = text + "</" + nodeName + ">";
@@ -205,7 +205,7 @@ public class XMLParser {
             for (var j = 0; j < theDataList[i].datas.Length; j++)
             {
                 text = text + "<info" + j + ">";
-                text += theDataList[i].datas[j];
+                text += SecurityElement.Escape(theDataList[i].datas[j]);
                 text = text + "</info" + j + ">";
             }
             text = text + "</" + nodeName + ">";
@@ -240,7 +240,7 @@ public class XMLParser {
         for (var i = 0; i < theData.datas.Length; i++)
         {
             text = text + "<info" + i + ">";
-            text += theData.datas[i];
+            text += SecurityElement.Escape(theData.datas[i]);
             text = text + "</info" + i + ">";
         }
         text = text + "</" + nodeName + ">";
@@ -270,7 +270,7 @@ public class XMLParser {
             for (var j = 0; j < theDataList[i].datas.Length; j++)
             {
                 text = text + "<info" + j + ">";
-                text += theDataList[i].datas[j];
+                text += SecurityElement.Escape(theDataList[i].datas[j]);
                 text = text + "</info" + j + ">";
             }
             text = text + "</" + nodeName + ">";
