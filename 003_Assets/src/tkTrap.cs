@@ -146,7 +146,7 @@ public class tkTrap : MarsBehaviour {
 			trap_patrol = new TrapBehaviour(myTransform, trapType, patrolDistance, patrolSpeed, patrolOriAngle, patrolType, myTransform.parent);
 			isInit = true;
 		}
-		if(!isCollided)
+		if(!isCollided && m_Collider != null)
 		{
 			if(ColliderCenter.position.x < 11.36f)
 			{
