@@ -311,6 +311,7 @@ namespace BrireTix.Fluvio
 		}
 
 		private bool multi = false;
+		private IEnumerable<IEnumerable<IFluidParticle>> taskChunks = null;
 		private bool mInitialized = false;
 
 		/// <summary>
@@ -318,14 +319,16 @@ namespace BrireTix.Fluvio
 		/// </summary>
 		void FluidUpdate_MultiThread()
 		{
-			// The task list is rebuilt on the first frame of each multithreaded run, from the chunks
-			// that exist at that moment. Later frames reuse the same delegates and start one thread per
-			// chunk.
-			if (!multi)
+			// The task list is rebuilt on the first frame of each multithreaded run and whenever the
+			// manager's chunks change, from the chunks that exist at that moment. Other frames reuse
+			// the same delegates and start one thread per chunk.
+			if (!multi || taskChunks != manager.particleChunks)
 			{
-				Debug.LogWarning("Fluvio: Multithreaded fluids are still under testing and may degrade performance. (" + name + ")");
+				if (!multi)
+					Debug.LogWarning("Fluvio: Multithreaded fluids are still under testing and may degrade performance. (" + name + ")");
 
 				tasks.Clear();
+				taskChunks = manager.particleChunks;
 
 				foreach (var tChunk in manager.particleChunks)
 				{
