@@ -84,11 +84,11 @@ public class tkGold : MarsBehaviour {
 		{
 			return;
 		}
-		if(ColliderCenter.position.x < 11.36)
+		if(m_collider != null && ColliderCenter.position.x < 11.36)
 		{
 			m_collider.myFixedUpdate();
 		}
-		if(m_collider.type == MapCollider.ColliderType.Collided)
+		if(m_collider != null && m_collider.type == MapCollider.ColliderType.Collided)
 		{
 			isInit = false;
 			goldSpawn.DespawnGold(myTransform);
