@@ -45,6 +45,16 @@ public class FluidTests : World
     }
 
     [Fact]
+    public void ATreeUpdateFrequencyOfZeroDoesNotFreezeTheLoop()
+    {
+        Fluid fluid = Water("Water");
+        Engine.RunSeconds(0.1f);
+        fluid.treeUpdateFrequency = 0;
+        // Run on a worker, so that a rebuild loop that never yields fails the test instead of hanging it.
+        Assert.True(System.Threading.Tasks.Task.Run(() => Engine.Run(3)).Wait(5000));
+    }
+
+    [Fact]
     public void PluginsRegisterPushSettingsAndPlayCollisionSounds()
     {
         Fluid fluid = Water("Water");
