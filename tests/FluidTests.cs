@@ -55,6 +55,29 @@ public class FluidTests : World
     }
 
     [Fact]
+    public void AFluidSwitchedOffAndOnAgainKeepsRebuildingItsTree()
+    {
+        Fluid fluid = Water("Water");
+        Engine.RunSeconds(0.5f);
+
+        fluid.enabled = false;
+        Engine.Run(2);
+        fluid.enabled = true;
+        Engine.Run(2);
+        object tree = fluid.manager.kdTree;
+        Engine.Run(2);
+        Assert.NotSame(tree, fluid.manager.kdTree);
+
+        fluid.gameObject.SetActive(false);
+        Engine.Run(2);
+        fluid.gameObject.SetActive(true);
+        Engine.Run(2);
+        tree = fluid.manager.kdTree;
+        Engine.Run(2);
+        Assert.NotSame(tree, fluid.manager.kdTree);
+    }
+
+    [Fact]
     public void PluginsRegisterPushSettingsAndPlayCollisionSounds()
     {
         Fluid fluid = Water("Water");
