@@ -487,6 +487,33 @@ public class RunTests : World
         Assert.DoesNotContain("Exception", output.ToString());
     }
 
+    /// <summary>A layer that does not loop lays its groups out once; the map's later updates return and add nothing.</summary>
+    [Fact]
+    public void ANonLoopingLayerOfTwoGroupsIsLaidOutOnce()
+    {
+        new Run().Start();
+        GameObject piece = new GameObject("Piece");
+        Transform end = new GameObject(Contant.MapEnd).transform;
+        end.SetParent(piece.transform, false);
+        end.localPosition = new Vector3(12f, 0f, 0f);
+        MapLayer asset = new MapLayer();
+        for (int g = 0; g < 2; g++)
+        {
+            MapGroup group = new MapGroup();
+            group.items.Add(new MapItem { itemPrefab = piece });
+            asset.groups.Add(group);
+        }
+        CLayer layer = new CLayer(new CMapFeatures(false, true, true));
+        layer.AddGroupList(asset);
+        CGameLayer gameLayer = new CGameLayer();
+        gameLayer.AddGameLayer(layer, false);
+        gameLayer.Init(new GameObject("Layer").transform);
+        Assert.Equal(2, gameLayer.m_Items.Count);
+
+        Assert.True(System.Threading.Tasks.Task.Run(() => { for (int i = 0; i < 3; i++) gameLayer.Update(gameLayer.GetEnd(), true, 2); }).Wait(5000));
+        Assert.Equal(2, gameLayer.m_Items.Count);
+    }
+
     [Fact]
     public void StoreDoorOffersATrialGunAndEntersTheFight()
     {
