@@ -452,6 +452,23 @@ public class MenuTests : World
     }
 
     [Fact]
+    public void ALockedLevelPickedWhileTheMenuComesInKeepsPlayOff()
+    {
+        MenuScene s = new MenuScene(0);
+        s.ui.OpenMainMenuOutInit();
+        s.main.OpenMainSceneOutInit();
+        s.gm.InitGameConfigSetting();
+        s.main.InitMain();
+        Engine.RunSeconds(1f); // the card has landed; the buttons come back on 0.8 s after the menu came in
+        Swipe(-60f);
+        Assert.Equal(1, s.gm.globalData.GameLevel);
+        Engine.RunSeconds(1f);
+        Assert.False(On(s.main.btnPlay));
+        Assert.True(On(s.main.btnTask));
+        NoErrors();
+    }
+
+    [Fact]
     public void TipsOfferTheUnclaimedTaskAndATryRide()
     {
         MenuScene s = new MenuScene(0);
