@@ -491,6 +491,34 @@ public class MenuTests : World
     }
 
     [Fact]
+    public void ATrialGunBoughtAfterOnceDecliningItStaysInHand()
+    {
+        MenuScene s = new MenuScene(0);
+        s.Run();
+        s.hud.btnPauseCollider = s.btnPause.GetComponent<BoxCollider>();
+        s.hud.EnemyCountPos = s.hud.gameObject.AddComponent<TweenPosition>();
+        s.data.RoleHolyCount = 300;
+        TipOthers.ICONUnit guns = s.tipOthers.ICONS[2];
+        guns.ICONTrans = new[] { guns.ICONTrans[0], guns.ICONTrans[0] };
+        CPayReconfirm lease = s.tipOthers.reconfirmController;
+        // two fights with gun 1 on trial: its offer is declined after the first and taken after the second
+        foreach (GameObject answer in new[] { lease.btnNo, lease.btnYes })
+        {
+            Info.CurUsedGunIndex = 0;
+            Info.TryGunIndex = 1;
+            Info.IsTryGun = true;
+            Info.SetUpGun(1);
+            s.tipOthers.Show(TipType.T_BuyGun, null, 1);
+            Click(s.tipOthers.btnBuy);
+            Click(answer);
+            Engine.RunSeconds(0.2f);
+        }
+        Assert.Equal(2, s.data.GetRoleGunLeaseDays(1));
+        Assert.Equal(1, Info.GetCurrentGunIndex());
+        NoErrors();
+    }
+
+    [Fact]
     public void DeathOffersAGemReviveThatTimesOutToTheEndMenu()
     {
         MenuScene s = new MenuScene(0);
