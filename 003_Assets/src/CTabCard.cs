@@ -130,6 +130,8 @@ public class CTabCard : CTab
 
     private Transform currentGreyCard;
 
+    private List<Transform> greyCardList = new List<Transform>();
+
     private Transform currentCard;
 
     /// <summary>
@@ -481,6 +483,7 @@ public class CTabCard : CTab
         Debug.Log(currentGreyCard.name);
         currentGreyCard.parent = myTransform;
         currentGreyCard.localScale = new Vector3(1, 1, 1);
+        greyCardList.Add(currentGreyCard);
         SpawnOneCard();
     }
 
@@ -649,7 +652,20 @@ public class CTabCard : CTab
         cardList[1].cardBehaviour.DestroySelf();
         yield return new WaitForSeconds(1f);
         cardList.Clear();
+        DestroyGreyCards();
         ResetTab();
+    }
+
+    private void DestroyGreyCards()
+    {
+        for (int i = 0; i < greyCardList.Count; i++)
+        {
+            if (greyCardList[i] != null)
+            {
+                Destroy(greyCardList[i].gameObject);
+            }
+        }
+        greyCardList.Clear();
     }
 
     private Transform GetIconByCardInfo(int theID)
@@ -727,6 +743,7 @@ public class CTabCard : CTab
             cardList.Clear();
         }
         currentCard = null;
+        DestroyGreyCards();
         currentGreyCard = null;
         base.Exit();
     }
