@@ -589,4 +589,29 @@ public class RunTests : World
         Assert.True(run.hud.rebornGemGo.activeSelf);
         Assert.DoesNotContain("Exception", output.ToString());
     }
+
+    /// <summary>The hero falls into a pit twice; on each revive the claw lifts him past y = 2 and a platform rises under the lift.</summary>
+    [Fact]
+    public void EachReviveFromAPitCallsAPlatformUnderTheClaw()
+    {
+        Run run = new Run();
+        CharacterSystem hero = run.Start();
+        hero.gameObject.AddComponent<CircleCollider2D>();
+        PropsJiaziBehaviour claw = new GameObject("Jiazi").AddComponent<PropsJiaziBehaviour>();
+        claw.animController = claw.gameObject.AddComponent<SkeletonAnimation>();
+        claw.moveSpeed = 20f;
+        claw.dropHeight = 4f;
+        PlatformController.Instance.platformTrans = new GameObject("Platform").transform;
+        GameObject.Find("Ground").SetActive(false);
+        for (int i = 0; i < 2; i++)
+        {
+            GameRecord.Instance.HolyCount = Contant.RebornHolyCost[5];
+            Engine.RunSeconds(3f);
+            Assert.True(run.hud.rebornGemGo.activeSelf);
+            UICamera.Click(run.hud.rebornGemController.btnReborn.gameObject);
+            Engine.RunSeconds(1.5f);
+            Assert.Single(run.game.spawnPool.GetComponentsInChildren<Transform>(), t => t.name == "Platform(Clone)");
+        }
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
 }
