@@ -124,6 +124,7 @@ public class StartTests : World
         Assert.Null(GameObject.Find("UI Root/Start"));
 
         Back();
+        Assert.Null(GameObject.Find("UI Root/Main"));
         string record = Path.Combine(Contant.RecordPath, XMLPath.ACHIEVEMENT_RECORDS[1]);
         File.WriteAllText(record, "");
         Click("Slot(Clone)/Delete");
