@@ -515,6 +515,7 @@ public class MenuTests : World
         }
         Assert.Equal(2, s.data.GetRoleGunLeaseDays(1));
         Assert.Equal(1, Info.GetCurrentGunIndex());
+        Assert.Equal(280, s.data.RoleHolyCount);
         NoErrors();
     }
 

@@ -537,6 +537,8 @@ public class TipOthers : BaseView
                     addDay = -1;
                     break;
             }
+            // ExcutePurchase charges the store's counts, which are read from the role first.
+            MarsSingelton<UIManager>.Instance.storeController.RefreshDisplay();
             switch (curTipType)
             {
                 case TipType.T_BuyGun:
