@@ -77,9 +77,9 @@ public class EnemyGrounded : MarsBehaviour
 
             if (m_enemy.c_motor.GetIsGrounded())
             {
-                // A t of 10 is clamped to 1, so this sets y to hitY plus groundOffset, counting
-                // groundOffset twice.
-                pos.y = Mathf.Lerp(pos.y, hitY + groundOffset, 10);
+                // A t of 10 is clamped to 1, so this sets y to hitY, which already includes
+                // groundOffset.
+                pos.y = Mathf.Lerp(pos.y, hitY, 10);
             }
 
             myTransform.position = pos;
