@@ -218,7 +218,7 @@ public class CBagGrid : MarsBehaviour
     {
         scrollItemScaleColor.enabled = true;
         MarsSingelton<GUIDEManager>.Instance.ResetGuide();
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).EndStoreGuide();
+        MarsSingelton<UIManager>.Instance.storeController.EndStoreGuide();
     }
     
     /// <summary>
@@ -317,7 +317,7 @@ public class CBagGrid : MarsBehaviour
                     break;
             }
         }
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).reconfirmController.Open(e.itemIndex,  
+        MarsSingelton<UIManager>.Instance.storeController.reconfirmController.Open(e.itemIndex,  
                                                                                                 LeaseGoods, 
                                                                                                 goodsPrice, 
                                                                                                 gridType == GridType.GUNS);
@@ -359,7 +359,7 @@ public class CBagGrid : MarsBehaviour
                     MarsSingelton<DataManager>.Instance.SetRoleGunIsLeased(_index, true, days);  
                     MarsSingelton<DataManager>.Instance.RoleHolyCount -= e.holycount[_selected];
                     MarsSingelton<DataManager>.Instance.RoleGemCount -= e.gemcount[_selected];
-                    ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).ExcutePurchase(e.holycount[_selected], e.gemcount[_selected]);
+                    MarsSingelton<UIManager>.Instance.storeController.ExcutePurchase(e.holycount[_selected], e.gemcount[_selected]);
                     break;
                 case GridType.ATTIRE:
                     break;
@@ -367,7 +367,7 @@ public class CBagGrid : MarsBehaviour
                     MarsSingelton<DataManager>.Instance.SetRolePetIsLeased(_index, true, days);
                     MarsSingelton<DataManager>.Instance.RoleHolyCount -= e.holycount[_selected];
                     MarsSingelton<DataManager>.Instance.RoleGemCount -= e.gemcount[_selected];
-                    ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).ExcutePurchase(e.holycount[_selected], e.gemcount[_selected]);
+                    MarsSingelton<UIManager>.Instance.storeController.ExcutePurchase(e.holycount[_selected], e.gemcount[_selected]);
                     break;
             }
             CDebug.Log.Message("add days : " + days + "  Gun Index is " + _index);
@@ -503,13 +503,13 @@ public class CBagGrid : MarsBehaviour
                     // The previous gun must have a cell here, since the FindItemForm result is
                     // used directly.
                     FindItemForm(currentSelectIndex).itemBag.itemToggle.value = false;
-                    ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).displayController.SetUpGun(e.itemIndex);
+                    MarsSingelton<UIManager>.Instance.storeController.displayController.SetUpGun(e.itemIndex);
                     currentSelectIndex = e.itemIndex;
                 }
                 else
                 {
                     currentSelectIndex = 0;
-                    ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).displayController.SetUpGun(currentSelectIndex);
+                    MarsSingelton<UIManager>.Instance.storeController.displayController.SetUpGun(currentSelectIndex);
                     FindItemForm(currentSelectIndex).itemBag.itemToggle.value = true;
                 }
                 break;
@@ -541,12 +541,12 @@ public class CBagGrid : MarsBehaviour
                     {
                         FindItemForm(currentSelectIndex).itemBag.itemToggle.value = false;
                     }
-                    ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).displayController.SetHeatAttachment(e.itemIndex);
+                    MarsSingelton<UIManager>.Instance.storeController.displayController.SetHeatAttachment(e.itemIndex);
                     currentSelectIndex = e.itemIndex;
                 }
                 else
                 {
-                    ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).displayController.SetHeatAttachment(-1);
+                    MarsSingelton<UIManager>.Instance.storeController.displayController.SetHeatAttachment(-1);
                     currentSelectIndex = -1;
                 }
                 break;

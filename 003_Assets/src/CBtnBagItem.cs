@@ -36,14 +36,14 @@ public class CBtnBagItem : MonoBehaviour
         switch(itemType)
         {
             case ItemType.Gun:
-                CUIStoreController storeController = MarsSingelton<UIManager>.Instance.storeController as CUIStoreController;
+                CUIStoreController storeController = MarsSingelton<UIManager>.Instance.storeController;
                 storeController.displayController.SetUpGun(index);
                        
                 break;
             case ItemType.Head:
 
 
-                CUIStoreController storeController1 = MarsSingelton<UIManager>.Instance.storeController as CUIStoreController;
+                CUIStoreController storeController1 = MarsSingelton<UIManager>.Instance.storeController;
                 storeController1.displayController.SetHeatAttachment(index);
 
                 break;

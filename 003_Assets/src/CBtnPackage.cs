@@ -27,7 +27,7 @@ public class CBtnPackage : MarsBehaviour
     {
         // The card tab is always taken from slot 2 of the store's tabControllers, replacing any
         // inspector value. This runs on every enable.
-        cardTab = ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).tabControllers[2] as CTabCard;
+        cardTab = MarsSingelton<UIManager>.Instance.storeController.tabControllers[2] as CTabCard;
         isInit = true;
     }
 

@@ -309,7 +309,7 @@ public class CGunGrid : MarsBehaviour
         // back to OnLeaseSuccess as _selected.
         goodsinfo = MarsSingelton<DataManager>.Instance.GetGunLeaseCost(purchaseGoodsIndex);
         
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).reconfirmController.Open(e.goodsIndex, OnLeaseSuccess, goodsinfo, true);
+		MarsSingelton<UIManager>.Instance.storeController.reconfirmController.Open(e.goodsIndex, OnLeaseSuccess, goodsinfo, true);
 	}
 	//永久购买方式
 	private void BuyOneGun(object sender, CPurchaseArgs.BuyArgs e)
@@ -318,9 +318,9 @@ public class CGunGrid : MarsBehaviour
 		purchaseHoly = e.holyCount;
 		purchaseGem = e.gemCount;
 		
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).OpenReconfirmMenuSingle(purchaseHoly, purchaseGem);
+		MarsSingelton<UIManager>.Instance.storeController.OpenReconfirmMenuSingle(purchaseHoly, purchaseGem);
 		purchaseGoodsIndex = e.goodsIndex;
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).purchaseInstance.PurchaseSucceedEvent += PurchaseForGoods;
+		MarsSingelton<UIManager>.Instance.storeController.purchaseInstance.PurchaseSucceedEvent += PurchaseForGoods;
 	}
 	/// <summary>
 	/// Runs when a lease is confirmed. _selected picks the period: 0 is 1 day, 1 is 7, 2 is 30, and
@@ -367,7 +367,7 @@ public class CGunGrid : MarsBehaviour
 			MarsSingelton<GameInfo>.Instance.AddNewObj(_index);
 			
 			MarsSingelton<AudioManager>.Instance.PlayObjSfx(sound_buy);
-            ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).ExcutePurchase(e.holycount[_selected], e.gemcount[_selected]);
+            MarsSingelton<UIManager>.Instance.storeController.ExcutePurchase(e.holycount[_selected], e.gemcount[_selected]);
             MarsSingelton<UIManager>.Instance.ShowNewIconBag();
 		}
 		else
@@ -379,7 +379,7 @@ public class CGunGrid : MarsBehaviour
 	private void TryOneGun(object sender, CPurchaseArgs.BuyArgs e)
 	{
 		MarsSingelton<AudioManager>.Instance.PlayObjSfx(sound_try);
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).displayController.TryGun(e.goodsIndex);
+		MarsSingelton<UIManager>.Instance.storeController.displayController.TryGun(e.goodsIndex);
 	}
 	
 	private void BuyOneHead(object sender, CPurchaseArgs.BuyArgs e)
@@ -388,9 +388,9 @@ public class CGunGrid : MarsBehaviour
 		purchaseHoly = e.holyCount;
 		purchaseGem = e.gemCount;
 		
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).OpenReconfirmMenuSingle(purchaseHoly, purchaseGem);
+		MarsSingelton<UIManager>.Instance.storeController.OpenReconfirmMenuSingle(purchaseHoly, purchaseGem);
 		purchaseGoodsIndex = e.goodsIndex;
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).purchaseInstance.PurchaseSucceedEvent += PurchaseForGoods;
+		MarsSingelton<UIManager>.Instance.storeController.purchaseInstance.PurchaseSucceedEvent += PurchaseForGoods;
 	}
 	
 	private void TryOneHead(object sender, CPurchaseArgs.BuyArgs e)
@@ -398,7 +398,7 @@ public class CGunGrid : MarsBehaviour
 		Debug.Log("try this head " + e.goodsIndex);
 		
 		MarsSingelton<AudioManager>.Instance.PlayObjSfx(sound_try);
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).displayController.TryHead(e.goodsIndex);
+		MarsSingelton<UIManager>.Instance.storeController.displayController.TryHead(e.goodsIndex);
 	}
 	//购买操作
 	private void PurchaseForGoods(bool isSucceed)
@@ -418,7 +418,7 @@ public class CGunGrid : MarsBehaviour
 		{
 			SucceedToPurchaseGoods();
 		}
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).purchaseInstance.PurchaseSucceedEvent -= PurchaseForGoods;
+		MarsSingelton<UIManager>.Instance.storeController.purchaseInstance.PurchaseSucceedEvent -= PurchaseForGoods;
 		
 		
 	}
@@ -451,13 +451,13 @@ public class CGunGrid : MarsBehaviour
 		}
 		
 		MarsSingelton<AudioManager>.Instance.PlayObjSfx(sound_buy);
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).ExcutePurchase(purchaseHoly, purchaseGem);
+        MarsSingelton<UIManager>.Instance.storeController.ExcutePurchase(purchaseHoly, purchaseGem);
         MarsSingelton<UIManager>.Instance.ShowNewIconBag();
 	}
 	//购买免费物品弹出商人街界面
 	private void OpenCardTab(object sender, CPurchaseArgs.BuyArgs e)
 	{
-		((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).OpenTab(2);
+		MarsSingelton<UIManager>.Instance.storeController.OpenTab(2);
 	}
 	//删
 	private void DestroyAllItems()

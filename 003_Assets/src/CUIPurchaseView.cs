@@ -81,7 +81,7 @@ public class CUIPurchaseView : BaseView
     {
         coverGO.SetActive(false);
         MarsSingelton<DataManager>.Instance.RoleGemCount += _count;
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).RefreshDisplay();
+        MarsSingelton<UIManager>.Instance.storeController.RefreshDisplay();
         MarsSingelton<CUITipController>.Instance.tipOthers.Show(TipType.T_Gem, 0, _count);
     }
 
@@ -100,7 +100,7 @@ public class CUIPurchaseView : BaseView
         {
 			MarsSingelton<DataManager>.Instance.RoleGemCount -= _gemCount;
 			MarsSingelton<DataManager>.Instance.RoleHolyCount += _gemCount*10;
-            ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).RefreshDisplay();
+            MarsSingelton<UIManager>.Instance.storeController.RefreshDisplay();
 			MarsSingelton<CUITipController>.Instance.tipOthers.Show(TipType.T_Holy, 0, _gemCount*10);
             return true;
         }

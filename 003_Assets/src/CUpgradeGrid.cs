@@ -212,7 +212,7 @@ public class CUpgradeGrid : MarsBehaviour {
     }
 
     void OpenCardTab(object sender, CPurchaseArgs.UpgradeArgs e) {
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).OpenTab (2);
+        MarsSingelton<UIManager>.Instance.storeController.OpenTab (2);
     }
 
     /// <summary>
@@ -224,8 +224,8 @@ public class CUpgradeGrid : MarsBehaviour {
         purchaseGoodsIndex = e.goodsIndex;
         purchaseHoly = e.holyCount;
         purchaseGem = e.gemCount;
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).OpenReconfirmMenuSingle (purchaseHoly, purchaseGem);
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).purchaseInstance.PurchaseSucceedEvent += PurchaseForGoods;
+        MarsSingelton<UIManager>.Instance.storeController.OpenReconfirmMenuSingle (purchaseHoly, purchaseGem);
+        MarsSingelton<UIManager>.Instance.storeController.purchaseInstance.PurchaseSucceedEvent += PurchaseForGoods;
         Debug.Log (e.goodsIndex + " " + e.holyCount + " " + e.gemCount);
     }
 
@@ -264,7 +264,7 @@ public class CUpgradeGrid : MarsBehaviour {
                 SucceedToUpgrade();
             }
         }
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).purchaseInstance.PurchaseSucceedEvent -= PurchaseForGoods;
+        MarsSingelton<UIManager>.Instance.storeController.purchaseInstance.PurchaseSucceedEvent -= PurchaseForGoods;
     }
 
     void SucceedToUpgrade() {
@@ -286,7 +286,7 @@ public class CUpgradeGrid : MarsBehaviour {
 			MarsSingelton<GameInfo>.Instance.role.m_System.ResetAttackDemage();
         // Every card created is subscribed, and each receives the upgraded index.
         OnUpgradeSucceed.Invoke (purchaseGoodsIndex);
-        ((CUIStoreController)MarsSingelton<UIManager>.Instance.storeController).ExcutePurchase(purchaseHoly, purchaseGem);
+        MarsSingelton<UIManager>.Instance.storeController.ExcutePurchase(purchaseHoly, purchaseGem);
 
         MarsSingelton<UIManager>.Instance.ShowNewIconBag ();
     }

@@ -302,12 +302,12 @@ public class GUIDEManager : MarsSingelton<GUIDEManager>
 
     private void OpenUpgradeTab()
     {
-        (MarsSingelton<UIManager>.Instance.storeController as CUIStoreController).OpenTab(1);
+        MarsSingelton<UIManager>.Instance.storeController.OpenTab(1);
     }
 
     private void OpenBagTab()
     {
-        (MarsSingelton<UIManager>.Instance.storeController as CUIStoreController).OpenTab(4);
+        MarsSingelton<UIManager>.Instance.storeController.OpenTab(4);
     }
 
     /// <summary>

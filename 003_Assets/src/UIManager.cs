@@ -369,7 +369,7 @@ public class UIManager : MarsSingelton<UIManager> {
 
     public void ShowNewIconBag()
     {
-        (storeController as CUIStoreController).ShowNewIconBag();
+        storeController.ShowNewIconBag();
     }
 
     public void OpenTaskMenu() {
@@ -391,7 +391,7 @@ public class UIManager : MarsSingelton<UIManager> {
         // opened.
         storeController.Init();
 
-		(MarsSingelton<UIManager>.Instance.storeController as CUIStoreController).OpenTabCardOutInit(_index);
+		MarsSingelton<UIManager>.Instance.storeController.OpenTabCardOutInit(_index);
 	}
 
     public void Return2TaskMenu() {
