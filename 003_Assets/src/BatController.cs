@@ -107,8 +107,8 @@ public class BatController : PartnerController {
 
         myTransform.position = m_startPoint.position;
 
-        sfx_doskill = MarsSingelton<AudioManager>.Instance.LoadMusic(MusicPath.SFX_PET_DOSKILLS[(int)PetID.BAT]);
-        sfx_in = MarsSingelton<AudioManager>.Instance.LoadMusic(MusicPath.SFX_PET_IN[(int)PetID.BAT]);
+        sfx_doskill = MarsSingelton<AudioManager>.Instance.LoadMusic(MusicPath.SFX_PET_DOSKILLS[PetID.BAT]);
+        sfx_in = MarsSingelton<AudioManager>.Instance.LoadMusic(MusicPath.SFX_PET_IN[PetID.BAT]);
     }
 
     public override void Render() {

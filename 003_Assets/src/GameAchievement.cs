@@ -49,7 +49,7 @@ public class GameAchievement
     {
         for (int i = 0; i < selectedAchievementList.Count; i++)
         {
-            if (MarsSingelton<DataManager>.Instance.GetAchievementState(selectedAchievementList[i]) != (int)ACHIEVEMENT_STATE.UNAWARD)
+            if (MarsSingelton<DataManager>.Instance.GetAchievementState(selectedAchievementList[i]) != ACHIEVEMENT_STATE.UNAWARD)
             {
                 return false;
             }
@@ -63,7 +63,7 @@ public class GameAchievement
     public bool ListenAchievementState(int _targetID, int _targetCount,int _count)
     {
         int aID = GetAchievementByTargetID(_targetID);
-        if(aID != 0 && MarsSingelton<DataManager>.Instance.GetAchievementState(aID) == (int)ACHIEVEMENT_STATE.UNCOMPLETE && _count >= _targetCount)
+        if(aID != 0 && MarsSingelton<DataManager>.Instance.GetAchievementState(aID) == ACHIEVEMENT_STATE.UNCOMPLETE && _count >= _targetCount)
         {
             CompleteAchievement(aID);
             MarsSingelton<UIManager>.Instance.ShowAchievement(_targetID);
@@ -76,7 +76,7 @@ public class GameAchievement
         bool isComplete = false;
         int achievement = GetAchievementByTargetID(_targetID);
         // Zero means the current level has no achievement for this target.
-        if(achievement != 0 && MarsSingelton<DataManager>.Instance.GetAchievementState(achievement) == (int)ACHIEVEMENT_STATE.UNCOMPLETE)
+        if(achievement != 0 && MarsSingelton<DataManager>.Instance.GetAchievementState(achievement) == ACHIEVEMENT_STATE.UNCOMPLETE)
         {
             int targetCount = MarsSingelton<DataManager>.Instance.GetTargetCountByAchievementID(achievement);
             if (CompareTargetCount(_targetID, targetCount))
@@ -148,7 +148,7 @@ public class GameAchievement
     {
         for (int i = 0; i < selectedAchievementList.Count; i++)
         {
-            if (MarsSingelton<DataManager>.Instance.GetAchievementState(selectedAchievementList[i]) == (int)ACHIEVEMENT_STATE.AWARD)
+            if (MarsSingelton<DataManager>.Instance.GetAchievementState(selectedAchievementList[i]) == ACHIEVEMENT_STATE.AWARD)
             {
                 return true;
             }

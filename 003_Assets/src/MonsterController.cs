@@ -69,7 +69,7 @@ public class MonsterController : MarsBehaviour {
         
         canDoSkill = true;
 
-        sfx_in = MarsSingelton<AudioManager>.Instance.LoadMusic(MusicPath.SFX_PET_IN[(int)PetID.V_MONSTER]);
+        sfx_in = MarsSingelton<AudioManager>.Instance.LoadMusic(MusicPath.SFX_PET_IN[PetID.V_MONSTER]);
 
         monsterState = MonsterState.S_START;
     }
