@@ -200,16 +200,16 @@ public class CTabCard : CTab
     {
         // Each package starts 3 units left of its slot and slides in, staggered at 0s, 0.2s and
         // 0.4s. The sound effects use the same delays.
-        thePackageGreen = Instantiate(packageGreen, (Vector3)positionPackageLeft.position + Vector3.left * 3f, Quaternion.identity) as Transform;
+        thePackageGreen = Instantiate(packageGreen, positionPackageLeft.position + Vector3.left * 3f, Quaternion.identity) as Transform;
         thePackageGreen.parent = panelOver;
         // Reparenting keeps the world scale, so the local scale is set back to 1 under panelOver.
         thePackageGreen.localScale = new Vector3(1, 1, 1);
         iTween.MoveTo(thePackageGreen.gameObject, iTween.Hash(new object[6] { "position", positionPackageLeft, "easeType", "easeInQuad", "time", 0.5f }));
-        thePackagePink = Instantiate(packagePink, (Vector3)positionPackageMiddle.position + Vector3.left * 3f, Quaternion.identity) as Transform;
+        thePackagePink = Instantiate(packagePink, positionPackageMiddle.position + Vector3.left * 3f, Quaternion.identity) as Transform;
         thePackagePink.parent = panelOver;
         thePackagePink.localScale = new Vector3(1, 1, 1);
         iTween.MoveTo(thePackagePink.gameObject, iTween.Hash(new object[8] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.2f, "time", 0.5f }));
-        thePackageBlack = Instantiate(packageBlack, (Vector3)positionPackageRight.position + Vector3.left * 3f, Quaternion.identity) as Transform;
+        thePackageBlack = Instantiate(packageBlack, positionPackageRight.position + Vector3.left * 3f, Quaternion.identity) as Transform;
         thePackageBlack.parent = panelOver;
         thePackageBlack.localScale = new Vector3(1, 1, 1);
         iTween.MoveTo(thePackageBlack.gameObject, iTween.Hash(new object[8] { "position", positionPackageRight, "easeType", "easeInQuad", "delay", 0.4f, "time", 0.5f }));
@@ -241,21 +241,21 @@ public class CTabCard : CTab
         switch (_packageIndex)
         {
             case 0:
-                thePackageGreen = Instantiate(packageGreen, (Vector3)positionPackageLeft.position + Vector3.left * 3f, Quaternion.identity) as Transform;
+                thePackageGreen = Instantiate(packageGreen, positionPackageLeft.position + Vector3.left * 3f, Quaternion.identity) as Transform;
                 thePackageGreen.parent = panelOver;
                 thePackageGreen.localScale = new Vector3(1, 1, 1);
                 iTween.MoveTo(thePackageGreen.gameObject, iTween.Hash(new object[6] { "position", positionPackageMiddle, "easeType", "easeInQuad", "time", 0.5f }));
                 thePackageGreen.collider.enabled = false;
                 break;
             case 1:
-                thePackagePink = Instantiate(packagePink, (Vector3)positionPackageMiddle.position + Vector3.left * 3f, Quaternion.identity) as Transform;
+                thePackagePink = Instantiate(packagePink, positionPackageMiddle.position + Vector3.left * 3f, Quaternion.identity) as Transform;
                 thePackagePink.parent = panelOver;
                 thePackagePink.localScale = new Vector3(1, 1, 1);
                 iTween.MoveTo(thePackagePink.gameObject, iTween.Hash(new object[8] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.2f, "time", 0.5f }));
                 thePackagePink.collider.enabled = false;
                 break;
             case 2:
-                thePackageBlack = Instantiate(packageBlack, (Vector3)positionPackageRight.position + Vector3.left * 3f, Quaternion.identity) as Transform;
+                thePackageBlack = Instantiate(packageBlack, positionPackageRight.position + Vector3.left * 3f, Quaternion.identity) as Transform;
                 thePackageBlack.parent = panelOver;
                 thePackageBlack.localScale = new Vector3(1, 1, 1);
                 iTween.MoveTo(thePackageBlack.gameObject, iTween.Hash(new object[8] { "position", positionPackageMiddle, "easeType", "easeInQuad", "delay", 0.4f, "time", 0.5f }));

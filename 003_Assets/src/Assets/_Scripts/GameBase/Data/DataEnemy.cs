@@ -87,7 +87,7 @@ namespace Assets._Scripts.GameBase.Data
             {
                 fightCount = enemyMaxTime - 1;
             }
-            health = enemyInfo.oriHealth + (int)((enemyInfo.addHealth * fightCount));
+            health = enemyInfo.oriHealth + enemyInfo.addHealth * fightCount;
             // The int overload of Range excludes its upper bound, so this adds 0 to
             // randomAddHealth - 1. A randomAddHealth of 0 always adds 0.
             health += UnityEngine.Random.Range(0, enemyInfo.randomAddHealth);
