@@ -124,15 +124,14 @@ public class MapController : MarsSingelton<MapController>{
 
 			if(nextItem != null) {
 				currentItem = SpawnItem(currentItem, Vector3.zero, Quaternion.identity, layerObj);
-				nextItem = SpawnItem(nextItem, currentItem.FindChild("MapEnd").position, Quaternion.identity, layerObj);
-				endOfLayer = currentItem.FindChild("MapEnd");
+				nextItem = SpawnItem(nextItem, currentItem.FindChild(end).position, Quaternion.identity, layerObj);
+				endOfLayer = currentItem.FindChild(end);
 			}else {
 			}
 		}
 		//只在游戏运行时改动
 		private void SetUpLayerInRuning() {
-			// Only runs when the layer has no pieces left. The first new piece goes to x 11.36,
-			// the same value as screenWidth.
+			// Only runs when the layer has no pieces left. The first new piece goes to x screenWidth.
 			if(endOfLayer == null) {
 				istransing = false;
 					SetUpGroups(layerInfo);
@@ -140,9 +139,9 @@ public class MapController : MarsSingelton<MapController>{
 				currentItem = GetItem();
 				nextItem = GetItem()	;
 				if(currentItem !=null && nextItem != null) {
-					currentItem = SpawnItem(currentItem, new Vector3(11.36f, 0, 0), Quaternion.identity, layerObj);
-					nextItem = SpawnItem(nextItem, currentItem.FindChild("MapEnd").position, Quaternion.identity, layerObj);
-					endOfLayer = currentItem.FindChild("MapEnd");
+					currentItem = SpawnItem(currentItem, new Vector3(screenWidth, 0, 0), Quaternion.identity, layerObj);
+					nextItem = SpawnItem(nextItem, currentItem.FindChild(end).position, Quaternion.identity, layerObj);
+					endOfLayer = currentItem.FindChild(end);
 				}
 			}
 		}
@@ -155,7 +154,7 @@ public class MapController : MarsSingelton<MapController>{
 					DespawnItem(currentItem);
 					currentItem = nextItem;
 					if(currentItem != null) {
-						endOfLayer = currentItem.FindChild("MapEnd");
+						endOfLayer = currentItem.FindChild(end);
 					}else {
 						endOfLayer = null;
 					}
