@@ -739,6 +739,8 @@ public class StoreTests : World
         Engine.RunSeconds(0.1f);
         Assert.Equal("BG_UI_Start", music.clip.name);
         Assert.True(music.volume < 0.6f);
+        // the same track asked for again mid-change: the change goes on
+        a.TranslateMusic("BGMusic/BG_UI_Main");
         Engine.RunSeconds(0.6f);
         Assert.Equal("BG_UI_Main", music.clip.name);
         Assert.Equal(0.6f, music.volume);
@@ -767,22 +769,6 @@ public class StoreTests : World
         Assert.True(music.isPlaying);
         Assert.Equal(0.6f, music.volume);
         Assert.DoesNotContain("Exception", output.ToString());
-    }
-
-    /// <summary>The same track asked for again while the change to it runs: the change goes on and the track comes in.</summary>
-    [Fact]
-    public void MusicAskedForAgainMidChangeStillComesIn()
-    {
-        AudioManager a = new Shop().audio;
-        AudioSource music = a.musicSource;
-        Engine.RunSeconds(0.5f);
-        a.TranslateMusic("BGMusic/BG_UI_Main");
-        Engine.RunSeconds(0.1f);
-        a.TranslateMusic("BGMusic/BG_UI_Main");
-        Engine.RunSeconds(0.6f);
-        Assert.Equal("BG_UI_Main", music.clip.name);
-        Assert.True(music.isPlaying);
-        Assert.Equal(0.6f, music.volume);
     }
 
     [Fact]
