@@ -562,6 +562,33 @@ public class RunTests : World
         Assert.Equal((holy + 1).ToString(), Run.Shown(run.holy));
     }
 
+    /// <summary>A coin row that the pool hands out again first sends back the coins it laid the last time.</summary>
+    [Fact]
+    public void ACoinRowEnabledAgainSendsItsOldCoinsBack()
+    {
+        new Run().Start();
+        GameObject coin = new GameObject("Coin");
+        coin.AddComponent<Renderer>();
+        coin.SetActive(false);
+        GoldSpawnPoint point = new GameObject("Coins").AddComponent<GoldSpawnPoint>();
+        point.GoldObj = coin.transform;
+        point.count = 3;
+        point.type = GoldSpawnPoint.ArrangementType.Parabola;
+        point.SpawnAction();
+        Engine.Run(3);
+        List<Transform> old = new List<Transform>(point.goldList);
+        Assert.Equal(3, old.Count);
+
+        point.gameObject.SetActive(false);
+        point.gameObject.SetActive(true);
+        Assert.Empty(point.goldList);
+        foreach (Transform gold in old)
+        {
+            Assert.False(GameInfo.Instance.goldList.Contains(gold));
+            Assert.False(PoolManager.Pools["RoadPool"].IsSpawned(gold));
+        }
+    }
+
     [Fact]
     public void ATrapKillsTheHeroUnlessHeIsHeldMountedOrUndead()
     {

@@ -30,7 +30,6 @@ public class GoldSpawnPoint : MarsBehaviour {
 	}
 	void OnEnable () {
 		myTransform = transform;
-		goldList = new List<Transform>();
 		// With x = interval*i, y = a*x*x + b*x is zero at both ends and peaks at maxHeight/4.
 		// Example: count 10, interval 1, maxHeight 4 gives a = -4/81, b = 4/9, and a peak of y = 1
 		// at x = 4.5. For Parabola, count must be at least 2, since count 1 divides by zero.
@@ -38,6 +37,7 @@ public class GoldSpawnPoint : MarsBehaviour {
 		b = -a*interval*(count-1);
 		spawnPool = PoolManager.Pools["RoadPool"];
 		DespawnAll();
+		goldList = new List<Transform>();
 	}
 	void OnDisable(){
 		isSpawn = false;
