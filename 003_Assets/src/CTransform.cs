@@ -38,7 +38,7 @@ public static class CTransform
         transform.localPosition += new Vector3(0, distance, 0);
     }
 
-    public static void SetPositionX(Vector3 pos, float x)
+    public static void SetPositionX(ref Vector3 pos, float x)
     {
         pos = new Vector3(x, pos.y, pos.z);
     }
