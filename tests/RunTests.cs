@@ -584,7 +584,7 @@ public class RunTests : World
         Assert.Empty(point.goldList);
         foreach (Transform gold in old)
         {
-            Assert.False(GameInfo.Instance.goldList.Contains(gold));
+            Assert.DoesNotContain(GameInfo.Instance.goldList, g => g == gold);
             Assert.False(PoolManager.Pools["RoadPool"].IsSpawned(gold));
         }
     }
